@@ -1,0 +1,157 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using DokumentLibraryCore;
+using Microsoft.Data.SqlClient;
+using Newtonsoft.Json.Linq;
+
+namespace optimaEdi;
+
+public class dsAttachmentOpt : dsAttachment
+{
+	public class FileInfoStruct
+	{
+		public byte[] file;
+
+		public string fileName;
+
+		public string extension;
+	}
+
+	/// <summary>
+	/// Returns null when no file was obtained, the file is empty, the insert returns zero or any
+	/// step throws.
+	/// </summary>
+	public override dsSchematyImportu.ImportResoult saveAttachmentToErp(dsSchematyImportu.ImportSchematRow schemat, AttachmentsRow crow)
+	{
+		Log.LogAdd("Import Attachment DB " + crow.Name + " Id:" + crow.Id);
+		Erp.PolaczRemoteSql(schemat);
+		byte[] array = null;
+		// The key after "AP:" is masked so it never reaches the log.
+		Log.LogAdd("Import Isc_Parm1" + ((schemat.Isc_Parm1 != null && schemat.Isc_Parm1.StartsWith("AP:")) ? "AP:***" : schemat.Isc_Parm1));
+		if (schemat.Isc_Parm1 == "DB")
+		{
+			array = GetFileFromDB(schemat.Isc_ImpNagCond, crow.Id);
+		}
+		else if (schemat.Isc_Parm1.StartsWith("AP:"))
+		{
+			// Only the text between the first and second colon is used as the key.
+			string apiKey = schemat.Isc_Parm1.Split(':')[1];
+			FileInfoStruct fileFromAM = GetFileFromAM(crow.Id, apiKey);
+			if (fileFromAM != null)
+			{
+				array = fileFromAM.file;
+				// The portal's file name replaces the row's name and is what the insert receives.
+				crow.Name = fileFromAM.fileName;
+			}
+			else
+			{
+				Log.LogAdd("Nie udało się pobrać załącznika z portalu");
+			}
+		}
+		if (array != null && array.Length != 0)
+		{
+			SqlCommand sqlCommand = new SqlCommand(schemat.Isc_ImpElemQuery, Erp.conn);
+			SqlParameter sqlParameter = new SqlParameter("@TrVId", crow.ParentId);
+			sqlCommand.Parameters.Add(sqlParameter);
+			SqlParameter sqlParameter2 = new SqlParameter("@OperatorId", Erp.ERP.getOperator().Id);
+			sqlCommand.Parameters.Add(sqlParameter2);
+			SqlParameter sqlParameter3 = new SqlParameter("@FileName", crow.Name);
+			sqlCommand.Parameters.Add(sqlParameter3);
+			// This log line is only a readable copy; the command itself runs with parameters, and
+			// the operator shows as zero here.
+			Log.LogAdd("Attachment DB|Procedura " + schemat.Isc_ImpElemQuery.Replace("@TrVId", crow.ParentId.ToString()).Replace("@OperatorId", "0").Replace("@FileName", "'" + crow.Name + "'"));
+			try
+			{
+				// The insert command must return the new record id as its first column; zero means
+				// nothing was created and the file is not written.
+				int num = int.Parse(sqlCommand.ExecuteScalar().ToString());
+				if (num != 0)
+				{
+					SqlCommand sqlCommand2 = new SqlCommand(schemat.Isc_ImpElemCond, Erp.conn);
+					SqlParameter sqlParameter4 = new SqlParameter("@Id", num);
+					sqlCommand2.Parameters.Add(sqlParameter4);
+					SqlParameter sqlParameter5 = new SqlParameter("@File", array);
+					sqlCommand2.Parameters.Add(sqlParameter5);
+					sqlCommand2.ExecuteNonQuery();
+					// The file bytes are written by a second command keyed by that id, so both
+					// configured queries must agree on it.
+					return new dsSchematyImportu.ImportResoult(num, "Zal");
+				}
+				Log.LogAdd("Import Attachment OK " + crow.Name + " id " + num);
+			}
+			catch (Exception ex)
+			{
+				Log.LogAdd("BŁĄD|Import Attachment DB " + ex);
+			}
+		}
+		return null;
+	}
+
+	public FileInfoStruct GetFileFromAM(int attachmentId, string ApiKey)
+	{
+		FileInfoStruct fileInfo = null;
+		using (HttpClient httpClient = new HttpClient())
+		{
+			try
+			{
+				httpClient.DefaultRequestHeaders.Add("X-API-Key", ApiKey);
+				string requestUri = $"https://portal.clinic.example:8443/api/cash-entry-documents/{attachmentId}";
+				// Set process-wide, so it affects every later connection in the application.
+				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+				HttpResponseMessage httpResponseMessage = httpClient.GetAsync(requestUri).Result;
+				httpResponseMessage.EnsureSuccessStatusCode();
+				// The first call returns only metadata; the file itself comes from the url in
+				// result.url.
+				string url = JObject.Parse(httpResponseMessage.Content.ReadAsStringAsync().Result)["result"]?["url"]?.ToString();
+				Log.LogAdd("Pobierz Zalacznik z linku" + url);
+				if (!string.IsNullOrEmpty(url))
+				{
+					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+					string text = WyciagnijNazwePliku(url);
+					if (string.IsNullOrEmpty(text))
+					{
+						Log.LogAdd("Nie udało się znaleźć nazwy pliku w URL.");
+						return null;
+					}
+					Log.LogAdd("Pobierz Zalacznik z linku" + url);
+					byte[] byteArrayAsync = httpClient.GetByteArrayAsync(url).Result;
+					fileInfo = new FileInfoStruct
+					{
+						file = byteArrayAsync,
+						fileName = text
+					};
+				}
+				else
+				{
+					Log.LogAdd("Nie udało się znaleźć URL pliku w odpowiedzi JSON.");
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.LogAdd($"Pobieranie Portal Błąd: {ex}");
+			}
+			return fileInfo;
+		}
+	}
+
+	private string WyciagnijNazwePliku(string url)
+	{
+		try
+		{
+			// Takes the text between "filename%" and the next "&"; a url where the name ends the
+			// string yields no match and the download is skipped.
+			Match match = Regex.Match(url, "filename%([^&]+)&");
+			if (match.Success)
+			{
+				return match.Groups[1].Value;
+			}
+		}
+		catch (Exception ex)
+		{
+			Log.LogAdd("Błąd podczas wyciągania nazwy pliku: " + ex.Message);
+		}
+		return null;
+	}
+}

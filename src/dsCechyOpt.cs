@@ -1,0 +1,51 @@
+using System.Data;
+using DokumentLibraryCore;
+using Microsoft.Data.SqlClient;
+
+namespace optimaEdi;
+
+public class dsCechyOpt : dsCechy
+{
+	public override dsSchematyImportu.ImportResoult saveCechaToErp(dsSchematyImportu.ImportSchematRow schemat, CechyRow crow)
+	{
+		SqlCommand sqlCommand;
+		// Object types: 3 customer, 4 item, 0 document, 1 CRM; any other value is ignored and
+		// returns null.
+		if (crow.ObiektTyp == 3)
+		{
+			sqlCommand = new SqlCommand(Properties.Settings.Default.FeaturesCustQuery, Erp.conn);
+		}
+		else if (crow.ObiektTyp == 4)
+		{
+			sqlCommand = new SqlCommand(Properties.Settings.Default.FeaturesItemsQuery, Erp.conn);
+		}
+		else if (crow.ObiektTyp == 0)
+		{
+			sqlCommand = new SqlCommand(Properties.Settings.Default.FeaturesDocQuery, Erp.conn);
+		}
+		else if (crow.ObiektTyp == 1)
+		{
+			sqlCommand = new SqlCommand(Properties.Settings.Default.FeaturesCrmQuery, Erp.conn);
+		}
+		else
+		{
+			return null;
+		}
+		SqlParameter sqlParameter = new SqlParameter("@DefAtr", SqlDbType.Int);
+		sqlParameter.Value = crow.DefId;
+		sqlCommand.Parameters.Add(sqlParameter);
+		SqlParameter sqlParameter2 = new SqlParameter("@ObId", SqlDbType.Int);
+		sqlParameter2.Value = crow.ObiektId;
+		sqlCommand.Parameters.Add(sqlParameter2);
+		sqlCommand.Parameters.Add(new SqlParameter("@Wartosc", crow.Wartosc));
+		try
+		{
+			sqlCommand.ExecuteNonQuery();
+			return new dsSchematyImportu.ImportResoult(1, crow.Wartosc);
+		}
+		catch
+		{
+			return null;
+		}
+	}
+}

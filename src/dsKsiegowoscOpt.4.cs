@@ -1,0 +1,126 @@
+using DokumentLibrary;
+using DokumentLibraryCore;
+using System;
+using System.Data.Common;
+
+namespace optimaEdi
+{
+    public partial class dsKsiegowoscOpt : dsKsiegowosc 
+    {
+        /// <summary>
+        /// Sends header rows matching the filter and date range one at a time, saving the session
+        /// per batch; ile caps how many are processed and 0 means all rows in DekNag.
+        /// </summary>
+        public override void saveDekToOptima(int impSesja, int paczka, bool sesjaPoKazdymZapisije, int ile, string rodzaj, string rejestr, DateTime odDek, DateTime doDek, bool rozliczaj)
+        {
+            if (!this.Bledne)
+            {
+                if (this.Sesja == null && Program.ERP.Login != null)
+                {
+                    this.Sesja = Program.ERP.Login.CreateSession();
+                    Log.LogAdd("Otwieram nową sesje Optima", 0, "", 0);
+                }
+                if (ile == 0)
+                {
+                    ile = this.DekNag.Count;
+                }
+                int num = 0;
+                int num2 = 0;
+                int num3 = 1;
+                if (paczka == 0)
+                {
+                    paczka = this.DekNag.Count;
+                }
+                // The journal filter replaces the category filter, so when both are given only
+                // rejestr applies.
+                string filterExpression = " 1= 1 ";
+                if (rodzaj != "")
+                {
+                    filterExpression = " DeN_Kategoria = '" + rodzaj + "'";
+                }
+                if (rejestr != "")
+                {
+                    filterExpression = " DeN_Dziennik = '" + rejestr + "'";
+                }
+                
+                // Both bounds of the date range are inclusive.
+                foreach (dsKsiegowosc.DekNagRow dekNagRow in this.DekNag.Select(filterExpression))
+                {
+                    if (dekNagRow.DeN_DataOpe >= odDek && dekNagRow.DeN_DataOpe <= doDek)
+                    {
+                        // Entries dated on or before the last final posting date are only logged
+                        // and never sent.
+                        if (dekNagRow.DeN_DataOpe <= this.ostatnieKsiegowanie)
+                        {
+                            Log.LogAdd("Data dekretu " + dekNagRow.DeN_DataOpe.ToString() + " :" + dekNagRow.DeN_DataOpe.ToString() + " jest większa niż data ostatniego księgowania 'na czysto' :" + this.ostatnieKsiegowanie.ToString(), 0, "", 0);
+                        }
+                        else
+                        {
+                            // With a limit set, entries already recorded in bledy are skipped, so
+                            // a repeated run moves past earlier failures.
+                            if (ile > 0 && dsKsiegowosc.bledy != null && dsKsiegowosc.bledy.Contains(dekNagRow.DeN_DeNId))
+                            {
+                                continue;
+                            }
+                            num2 = saveOneDekToOptima(dekNagRow, Sesja, impSesja, sesjaPoKazdymZapisije, rozliczaj);
+                            // A result of 0 is treated as a failure; with a limit set it is
+                            // recorded and also stops the loop below.
+                            if (ile > 0 && num2 == 0 && dsKsiegowosc.bledy != null)
+                            {
+                                dsKsiegowosc.bledy.Add(dekNagRow.DeN_DeNId);
+                                dsKsiegowosc.bledyNumery.Add(dekNagRow.DeN_Dokument + " - " + dekNagRow.DeN_IdentKsieg);
+                            }
+                            // num3 starts at 1, so after the first entry it is 2; with paczka = 10
+                            // the first batch save happens after nine entries.
+                            num3++;
+                            int num4 = num3 % paczka;
+                            if (!sesjaPoKazdymZapisije && (num3 > ile || num4 == 0 || dsKsiegowosc.Przeriwj))
+                            {
+                                Log.LogAdd("Zapisuje sesje zawierającą paczkę dokumentów", 0, "", 0);
+                                try
+                                {
+                                    this.Sesja.Save();                                   
+                                    // num marks the last id covered by a successful save, so a
+                                    // failed save removes only import log rows after it, up to
+                                    // num2.
+                                    num = num2;
+                                }
+                                catch(Exception)
+                                {
+                                    Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (num + 1).ToString() + " do " + num2.ToString(), 0, "", 0);
+                                    new Microsoft.Data.SqlClient.SqlCommand("delete [dbo].[ImpElem] where [ImE_ImpId] = " + impSesja.ToString() + " and ImE_Id >" + num.ToString() + " and  ImE_Id<=" + num2.ToString(), DokumentLibraryCore.Erp.conn).ExecuteScalar();
+                                }
+
+                                try
+                                {
+                                    Log.LogAdd("Uruchamiam GC:", 0, "", 0);
+                                    System.GC.Collect(); System.GC.WaitForPendingFinalizers();
+                                }
+                                catch (Exception ex)
+                                { Log.LogAdd("Bład podczas GC" + ex, 0, "", 0); }
+                               
+                            }
+                            // Stops once the limit is passed, on an abort request, or after a
+                            // failed entry when a limit is set.
+                            if (dsKsiegowosc.Przeriwj || num3 > ile || (ile > 0 && num2 == 0))
+                            {
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        public override void usunVatOptima(int Id)
+        {
+            if (this.Sesja == null && Program.ERP.Login != null)
+            {
+                this.Sesja = Program.ERP.Login.CreateSession();
+            }
+            dynamic rejestryVat = this.Sesja.CreateObject("CDN.RejestryVAT", null);
+            rejestryVat.Delete("VaN_VaNID =" + Id.ToString());
+            this.Sesja.Save();
+        }
+    }
+}
