@@ -69,7 +69,7 @@ namespace optimaEdi
             return Prop(fld, "Value");
         }
 
-        static int LiczbaZPola(object rs, string nazwa, int domyslna)
+        static int LiczbaZPola(object rs, string nazwa, int domyslna = 0)
         {
             try
             {

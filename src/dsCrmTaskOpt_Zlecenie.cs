@@ -85,7 +85,7 @@ namespace optimaEdi
                 {
                     // SetPropR returns an empty string on success. If setting the device object
                     // fails, the device ID is tried instead; the log reports only the last error.
-                    string bladPola = SetPropR(sesja, zlecenie, "SrsUrzadzenie", urzadzenie);
+                    string bladPola = SetPropR(zlecenie, "SrsUrzadzenie", urzadzenie);
                     if (bladPola.Length > 0)
                     {
                         // nie udalo sie wskazac obiektem - sprobuj wskazac przez ID
@@ -93,7 +93,7 @@ namespace optimaEdi
                         try { urzId = (int)urzadzenie.ID; } catch { }
                         if (urzId != 0)
                         {
-                            bladPola = SetPropR(sesja, zlecenie, "SrUId", urzId);
+                            bladPola = SetPropR(zlecenie, "SrUId", urzId);
                         }
                     }
                     if (bladPola.Length > 0)

@@ -1,11 +1,11 @@
-using DokumentLibraryCore.Erp;
+using static DokumentLibraryCore.Erp;
 using System;
 using System.Collections.Generic;
-using DokumentLibraryCore.dsSchematyImportu;
+using static DokumentLibraryCore.dsSchematyImportu;
 
 namespace optimaEdi
 {
-    public class dsDokumentOpt : DokumentLibraryCore.dsDokument
+    public partial class dsDokumentOpt : DokumentLibraryCore.dsDokument
     {
         public override ImportResoult addCRMTask( bool loguj ,List<ImportResoult> list, ImportSchematRow schemat)
         {

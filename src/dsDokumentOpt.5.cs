@@ -7,7 +7,7 @@ namespace optimaEdi
     /// Supplier-record lookup and creation layered over the document base class; the seller fields
     /// used here come from the imported document.
     /// </summary>
-    public class dsDokumentOpt : dsDokument
+    public partial class dsDokumentOpt : dsDokument
     {
         /// <summary>
         /// Lookup order is internal id, then location number, then supplier code, then tax number,

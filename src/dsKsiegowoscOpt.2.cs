@@ -3,7 +3,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using static DokumentLibraryCore.Erp.ERP;
+using static DokumentLibraryCore.Erp;
 using static DokumentLibraryCore.Log;
 
 using DokumentLibraryCore;

@@ -4,9 +4,8 @@ using System;
 
 namespace optimaEdi
 {
-    public class dsKsiegowoscOpt:DokumentLibrary.dsKsiegowosc
+    public partial class dsKsiegowoscOpt:DokumentLibrary.dsKsiegowosc
     {
-        dynamic Sesja;
         public override void usunDekretOptima(int Id)
         {
             // The session is created once and reused for later calls; if Login is null and no

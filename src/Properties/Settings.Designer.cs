@@ -1,4 +1,4 @@
-namespace optimaEdi {
+namespace optimaEdi.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

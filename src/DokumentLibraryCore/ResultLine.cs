@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using Microsoft.Data.SqlClient;
+
+namespace DokumentLibraryCore
+{
+    // ---------------------------------------------------------------- results
+    public class ResultLine
+    {
+        public int SchemaId { get; set; }
+        public string SchemaName { get; set; }
+        public int ObjectId { get; set; }
+        public int ObjectType { get; set; }
+        public string Resoult { get; set; }
+        public int Error { get; set; }
+        public string Info { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using Microsoft.Data.SqlClient;
+
+namespace DokumentLibraryCore
+{
+    // ---------------------------------------------------------------- dsDelegacje
+    public class dsDelegacje : ZbiorTypowany
+    {
+        public virtual dsSchematyImportu.ImportResoult saveDelToErp(dsSchematyImportu.ImportSchematRow schemat, DelegacjeRow dlgRow) { throw new NotImplementedException("#17"); }
+        public class DelegacjeRow : WierszTypowany
+        {
+            internal DelegacjeRow(DataRowBuilder rb) : base(rb) { }
+            public string Kierowca { get => Pole<string>(); set => Ustaw(value); }
+            public DateTime Poczatek { get => Pole<DateTime>(); set => Ustaw(value); }
+            public DateTime Koniec { get => Pole<DateTime>(); set => Ustaw(value); }
+            public decimal Zaliczki { get => Pole<decimal>(); set => Ustaw(value); }
+            public decimal Diety { get => Pole<decimal>(); set => Ustaw(value); }
+            public decimal Noclegi { get => Pole<decimal>(); set => Ustaw(value); }
+        }
+    }
+}

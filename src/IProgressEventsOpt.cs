@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Windows.Forms;
+using Microsoft.Data.SqlClient;
+
+namespace optimaEdi
+{
+    // Implemented by ProgressSinkOpt (Program.3.cs:273). Members below are the public methods
+    // ProgressSinkOpt provides; an empty interface would also compile.
+    public interface IProgressEventsOpt
+    {
+        void WillAction(string wsActionName);
+        void ActionCompleted(string wsActionName);
+        void ActionFailed(string sWhyFailed);
+        void SendMessage(int eAction, string sMessage);
+        void WillActionId(int MsgId, string param);
+        void ActionCompletedId(int MsgId, string param);
+        void ActionFailedId(int MsgId, string param);
+        void SendMessageId(int eAction, int MsgId, string param);
+        int Progress(int iPercentage);
+        void SetOption(int lOption, string sValue);
+    }
+}
