@@ -1,11 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
+using System.Windows.Forms;
 
 namespace DokumentLibraryCore
 {
-    // NS? (DokumentLibrary or DokumentLibraryCore); parameter type of Log.initLog
-    public class PostepOperacji { public PostepOperacji() { } }
+    /// <summary>
+    /// Okno postępu: pokazuje wpisy dziennika w trakcie operacji.
+    /// </summary>
+    public class PostepOperacji : Form
+    {
+        readonly ListBox lista = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
+
+        public PostepOperacji()
+        {
+            Text = "Postęp operacji";
+            Width = 700;
+            Height = 300;
+            Controls.Add(lista);
+        }
+
+        public void Dodaj(string linia)
+        {
+            if (IsDisposed) return;
+            if (InvokeRequired) { BeginInvoke((MethodInvoker)(() => Dodaj(linia))); return; }
+            lista.Items.Add(linia);
+            lista.TopIndex = lista.Items.Count - 1;
+            Application.DoEvents();
+        }
+    }
 }

@@ -1,11 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore
 {
-    // NS? ; type of Erp.PytajOPlik
-    public class PytajOPlik { public PytajOPlik() { } }
+    /// <summary>Pytanie o plik do importu (Erp.PytajOPlik).</summary>
+    public class PytajOPlik { }
 }

@@ -36,6 +36,19 @@ namespace DokumentLibraryCore
         public TRow NowyWiersz() => (TRow)NewRow();
         public void Dodaj(TRow row) => Rows.Add(row);
 
+        /// <summary>
+        /// Dodaje wiersz z wartościami kolumn źródła o tych samych nazwach (bez względu na wielkość liter).
+        /// </summary>
+        public TRow Wczytaj(DataRow zrodlo)
+        {
+            TRow row = NowyWiersz();
+            foreach (DataColumn c in Columns)
+                if (zrodlo.Table.Columns.Contains(c.ColumnName) && zrodlo[c.ColumnName] != DBNull.Value)
+                    row[c] = Convert.ChangeType(zrodlo[c.ColumnName], c.DataType);
+            Rows.Add(row);
+            return row;
+        }
+
         protected override Type GetRowType() => typeof(TRow);
         protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
             => (TRow)Activator.CreateInstance(typeof(TRow), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { builder }, null);

@@ -9,6 +9,8 @@ namespace DokumentLibraryCore
     // ---------------------------------------------------------------- dsAttachment
     public class dsAttachment : ZbiorTypowany
     {
+        public AttachmentsDataTable Attachments { get; } = new AttachmentsDataTable();
+        public class AttachmentsDataTable : TabelaTypowana<AttachmentsRow> { }
         public byte[] GetFileFromDB(string query, int id) { throw new NotImplementedException("#17"); }
         public virtual dsSchematyImportu.ImportResoult saveAttachmentToErp(dsSchematyImportu.ImportSchematRow schemat, AttachmentsRow crow) { throw new NotImplementedException("#17"); }
         public class AttachmentsRow : WierszTypowany

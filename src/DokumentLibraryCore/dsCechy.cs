@@ -9,7 +9,12 @@ namespace DokumentLibraryCore
     // ---------------------------------------------------------------- dsCechy
     public class dsCechy : ZbiorTypowany
     {
-        public virtual dsSchematyImportu.ImportResoult saveCechaToErp(dsSchematyImportu.ImportSchematRow schemat, CechyRow crow) { throw new NotImplementedException("#5"); }
+        public CechyDataTable Cechy { get; } = new CechyDataTable();
+
+        /// <summary>Zapisuje wartość cechy obiektu w ERP (nadpisuje dsCechyOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveCechaToErp(dsSchematyImportu.ImportSchematRow schemat, CechyRow crow) => null;
+
+        public class CechyDataTable : TabelaTypowana<CechyRow> { }
         public class CechyRow : WierszTypowany
         {
             internal CechyRow(DataRowBuilder rb) : base(rb) { }

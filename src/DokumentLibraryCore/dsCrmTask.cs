@@ -11,6 +11,10 @@ namespace DokumentLibraryCore
     {
         public dsCrmTask() { }
         public ElementyDataTable Elementy { get; } = new ElementyDataTable();
+        public TasksDataTable Tasks { get; } = new TasksDataTable();
+        public class TasksDataTable : TabelaTypowana<TasksRow> { }
+        /// <summary>Import zadania z wiersza źródła schematu (wołany przez Erp.uruchomSchemat).</summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo) { throw new NotImplementedException("#11"); }
         public void getTaskElemMsSQLDB(dsSchematyImportu.ImportSchematRow schemat, int taskId) { throw new NotImplementedException("#11"); }
         public virtual dsSchematyImportu.ImportResoult saveToERP(TasksRow task, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#11"); }
 

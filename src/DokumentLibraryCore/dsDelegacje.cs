@@ -9,6 +9,10 @@ namespace DokumentLibraryCore
     // ---------------------------------------------------------------- dsDelegacje
     public class dsDelegacje : ZbiorTypowany
     {
+        public DelegacjeDataTable Delegacje { get; } = new DelegacjeDataTable();
+        public class DelegacjeDataTable : TabelaTypowana<DelegacjeRow> { }
+        /// <summary>Wczytuje delegacje z pliku CSV do tabeli Delegacje.</summary>
+        public DataTable czytajPlik(string plik) { throw new NotImplementedException("#17"); }
         public virtual dsSchematyImportu.ImportResoult saveDelToErp(dsSchematyImportu.ImportSchematRow schemat, DelegacjeRow dlgRow) { throw new NotImplementedException("#17"); }
         public class DelegacjeRow : WierszTypowany
         {

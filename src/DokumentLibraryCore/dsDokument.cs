@@ -40,6 +40,8 @@ namespace DokumentLibraryCore
         public static void PreExecquteQuery(SqlConnection conn, string query) { throw new NotImplementedException("#9"); }
 
         // non-virtual instance methods used
+        /// <summary>Import dokumentu z wiersza źródła schematu (wołany przez Erp.uruchomSchemat); dokForm: pokaż przed zapisem.</summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo, DokumentLibrary.dokForm dokForm) { throw new NotImplementedException("#9"); }
         public void getFromDataBase(SqlConnection conn, int trnId, int priceId, string zaznaczenia, string nagQuery, string elemQuery) { throw new NotImplementedException("#9"); }
         public void savePCMFormat(string fileName, bool markAsExported) { throw new NotImplementedException("#9"); }
         public void importujZodleglejBazy(dsSchematyImportu.ImportSchematRow schemat, bool b1, bool b2, DokumentLibrary.dokForm dokForm, DokumentLibrary.ImportZdalnyForm importForm) { throw new NotImplementedException("#9"); }

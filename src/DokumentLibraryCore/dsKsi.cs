@@ -12,6 +12,12 @@ namespace DokumentLibraryCore
         public dsKsi() { }
         public ElementyDataTable Elementy { get; } = new ElementyDataTable();
         public PlatnosciDataTable Platnosci { get; } = new PlatnosciDataTable();
+        public NaglowkiDataTable Naglowki { get; } = new NaglowkiDataTable();
+        public CashOperationsDataTable CashOperations { get; } = new CashOperationsDataTable();
+        public class NaglowkiDataTable : TabelaTypowana<NaglowkiRow> { }
+        public class CashOperationsDataTable : TabelaTypowana<CashOperationsRow> { }
+        /// <summary>Import zapisu rejestru VAT z wiersza źródła schematu (wołany przez Erp.uruchomSchemat).</summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo) { throw new NotImplementedException("#8"); }
         public void GetNaglowekIngfo(NaglowkiRow row) { throw new NotImplementedException("#8"); }
         public virtual dsSchematyImportu.ImportResoult saveToERP(NaglowkiRow row, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#8"); }
         public virtual dsSchematyImportu.ImportResoult saveCashToERP(CashOperationsRow row, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#8"); }
