@@ -57,6 +57,7 @@ namespace DokumentLibraryCore
         public static ImportSchematRow getSchemat(SchematDomyslny s) => wybierz("Isc_Domyslny = " + (int)s)?[0];
         public static ImportSchematRow getSchemat(SchematDomyslny s, RodzajSchematu r, SqlConnection conn)
             => wybierz("Isc_Domyslny = " + (int)s + " AND Isc_Rodzaj = " + (int)r, conn)?[0];
+        public static ImportSchematRow[] getSchematy() => wybierz("") ?? new ImportSchematRow[0];
         public static ImportSchematRow[] getSchematy(SchematDomyslny s, SqlConnection conn) => wybierz("Isc_Domyslny = " + (int)s, conn);
         public static ImportSchematRow getSchematPlany() => getSchemat(SchematDomyslny.Plany);
         public static ImportSchematRow getSchematDomyslny() => getSchemat(SchematDomyslny.Dokumenty);

@@ -10,6 +10,7 @@ namespace optimaEdi.Tests
         [Fact]
         public void KopiaKonfiguracjiPrzywracaZmienioneUstawienie()
         {
+            OptimaErp.Headless = true;
             string katalog = Path.Combine(Path.GetTempPath(), "optimaEdiKonfig" + System.Guid.NewGuid().ToString("N"));
             Ustawienia.Default.ConfigDirectory = katalog;
             Ustawienia.Default.KntSql = "select 1";
