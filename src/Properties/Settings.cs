@@ -123,28 +123,28 @@ namespace optimaEdi.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("DELETE FROM CDN.KntAtrybuty WHERE KnA_DeAId = @DefAtr AND KnA_PodmiotId = @ObId; INSERT INTO CDN.KntAtrybuty (KnA_DeAId, KnA_PodmiotId, KnA_WartoscTxt) VALUES (@DefAtr, @ObId, @Wartosc)")]
         public string FeaturesCustQuery {
             get { return ((string)(this["FeaturesCustQuery"])); }
             set { this["FeaturesCustQuery"] = value; }
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("DELETE FROM CDN.TwrAtrybuty WHERE TwA_DeAId = @DefAtr AND TwA_TwrId = @ObId; INSERT INTO CDN.TwrAtrybuty (TwA_DeAId, TwA_TwrId, TwA_WartoscTxt) VALUES (@DefAtr, @ObId, @Wartosc)")]
         public string FeaturesItemsQuery {
             get { return ((string)(this["FeaturesItemsQuery"])); }
             set { this["FeaturesItemsQuery"] = value; }
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("DELETE FROM CDN.DokAtrybuty WHERE DAt_DeAId = @DefAtr AND DAt_TrNId = @ObId; INSERT INTO CDN.DokAtrybuty (DAt_DeAId, DAt_TrNId, DAt_WartoscTxt) VALUES (@DefAtr, @ObId, @Wartosc)")]
         public string FeaturesDocQuery {
             get { return ((string)(this["FeaturesDocQuery"])); }
             set { this["FeaturesDocQuery"] = value; }
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("DELETE FROM CDN.CrmAtrybuty WHERE CrA_DeAId = @DefAtr AND CrA_ObiektId = @ObId; INSERT INTO CDN.CrmAtrybuty (CrA_DeAId, CrA_ObiektId, CrA_WartoscTxt) VALUES (@DefAtr, @ObId, @Wartosc)")]
         public string FeaturesCrmQuery {
             get { return ((string)(this["FeaturesCrmQuery"])); }
             set { this["FeaturesCrmQuery"] = value; }
