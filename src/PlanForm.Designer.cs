@@ -142,6 +142,7 @@ namespace optimaEdi
             this.sumujToolStripMenuItem.Name = "sumujToolStripMenuItem";
             this.sumujToolStripMenuItem.Size = new System.Drawing.Size(167, 22);
             this.sumujToolStripMenuItem.Text = "Sumuj";
+            this.sumujToolStripMenuItem.Click += new System.EventHandler(this.sumujToolStripMenuItem_Click);
             // 
             // splitContainer2
             // 

@@ -275,8 +275,38 @@ namespace optimaEdi
             this.wysylkiDGV1.ZnaczKolumne();
         }
 
+        private void sumujToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.cbSumowanie.Checked = !this.cbSumowanie.Checked;
+        }
+
         private void bEksportToExcel_Click(object sender, EventArgs e)
         {
+            using (SaveFileDialog dlg = new SaveFileDialog { Filter = "Plik CSV (Excel)|*.csv", FileName = "Plan.csv" })
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    this.eksportujCsv(dlg.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Zapisuje macierz (wiersz nagłówków dni, potem towar i ilości) jako CSV ze średnikami, który otwiera Excel.
+        /// </summary>
+        public void eksportujCsv(string plik)
+        {
+            var sb = new global::System.Text.StringBuilder("Towar");
+            foreach (DataGridViewColumn c in this.wysylkiDGV1.Columns)
+                sb.Append(';').Append(c.Name);
+            sb.AppendLine();
+            foreach (DataGridViewRow r in this.wysylkiDGV1.Rows)
+            {
+                sb.Append('"').Append(((string)r.HeaderCell.Value).Split('|')[0].Replace("\"", "\"\"")).Append('"');
+                foreach (DataGridViewCell c in r.Cells)
+                    sb.Append(';').Append(c.Value);
+                sb.AppendLine();
+            }
+            global::System.IO.File.WriteAllText(plik, sb.ToString(), global::System.Text.Encoding.UTF8);
+            Log.LogAdd("Plan zapisany do pliku " + plik, 0);
         }
 
         private void label3_Click(object sender, EventArgs e)

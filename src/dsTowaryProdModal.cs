@@ -1,18 +1,42 @@
 using System;
-using System.Collections;
 using System.Data;
-using System.Windows.Forms;
 using Microsoft.Data.SqlClient;
 using DokumentLibraryCore;
 
 namespace optimaEdi
 {
+    /// <summary>
+    /// Towary do wyboru w WybierzTowarModal: produkty z recepturą (Produkty) albo wszystkie towary jako składniki
+    /// (Towary), ze stanami magazynów MG, PR i DR (Drobnica) i ceną nr 1 (zakupu) z bazy ERP.
+    /// </summary>
     public class dsTowaryProdModal : ZbiorTypowany
     {
         public dsTowaryProdModal() { }
         public enum TypListyType { Produkty, Towary }
         public TypListyType TypList;
-        public void GetTowary() { throw new NotImplementedException("#15"); }
+        const string zapytanieTowarow =
+            "select Twr_TwrId as TwrId, Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, " +
+            "ISNULL((select SUM(TwI_Ilosc) from CDN.TwrIlosci join CDN.Magazyny on Mag_MagId = TwI_MagId where TwI_TwrId = Twr_TwrId and Mag_Symbol = 'DR'), 0) as Drobnica, " +
+            "ISNULL((select SUM(TwI_Ilosc) from CDN.TwrIlosci join CDN.Magazyny on Mag_MagId = TwI_MagId where TwI_TwrId = Twr_TwrId and Mag_Symbol = 'MG'), 0) as StanMG, " +
+            "ISNULL((select SUM(TwI_Ilosc) from CDN.TwrIlosci join CDN.Magazyny on Mag_MagId = TwI_MagId where TwI_TwrId = Twr_TwrId and Mag_Symbol = 'PR'), 0) as StanPR, " +
+            "ISNULL((select MAX(TwC_Wartosc) from CDN.TwrCeny where TwC_TwrId = Twr_TwrId and TwC_TwCNumer = 1), 0) as Cena, " +
+            "ISNULL(Twr_Grupa, '') as Grupa, Twr_Typ, Twr_Produkt from CDN.Towary " +
+            "where @Produkty = 0 or EXISTS(select * from CDN.ProdReceptury where PdR_TwrId = Twr_TwrId) order by Twr_Kod";
+
+        /// <summary>Wczytuje listę rodzaju TypList z bazy ERP (Erp.conn).</summary>
+        public void GetTowary()
+        {
+            Towary.Clear();
+            DataTable dane = new DataTable();
+            using (SqlCommand cmd = new SqlCommand(zapytanieTowarow, Erp.conn))
+            {
+                cmd.Parameters.AddWithValue("@Produkty", TypList == TypListyType.Produkty ? 1 : 0);
+                using (SqlDataAdapter da = new SqlDataAdapter(cmd))
+                    da.Fill(dane);
+            }
+            foreach (DataRow r in dane.Rows)
+                Towary.Wczytaj(r);
+        }
         public TowaryDataTable Towary { get; } = new TowaryDataTable();
         public class TowaryRow : WierszTypowany
         {
@@ -30,8 +54,8 @@ namespace optimaEdi
         }
         public class TowaryDataTable : TabelaTypowana<TowaryRow>
         {
-            public TowaryRow NewTowaryRow() => throw new NotImplementedException("#15");
-            public void AddTowaryRow(TowaryRow row) => throw new NotImplementedException("#15");
+            public TowaryRow NewTowaryRow() => NowyWiersz();
+            public void AddTowaryRow(TowaryRow row) => Dodaj(row);
         }
     }
 }
