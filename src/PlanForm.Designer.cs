@@ -471,7 +471,6 @@ namespace optimaEdi
             // 
             this.pozycjePlanuBindingSource.DataMember = "PozycjePlanu";
             this.pozycjePlanuBindingSource.DataSource = this.dsPlanowanie1;
-            this.pozycjePlanuBindingSource.Sort = "Data";
             // 
             // PlanForm
             // 
@@ -501,6 +500,7 @@ namespace optimaEdi
             ((System.ComponentModel.ISupportInitialize)(this.kontrahenciBindingSource)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pozycjePlanuBindingSource)).EndInit();
+            this.pozycjePlanuBindingSource.Sort = "Data";   // po EndInit: Mono nie zna kolumn listy przed EndInit
             this.ResumeLayout(false);
         }
 

@@ -84,6 +84,8 @@ namespace optimaEdi
         private void PlanForm_Load(object sender, global::System.EventArgs e)
         {
             this.wysylkiDGV1.FillUp();
+            // Mono zostawia listy wypełnione po związaniu bez zaznaczenia (-1): pierwszy wiersz = wszystkie.
+            foreach (ComboBox cb in new[] { this.cbOdb, this.cbGrupa, this.cbMag, this.cbGrupProd }) cb.SelectedIndex = cb.Items.Count > 0 ? 0 : -1;
             this.refresh = false;
             this.TopMost = false;
         }
@@ -195,7 +197,7 @@ namespace optimaEdi
         private void comboBox1_SelectedIndexChanged(object sender, global::System.EventArgs e)
         {
             // Index 0 is the "all" entry. It reloads data but adds no KntId clause.
-            if (!this.refresh && this.cbOdb.SelectedIndex >= 0 && this.dsPlanowanie1.KntId != this.cbOdb.SelectedIndex)
+            if (!this.refresh && this.cbOdb.SelectedIndex >= 0 && this.dsPlanowanie1.KntId != (int)this.cbOdb.SelectedValue)
             {
                 // Data is rebuilt with the current values of all four combos before this combo's
                 // clause is swapped.
@@ -247,7 +249,7 @@ namespace optimaEdi
 
         private void cbMag_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!this.refresh && this.cbMag.SelectedIndex >= 0 && this.dsPlanowanie1.MagId != this.cbMag.SelectedIndex)
+            if (!this.refresh && this.cbMag.SelectedIndex >= 0 && this.dsPlanowanie1.MagId != (int)this.cbMag.SelectedValue)
             {
                 this.OdswiezWysylki();
                 usunFiltr(this.CurrFiltrMag, this.pozycjePlanuBindingSource);

@@ -60,10 +60,10 @@ namespace optimaEdi
                 Numer = numer.ToString();
             }
             DataTable elementy = czytaj(conn, przyjecieId,
-                "select TrE_TwrId as TwrId, Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as JM, TrE_Ilosc as Ilosc, 1 as Mnoznik " +
+                "select TrE_TwrId as TwrId, Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as JM, TrE_Ilosc as Ilosc, 1 as IloscSkladnika, 1 as IloscReceptury " +
                 "from CDN.TraElem join CDN.Towary on Twr_TwrId = TrE_TwrId where TrE_TrNId = @Id order by TrE_Lp");
             DataTable zuzycie = czytaj(conn, przyjecieId,
-                "select PdS_TwrId as TwrId, Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as JM, TrE_Ilosc * PdS_Ilosc as Ilosc, PdR_Ilosc as Mnoznik " +
+                "select PdS_TwrId as TwrId, Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as JM, TrE_Ilosc as Ilosc, PdS_Ilosc as IloscSkladnika, PdR_Ilosc as IloscReceptury " +
                 "from CDN.TraElem join CDN.ProdReceptury on PdR_TwrId = TrE_TwrId and PdR_Domyslna = 1 " +
                 "join CDN.ProdSkladniki on PdS_PdRId = PdR_PdRId join CDN.Towary on Twr_TwrId = PdS_TwrId " +
                 "where TrE_TrNId = @Id order by Twr_Kod");
@@ -86,15 +86,15 @@ namespace optimaEdi
             return t;
         }
 
-        /// <summary>Sumuje Ilosc / Mnoznik po towarze, w kolejności pierwszego wystąpienia.</summary>
+        /// <summary>Sumuje Ilosc × IloscSkladnika / IloscReceptury po towarze, w kolejności pierwszego wystąpienia.</summary>
         static void sumuj(DataTable zrodlo, DataTable cel)
         {
             var wiersze = new Dictionary<int, DataRow>();
             foreach (DataRow r in zrodlo.Rows)
             {
                 int twrId = Convert.ToInt32(r["TwrId"]);
-                decimal mnoznik = Convert.ToDecimal(r["Mnoznik"]);
-                decimal ilosc = mnoznik == 0 ? 0 : Convert.ToDecimal(r["Ilosc"]) / mnoznik;
+                decimal receptura = Convert.ToDecimal(r["IloscReceptury"]);
+                decimal ilosc = receptura == 0 ? 0 : Convert.ToDecimal(r["Ilosc"]) * Convert.ToDecimal(r["IloscSkladnika"]) / receptura;
                 if (!wiersze.TryGetValue(twrId, out DataRow w))
                 {
                     w = cel.Rows.Add(r["TwrKod"], r["TwrNazwa"], 0m, r["JM"]);

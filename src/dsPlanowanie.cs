@@ -54,19 +54,15 @@ namespace optimaEdi
             KntGrupa.Clear();
             Magazyny.Clear();
             GrupaProd.Clear();
-            DataTable dane = new DataTable();
             using (SqlCommand cmd = new SqlCommand(zapytaniePlanu, conn))
             {
                 cmd.Parameters.AddWithValue("@Typ", dsSchematyImportu.getSchematPlany().Isc_ImpTyp);
                 cmd.Parameters.AddWithValue("@Od", odDaty.Date);
                 using (SqlDataAdapter da = new SqlDataAdapter(cmd))
-                    da.Fill(dane);
+                    da.Fill(PozycjePlanu);
             }
-            foreach (DataRow r in dane.Rows)
-            {
-                PozycjePlanuRow p = PozycjePlanu.Wczytaj(r);
+            foreach (PozycjePlanuRow p in PozycjePlanu)
                 p.Data = p.Data.Date;
-            }
             Log.LogAdd("Plan: wczytano " + PozycjePlanu.Count + " pozycji od " + odDaty.ToShortDateString(), 0);
 
             Kontrahenci.Dodaj(0, Wszystkie);

@@ -27,15 +27,12 @@ namespace optimaEdi
         public void GetTowary()
         {
             Towary.Clear();
-            DataTable dane = new DataTable();
             using (SqlCommand cmd = new SqlCommand(zapytanieTowarow, Erp.conn))
             {
                 cmd.Parameters.AddWithValue("@Produkty", TypList == TypListyType.Produkty ? 1 : 0);
                 using (SqlDataAdapter da = new SqlDataAdapter(cmd))
-                    da.Fill(dane);
+                    da.Fill(Towary);
             }
-            foreach (DataRow r in dane.Rows)
-                Towary.Wczytaj(r);
         }
         public TowaryDataTable Towary { get; } = new TowaryDataTable();
         public class TowaryRow : WierszTypowany
