@@ -335,11 +335,15 @@ namespace optimaEdi
 
         private void bPW_Click(object sender, EventArgs e)
         {
+            this.refresh = true;   // jak przed Load: handlery list nic nie robią, gdy tabele są wypełniane od nowa
             dsDokumentOpt.importPlany();
             // Reloads plans from today minus PlanDniWstecz days. For example, 14 gives two weeks
             // back.
             this.dsPlanowanie1.getNagFromDataBase(DokumentLibraryCore.Erp.conn, DateTime.Today.AddDays(-optimaEdi.Properties.Settings.Default.PlanDniWstecz));
             this.wysylkiDGV1.FillUp();
+            // Listy wracają na "wszystkie", więc ich filtry listy pozycji też znikają.
+            foreach (ComboBox cb in new[] { this.cbOdb, this.cbGrupa, this.cbMag, this.cbGrupProd }) cb.SelectedIndex = cb.Items.Count > 0 ? 0 : -1;
+            this.pozycjePlanuBindingSource.Filter = this.CurrFiltrCell = this.CurrFiltrOdb = this.CurrFiltrKntGrup = this.CurrFiltrMag = this.CurrFiltrProdGrup = string.Empty;
             // The grid is filled here again, as in Load, so refresh is cleared here too.
             this.refresh = false;
             this.TopMost = false;

@@ -26,9 +26,9 @@ namespace optimaEdi
         {
             foreach (DataTable t in new[] { Produkty, Skladniki })
             {
-                t.Columns.Add("TwrKod", typeof(string));
-                t.Columns.Add("TwrNazwa", typeof(string));
-                t.Columns.Add("Ilosc", typeof(decimal));
+                t.Columns.Add("Kod", typeof(string));
+                t.Columns.Add("Nazwa", typeof(string));
+                t.Columns.Add("Ilość", typeof(decimal));
                 t.Columns.Add("JM", typeof(string));
             }
             InitializeComponent();
@@ -100,7 +100,7 @@ namespace optimaEdi
                     w = cel.Rows.Add(r["TwrKod"], r["TwrNazwa"], 0m, r["JM"]);
                     wiersze[twrId] = w;
                 }
-                w["Ilosc"] = (decimal)w["Ilosc"] + ilosc;
+                w["Ilość"] = (decimal)w["Ilość"] + ilosc;
             }
         }
 
