@@ -1,5 +1,6 @@
 -- Stand-in for the ERP host program's database (not the ERP's own schema): products (ProgID CDN.Towary) and their extra
--- EAN codes, only the columns that the project's code reads or filters on.
+-- EAN codes, stocks per warehouse (TwrIlosci) and prices by number (TwrCeny, 1 = purchase price), only the columns that
+-- the project's code reads or filters on.
 CREATE TABLE CDN.Towary (
     Twr_TwrId INT IDENTITY(1,1) PRIMARY KEY,
     Twr_Kod NVARCHAR(50) NULL,
@@ -7,6 +8,7 @@ CREATE TABLE CDN.Towary (
     Twr_KodDostawcy NVARCHAR(50) NULL,
     Twr_EAN NVARCHAR(40) NULL,
     Twr_JM NVARCHAR(20) NULL,
+    Twr_Grupa NVARCHAR(50) NULL,
     Twr_Typ INT NOT NULL DEFAULT 1,
     Twr_Produkt INT NOT NULL DEFAULT 0
 )
@@ -15,5 +17,19 @@ CREATE TABLE CDN.TwrEan (
     TwE_TwEId INT IDENTITY(1,1) PRIMARY KEY,
     TwE_TwrId INT NOT NULL,
     TwE_EAN NVARCHAR(40) NOT NULL
+)
+GO
+CREATE TABLE CDN.TwrIlosci (
+    TwI_TwIId INT IDENTITY(1,1) PRIMARY KEY,
+    TwI_TwrId INT NOT NULL,
+    TwI_MagId INT NOT NULL,
+    TwI_Ilosc DECIMAL(15,4) NOT NULL DEFAULT 0
+)
+GO
+CREATE TABLE CDN.TwrCeny (
+    TwC_TwCId INT IDENTITY(1,1) PRIMARY KEY,
+    TwC_TwrId INT NOT NULL,
+    TwC_TwCNumer INT NOT NULL,
+    TwC_Wartosc DECIMAL(15,4) NOT NULL DEFAULT 0
 )
 GO
