@@ -36,6 +36,7 @@ namespace optimaEdi.Properties
             Configuration plik = Plik();
             foreach (SettingsPropertyValue w in collection)
             {
+                if (!w.IsDirty && !w.Deserialized) continue;
                 plik.AppSettings.Settings.Remove(w.Name);
                 plik.AppSettings.Settings.Add(w.Name, (string)w.SerializedValue);
             }

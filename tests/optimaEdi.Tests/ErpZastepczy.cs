@@ -44,3 +44,20 @@ namespace optimaEdi.Tests
     [CollectionDefinition(ErpZastepczy.Kolekcja)]
     public class ErpZastepczyKolekcja { }
 }
+
+namespace optimaEdi.Tests
+{
+    static class UstawieniaTestow
+    {
+        /// <summary>Ustawienia użytkownika (user.config) testów w osobnym katalogu, nie w katalogu domowym.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Inicjuj()
+            => Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "optimaEdiTesty" + Guid.NewGuid().ToString("N")));
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute { }
+}

@@ -23,6 +23,9 @@ namespace optimaEdi.Tests
             Program.restoreConfig();
 
             Assert.Equal("select 1", Ustawienia.Default.KntSql);
+            Ustawienia.Default.ConfigDirectory = "";
+            Ustawienia.Default.KntSql = "";
+            Ustawienia.Default.Save();
         }
     }
 }

@@ -38,7 +38,8 @@ namespace optimaEdi.Tests
             Skalar(Erp.conn, "INSERT INTO cdn.RptZaznaczenia2 VALUES ('g1', 11), ('g1', 12), ('g2', 13)");
             var pobierz = typeof(OperacjeStarter).GetMethod("PobierzIdZlecen", BindingFlags.NonPublic | BindingFlags.Static);
 
-            Assert.Equal(new List<int> { 11, 12 }, (List<int>)pobierz.Invoke(null, new object[] { 0, "g1" }));
+            try { Assert.Equal(new List<int> { 11, 12 }, (List<int>)pobierz.Invoke(null, new object[] { 0, "g1" })); }
+            finally { Erp.conn.Close(); Erp.conn = null; }
         }
 
         [Fact]
