@@ -52,10 +52,10 @@ namespace optimaEdi
                 dynamic sesja = EnsureSesja();
 
                 // definicja zlecenia
-                dynamic srsDef = sesja.DataDefinition.CreateObject("CDN.SrsZlecenia", null);
+                dynamic srsDef = sesja.CreateObject("CDN.SrsZlecenia", null);
                 zlecenie = srsDef.AddNew(null);
 
-                UstawDefinicjeZlecenia(zlecenie, sesja, task, schemat);
+                UstawDefinicjeZlecenia(sesja, zlecenie, task, schemat);
                 UstawNumerZlecenia(zlecenie, task);
 
                 dynamic kontrahent = GetKontrahent(sesja, task);

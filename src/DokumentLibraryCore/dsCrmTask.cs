@@ -7,16 +7,58 @@ using Microsoft.Data.SqlClient;
 namespace DokumentLibraryCore
 {
     // ---------------------------------------------------------------- dsCrmTask (base of optimaEdi.dsCrmTaskOpt)
-    public class dsCrmTask : ZbiorTypowany
+    public abstract class dsCrmTask : ZbiorTypowany
     {
-        public dsCrmTask() { }
+        protected dsCrmTask() { }
         public ElementyDataTable Elementy { get; } = new ElementyDataTable();
         public TasksDataTable Tasks { get; } = new TasksDataTable();
         public class TasksDataTable : TabelaTypowana<TasksRow> { }
-        /// <summary>Import zadania z wiersza źródła schematu (wołany przez Erp.uruchomSchemat).</summary>
-        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo) { throw new NotImplementedException("#11"); }
-        public void getTaskElemMsSQLDB(dsSchematyImportu.ImportSchematRow schemat, int taskId) { throw new NotImplementedException("#11"); }
-        public virtual dsSchematyImportu.ImportResoult saveToERP(TasksRow task, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#11"); }
+        /// <summary>
+        /// Import zadania z wiersza źródła schematu (wołany przez Erp.uruchomSchemat): wiersz do Tasks, zapis w ERP
+        /// (saveToERP), a po sukcesie w dbo.ApiCrmTasks bazy integracyjnej ErpId i SyncInfo = "Optima: " + numer.
+        /// </summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo)
+        {
+            Tasks.Clear();
+            // kolumna opcjonalna (bez właściwości), czytana przez ((DataRow)task)["DeviceErpId"]
+            if (zrodlo.Table.Columns.Contains("DeviceErpId") && !Tasks.Columns.Contains("DeviceErpId"))
+                Tasks.Columns.Add("DeviceErpId", typeof(int));
+            TasksRow task = Tasks.Wczytaj(zrodlo);
+            dsSchematyImportu.ImportResoult wynik = saveToERP(task, schemat);
+            if (wynik != null && wynik.ErrStatus == 0 && wynik.Id != 0)
+            {
+                using (var cmd = new SqlCommand("UPDATE dbo.ApiCrmTasks SET ErpId = @ErpId, SyncInfo = @SyncInfo WHERE Id = @Id", Erp.remoteConn ?? Erp.conn))
+                {
+                    cmd.Parameters.AddWithValue("@ErpId", wynik.Id);
+                    cmd.Parameters.AddWithValue("@SyncInfo", "Optima: " + wynik.Numer);
+                    cmd.Parameters.AddWithValue("@Id", task.Id);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            return wynik;
+        }
+
+        /// <summary>
+        /// Elementy zadania taskId z bazy integracyjnej: Isc_ImpElemQuery + " where " + Isc_ImpElemCond z parametrem
+        /// @Id = taskId (kolumny Name, Quantity, FieldName); zastępują poprzednią zawartość Elementy.
+        /// </summary>
+        public void getTaskElemMsSQLDB(dsSchematyImportu.ImportSchematRow schemat, int taskId)
+        {
+            Elementy.Clear();
+            if (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery)) return;
+            string sql = schemat.Isc_ImpElemQuery
+                + (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemCond) ? "" : " where " + schemat.Isc_ImpElemCond);
+            var tabela = new DataTable();
+            using (var da = new SqlDataAdapter(sql, Erp.remoteConn ?? Erp.conn))
+            {
+                da.SelectCommand.Parameters.AddWithValue("@Id", taskId);
+                da.Fill(tabela);
+            }
+            foreach (DataRow r in tabela.Rows) Elementy.Wczytaj(r);
+        }
+
+        /// <summary>Zapis zadania w ERP; wynik z Id != 0 = sukces, null albo ErrStatus != 0 = błąd.</summary>
+        public abstract dsSchematyImportu.ImportResoult saveToERP(TasksRow task, dsSchematyImportu.ImportSchematRow schemat);
 
         public class TasksRow : WierszTypowany
         {

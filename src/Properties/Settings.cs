@@ -205,5 +205,12 @@ namespace optimaEdi.Properties {
             get { return ((int)(this["ZamowieniaKorektySchemat"])); }
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8025/sms")]
+        public string SmsBramkaUrl {
+            get { return ((string)(this["SmsBramkaUrl"])); }
+            set { this["SmsBramkaUrl"] = value; }
+        }
     }
 }
