@@ -46,6 +46,23 @@ namespace ErpHost
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
                 "Lp=TrE_Lp, TowarID=TrE_TwrId, Ilosc=TrE_Ilosc, CenaT=TrE_Cena")
                 { Klasa = typeof(ElementHaMag) },
+            new Definicja("CDN.SrsZlecenia", "CDN.SrsZlecenia", "SrZ_SrZId",
+                "NumerNr=SrZ_NumerNr, NumerPelny=SrZ_NumerPelny, DefinicjaDokumentu=SrZ_DDfId, PodmiotId=SrZ_PodmiotId, " +
+                "Podmiot=SrZ_PodmiotId, PodmiotTyp=SrZ_PodmiotTyp, DataDok=SrZ_DataDok, Opis=SrZ_Opis, SrUId=SrZ_SrUId, " +
+                "SrsUrzadzenie=SrZ_SrUId, MagId=SrZ_MagId",
+                kolekcje: "Czynnosci=CDN.SrsZlecenia.Czynnosci:SrY_SrZId, Czesci=CDN.SrsZlecenia.Czesci:SrC_SrZId", numeracja: "SRS")
+                { Klasa = typeof(SrsZlecenie) },
+            new Definicja("CDN.SrsZlecenia.Czynnosci", "CDN.SrsCzynnosci", "SrY_SrYId", "TwrId=SrY_TwrId, Ilosc=SrY_Ilosc"),
+            new Definicja("CDN.SrsZlecenia.Czesci", "CDN.SrsCzesci", "SrC_SrCId",
+                "TwrId=SrC_TwrId, TwrKod=SrC_TwrKod, Ilosc=SrC_Ilosc, IloscPobierana=SrC_IloscPobierana, MagId=SrC_MagId, " +
+                "Fakturowac=SrC_Fakturowac, Status=SrC_Status") { Klasa = typeof(CzescSrs) },
+            new Definicja("CDN.SrsUrzadzenia", "CDN.SrsUrzadzenia", "SrU_SrUId", "Kod=SrU_Kod, Nazwa=SrU_Nazwa"),
+            new Definicja("CDN.KONTAKTY", "CDN.Kontakty", "Kon_KonId",
+                "NumerPelny=Kon_NumerPelny, Podmiot=Kon_PodmiotId, Opis=Kon_Opis, OpiekunId=Kon_OpiekunId, Zadanie=Kon_Zadanie, " +
+                "Przypomnienie=Kon_Przypomnienie", numeracja: "CRM"),
+            new Definicja("CDN.SrsFaktura") { Klasa = typeof(SrsFaktura) },
+            new Definicja("CDN.TraElemRelacje", "CDN.TraElemRelacje", "TER_TERId",
+                "ParentTyp=TER_ParentTyp, ParentId=TER_ParentId, ChildTyp=TER_ChildTyp, ChildId=TER_ChildId, Flaga=TER_Flaga"),
             new Definicja("CDNKonfig.Konfiguracja"),
         };
 

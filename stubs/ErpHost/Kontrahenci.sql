@@ -9,6 +9,7 @@ CREATE TABLE CDN.Kontrahenci (
     Knt_GLN NVARCHAR(20) NULL,
     Knt_EMail NVARCHAR(255) NULL,
     Knt_Miasto NVARCHAR(50) NULL,
+    Knt_Telefon NVARCHAR(30) NULL,
     Knt_Nieaktywny INT NOT NULL DEFAULT 0
 )
 GO
