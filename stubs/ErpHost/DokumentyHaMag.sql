@@ -1,5 +1,5 @@
 -- Stand-in for the ERP host program's database (not the ERP's own schema): document definitions (ProgID
--- CDN.DefinicjeDokumentow; DDf_Klasa = document type as the code uses it: 302 FS, 304 RW, 308 RO, 312 MM, 900 service order), trade and
+-- CDN.DefinicjeDokumentow; DDf_Klasa = document type as the code uses it: 302 FS, 304 RW, 308 RO, 312 MM), trade and
 -- warehouse documents (ProgID CDN.DokumentyHaMag: header CDN.TraNag, elements CDN.TraElem), only the columns that the
 -- project's code reads or filters on. A new document stays in the buffer (TrN_Bufor = 1) until it is approved.
 CREATE TABLE CDN.DefinicjeDokumentow (
@@ -13,6 +13,7 @@ INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('RW', 'Rozchód wewnętrzny', 304)
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('RO', 'Rezerwacja odbiorcy', 308)
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('MM', 'Przesunięcie międzymagazynowe', 312)
+-- service order definition (class 900)
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('ZS', 'Zlecenie serwisowe', 900)
 GO
 CREATE TABLE CDN.TraNag (

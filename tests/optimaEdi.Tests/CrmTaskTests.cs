@@ -15,11 +15,8 @@ namespace optimaEdi.Tests
     [Collection(ErpZastepczy.Kolekcja)]
     public class CrmTaskTests : IClassFixture<ErpZastepczy>
     {
-        readonly ErpZastepczy erp;
-
         public CrmTaskTests(ErpZastepczy erp)
         {
-            this.erp = erp;
             OptimaErp.Headless = true;
             Program.ERP.PolaczSql();
             if (Convert.ToInt32(Sql("SELECT COUNT(*) FROM dbo.ImportSchematy WHERE Isc_Id = 17")) == 0)
@@ -69,8 +66,8 @@ namespace optimaEdi.Tests
             int srz = Zlecenie(1);
             Assert.NotEqual(0, srz);
             Assert.Equal("Optima: ZS/101/SERW", Sql("SELECT SyncInfo FROM dbo.ApiCrmTasks WHERE Id = 1"));
-            Assert.Equal("1|1|1|ZS", string.Join("|", Sql("SELECT SrZ_PodmiotId || '|' || SrZ_PodmiotTyp || '|' || SrZ_SrUId || '|' || d.DDf_Symbol "
-                + "FROM CDN.SrsZlecenia z JOIN CDN.DefinicjeDokumentow d ON d.DDf_DDfID = z.SrZ_DDfId WHERE SrZ_SrZId = @p0", srz)));
+            Assert.Equal("1|1|1|ZS", Sql("SELECT SrZ_PodmiotId || '|' || SrZ_PodmiotTyp || '|' || SrZ_SrUId || '|' || d.DDf_Symbol "
+                + "FROM CDN.SrsZlecenia z JOIN CDN.DefinicjeDokumentow d ON d.DDf_DDfID = z.SrZ_DDfId WHERE SrZ_SrZId = @p0", srz));
             Assert.Contains("[Zadaniowka #1]", (string)Sql("SELECT SrZ_Opis FROM CDN.SrsZlecenia WHERE SrZ_SrZId = @p0", srz));
             Assert.Equal(1, Convert.ToInt32(Sql("SELECT COUNT(*) FROM CDN.SrsCzynnosci WHERE SrY_SrZId = @p0", srz)));
             Assert.Equal("FILTR", Sql("SELECT SrC_TwrKod FROM CDN.SrsCzesci WHERE SrC_SrZId = @p0", srz));
@@ -194,30 +191,19 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
-        public void SmsPotwierdzeniaIGotowosciDoKlientaZlecenia()
+        public void SmsPotwierdzeniaIGotowosciTylkoDoKlientaZTelefonem()
         {
             Zadanie(8, "ZS");
-            int srz = Importuj(8);
-            bool przyjete = false, gotowe = false;
+            Zadanie(10, "ZS", klient: 2);
+            int srz = Importuj(8), bezTelefonu = Importuj(10);
+            var wyslane = new List<bool>();
 
-            var odebrane = Sms(() => { przyjete = OperacjeStarter.WyslijSms(srz, true); gotowe = OperacjeStarter.WyslijSms(srz, false); });
+            var odebrane = Sms(() => wyslane.AddRange(new[] { OperacjeStarter.WyslijSms(srz, true),
+                OperacjeStarter.WyslijSms(srz, false), OperacjeStarter.WyslijSms(bezTelefonu, true) }));
 
-            Assert.True(przyjete && gotowe);
+            Assert.Equal(new[] { true, true, false }, wyslane);
             Assert.Equal(new[] { "to=600100200&text=Przyjelismy zlecenie serwisowe ZS/108/SERW. Dziekujemy.",
                 "to=600100200&text=Zlecenie serwisowe ZS/108/SERW jest gotowe do odbioru." }, odebrane);
-        }
-
-        [Fact]
-        public void SmsDoKlientaBezTelefonuNieJestWysylany()
-        {
-            Zadanie(10, "ZS", klient: 2);
-            int srz = Importuj(10);
-            bool wyslano = true;
-
-            var odebrane = Sms(() => wyslano = OperacjeStarter.WyslijSms(srz, true));
-
-            Assert.False(wyslano);
-            Assert.Empty(odebrane);
         }
     }
 }
