@@ -89,6 +89,7 @@ namespace ErpHost
             var dokumenty = (KolekcjaErp)Sesja.CreateObject("CDN.DokumentyHaMag", null);
             dynamic dok = dokumenty.AddNew(null);
             dok.TypDokumentu = typDokumentu;
+            dok.Numerator.DefinicjaDokumentu = Sesja.CreateObject("CDN.DefinicjeDokumentow", "DDf_Klasa=" + typDokumentu);
             dok.ZlecenieId = zlecenieId;
             foreach (ObiektErp czesc in czesci)
             {
