@@ -145,7 +145,7 @@ namespace optimaEdi
                 Log.LogAdd("Wystąpił błąd podczas dodawania rejestru " + e);
                 // After a failure the session is thrown away and finalizers are run so the next
                 // call starts with a fresh login.
-                Sesja.Dispose();
+                Sesja?.Dispose();
                 Sesja = null;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();

@@ -49,7 +49,7 @@ namespace optimaEdi
                     string szukajDuplikatu = @" select count(*) from CDN.VatNag where VaN_PodID = @PodID and VaN_Dokument = @Dokument";
                     Console.WriteLine("Szukam Duplikatów.1: " + szukajDuplikatu);
                     var command = new Microsoft.Data.SqlClient.SqlCommand(szukajDuplikatu, Erp.conn);
-                    command.Parameters.AddWithValue("@PodID", (object)getKnt.ID);
+                    command.Parameters.AddWithValue("@PodID", getKnt == null ? 0 : (object)getKnt.ID);
                     command.Parameters.AddWithValue("@Dokument", row.VaN_Dokument.Trim());
                     try
                     {
@@ -79,7 +79,7 @@ namespace optimaEdi
                 rejestr.Podmiot = getKnt;
 
                 rejestr.Rejestr = row.VaN_Rejestr;
-                Console.WriteLine("Rejestr ustawiony: " + rejestr.Rejestr + " kontrahent: " + getKnt.Nazwa1);
+                Console.WriteLine("Rejestr ustawiony: " + rejestr.Rejestr + " kontrahent: " + getKnt?.Nazwa1);
 
                 DateTime dataRozl = DateTime.MinValue;
                 if (row.VaN_DeklRokMies != 0)
@@ -194,7 +194,7 @@ namespace optimaEdi
                 Log.LogAdd("Wystąpił błąd podczas dodawania rejestru " + E);
                 // After any failure the session is discarded so a half-built entry is not saved by
                 // a later call. ID and number stay 0 and "".
-                Sesja.Dispose();
+                Sesja?.Dispose();
                 Sesja = null;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();

@@ -16,15 +16,67 @@ namespace DokumentLibraryCore
         public CashOperationsDataTable CashOperations { get; } = new CashOperationsDataTable();
         public class NaglowkiDataTable : TabelaTypowana<NaglowkiRow> { }
         public class CashOperationsDataTable : TabelaTypowana<CashOperationsRow> { }
-        /// <summary>Import zapisu rejestru VAT z wiersza źródła schematu (wołany przez Erp.uruchomSchemat).</summary>
-        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo) { throw new NotImplementedException("#8"); }
-        public void GetNaglowekIngfo(NaglowkiRow row) { throw new NotImplementedException("#8"); }
-        public virtual dsSchematyImportu.ImportResoult saveToERP(NaglowkiRow row, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#8"); }
-        public virtual dsSchematyImportu.ImportResoult saveCashToERP(CashOperationsRow row, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#8"); }
+        // Schemat i wiersz źródła zapisu rejestru VAT importowanego teraz (dla GetNaglowekIngfo).
+        dsSchematyImportu.ImportSchematRow schematVat;
+        DataRow zrodloVat;
+
+        /// <summary>
+        /// Import zapisu rejestru VAT z wiersza źródła schematu (wołany przez Erp.uruchomSchemat): nagłówek z kolumn
+        /// o nazwach pól NaglowkiRow, elementy i płatność dobiera GetNaglowekIngfo, zapis saveToERP.
+        /// Id 0 (zapis nieudany) zwraca jako błąd.
+        /// </summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo)
+        {
+            schematVat = schemat;
+            zrodloVat = zrodlo;
+            Naglowki.Clear();
+            NaglowkiRow row = Naglowki.Wczytaj(zrodlo);
+            dsSchematyImportu.ImportResoult wynik = saveToERP(row, schemat);
+            if (wynik != null && wynik.Id == 0 && wynik.ErrStatus == 0)
+            {
+                wynik.ErrStatus = 1;
+                wynik.ErrMsg = "Nie zapisano zapisu rejestru VAT " + row.VaN_Dokument;
+            }
+            return wynik;
+        }
+
+        /// <summary>
+        /// Wypełnia Elementy i Platnosci zapisu: elementy zapytaniem schematu Isc_ImpElemQuery (+ " where " +
+        /// Isc_ImpElemCond, parametr @Id = Id nagłówka) na bazie integracyjnej, płatność z kolumn Sposob i Termin
+        /// wiersza źródła nagłówka.
+        /// </summary>
+        public void GetNaglowekIngfo(NaglowkiRow row)
+        {
+            Elementy.Clear();
+            Platnosci.Clear();
+            if (zrodloVat != null && zrodloVat.Table.Columns.Contains("Sposob") && zrodloVat["Sposob"] != DBNull.Value)
+                Platnosci.Wczytaj(zrodloVat);
+            if (schematVat == null || string.IsNullOrWhiteSpace(schematVat.Isc_ImpElemQuery)) return;
+            string sql = schematVat.Isc_ImpElemQuery
+                + (string.IsNullOrWhiteSpace(schematVat.Isc_ImpElemCond) ? "" : " where " + schematVat.Isc_ImpElemCond);
+            var tabela = new DataTable();
+            using (var cmd = new SqlCommand(sql, Erp.remoteConn ?? Erp.conn))
+            {
+                cmd.Parameters.AddWithValue("@Id", row.Id);
+                using (var da = new SqlDataAdapter(cmd))
+                    da.Fill(tabela);
+            }
+            foreach (DataRow e in tabela.Rows) Elementy.Wczytaj(e);
+            Log.LogAdd("Zapis " + row.VaN_Dokument + ": elementów " + Elementy.Count + ", płatności " + Platnosci.Count, 3);
+        }
+
+        /// <summary>Zapis rejestru VAT w ERP (w optimaEdi.dsKsiOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveToERP(NaglowkiRow row, dsSchematyImportu.ImportSchematRow schemat)
+            => throw new NotSupportedException("Zapis rejestru VAT ma klasa pochodna (dsKsiOpt)");
+
+        /// <summary>Zapis operacji kasowej w ERP (w optimaEdi.dsKsiOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveCashToERP(CashOperationsRow row, dsSchematyImportu.ImportSchematRow schemat)
+            => throw new NotSupportedException("Zapis operacji kasowej ma klasa pochodna (dsKsiOpt)");
 
         public class NaglowkiRow : WierszTypowany
         {
             internal NaglowkiRow(DataRowBuilder rb) : base(rb) { }
+            public int Id { get => Pole<int>(); set => Ustaw(value); }
             public string VaN_Dokument { get => Pole<string>(); set => Ustaw(value); }
             public int VaN_Typ { get => Pole<int>(); set => Ustaw(value); }
             public string VaN_Rejestr { get => Pole<string>(); set => Ustaw(value); }
