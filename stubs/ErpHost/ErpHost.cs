@@ -30,7 +30,7 @@ namespace ErpHost
         {
             new Definicja("CDN.Kontrahenci", "CDN.Kontrahenci", "Knt_KntId",
                 "Akronim=Knt_Kod, Nazwa1=Knt_Nazwa1, NIP=Knt_NIP, NipE=Knt_NipE, GLN=Knt_GLN, Email=Knt_EMail, " +
-                "Nieaktywny=Knt_Nieaktywny, Adres.Miasto=Knt_Miasto", podobiekty: "Adres"),
+                "Nieaktywny=Knt_Nieaktywny, Adres.Miasto=Knt_Miasto", podobiekty: "Adres") { Klasa = typeof(Kontrahent) },
             new Definicja("CDN.Towary", "CDN.Towary", "Twr_TwrId",
                 "Kod=Twr_Kod, Nazwa=Twr_Nazwa, KodDostawcy=Twr_KodDostawcy, EAN=Twr_EAN, Typ=Twr_Typ, Produkt=Twr_Produkt, JM=Twr_JM"),
             new Definicja("CDN.Magazyny", "CDN.Magazyny", "Mag_MagId", "Symbol=Mag_Symbol, Nazwa=Mag_Nazwa, Typ=Mag_Typ"),
@@ -46,6 +46,21 @@ namespace ErpHost
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
                 "Lp=TrE_Lp, TowarID=TrE_TwrId, Ilosc=TrE_Ilosc, CenaT=TrE_Cena")
                 { Klasa = typeof(ElementHaMag) },
+            new Definicja("CDN.FormyPlatnosci", "CDN.FormyPlatnosci", "FPl_FPlId", "Nazwa=FPl_Nazwa"),
+            new Definicja("CDN.Waluty", "CDN.Waluty", "WNa_WNaID", "Symbol=WNa_Symbol"),
+            new Definicja("CDN.RejestryVAT", "CDN.VatNag", "VaN_VaNID",
+                "Typ=VaN_Typ, Rejestr=VaN_Rejestr, Dokument=VaN_Dokument, NumerPelny=VaN_IdentKsieg, Podmiot=VaN_PodID, " +
+                "DataWys=VaN_DataWys, DataZap=VaN_DataZap, DataOpe=VaN_DataOpe, DeklRokMies=VaN_DeklRokMies, " +
+                "FormaPlatnosci=VaN_FPlId, Termin=VaN_Termin",
+                kolekcje: "Elementy=CDN.RejestryVAT.Elementy:VaT_VaNID", numeracja: "VAT"),
+            new Definicja("CDN.RejestryVAT.Elementy", "CDN.VatTab", "VaT_VaTID",
+                "Stawka=VaT_Stawka, Flaga=VaT_Flaga, Netto=VaT_Netto, VAT=VaT_VAT, RodzajZakupu=VaT_RodzajZakupu, Odliczenia=VaT_Odliczenia"),
+            new Definicja("CDN.Rachunki", "CDN.BnkRachunki", "BRa_BRaID", "Symbol=BRa_Symbol"),
+            new Definicja("CDN.RaportyKB", "CDN.BnkRaporty", "BRp_BRpID",
+                "Rachunek=BRp_BRaID, NumerPelny=BRp_NumerPelny, DataOtw=BRp_DataDok, DataZam=BRp_DataZam", numeracja: "RKB"),
+            new Definicja("CDN.ZapisyKB", "CDN.BnkZapisy", "BZp_BZpID",
+                "RaportKB=BZp_BRpID, Rachunek=BZp_BRaID, DefinicjaDokumentu=BZp_DDfId, Podmiot=BZp_PodmiotID, NumerPelny=BZp_NumerPelny, " +
+                "NumerObcy=BZp_NumerObcy, DataDok=BZp_DataDok, Kwota=BZp_Kwota, Opis=BZp_Opis, Rozliczono=BZp_Rozliczono", numeracja: "KB"),
             new Definicja("CDNKonfig.Konfiguracja"),
         };
 
