@@ -47,15 +47,15 @@ namespace ErpHost
                 "Lp=TrE_Lp, TowarID=TrE_TwrId, Ilosc=TrE_Ilosc, CenaT=TrE_Cena")
                 { Klasa = typeof(ElementHaMag) },
             new Definicja("CDN.FormyPlatnosci", "CDN.FormyPlatnosci", "FPl_FPlId", "Nazwa=FPl_Nazwa"),
-            new Definicja("CDN.Waluty", "CDN.Waluty", "WNa_WNaID", "Symbol=WNa_Symbol"),
+            new Definicja("CDN.Waluty", "CDN.WalNazwy", "WNa_WNaId", "Symbol=WNa_Symbol"),
             new Definicja("CDN.RejestryVAT", "CDN.VatNag", "VaN_VaNID",
-                "Typ=VaN_Typ, Rejestr=VaN_Rejestr, Dokument=VaN_Dokument, NumerPelny=VaN_IdentKsieg, Podmiot=VaN_PodID, " +
+                "Typ=VaN_Typ, Rejestr=VaN_Rejestr, Dokument=VaN_Dokument, NumerPelny=VaN_NumerPelny, Podmiot=VaN_PodID, " +
                 "DataWys=VaN_DataWys, DataZap=VaN_DataZap, DataOpe=VaN_DataOpe, DeklRokMies=VaN_DeklRokMies, " +
                 "FormaPlatnosci=VaN_FPlId, Termin=VaN_Termin",
                 kolekcje: "Elementy=CDN.RejestryVAT.Elementy:VaT_VaNID", numeracja: "VAT"),
             new Definicja("CDN.RejestryVAT.Elementy", "CDN.VatTab", "VaT_VaTID",
                 "Stawka=VaT_Stawka, Flaga=VaT_Flaga, Netto=VaT_Netto, VAT=VaT_VAT, RodzajZakupu=VaT_RodzajZakupu, Odliczenia=VaT_Odliczenia"),
-            new Definicja("CDN.Rachunki", "CDN.BnkRachunki", "BRa_BRaID", "Symbol=BRa_Symbol"),
+            new Definicja("CDN.Rachunki", "CDN.BnkRachunki", "BRa_BRaID", "Symbol=BRa_Symbol, Akronim=BRa_Akronim"),
             new Definicja("CDN.RaportyKB", "CDN.BnkRaporty", "BRp_BRpID",
                 "Rachunek=BRp_BRaID, NumerPelny=BRp_NumerPelny, DataOtw=BRp_DataDok, DataZam=BRp_DataZam", numeracja: "RKB"),
             new Definicja("CDN.ZapisyKB", "CDN.BnkZapisy", "BZp_BZpID",

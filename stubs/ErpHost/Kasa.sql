@@ -7,10 +7,11 @@ INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('
 GO
 CREATE TABLE CDN.BnkRachunki (
     BRa_BRaID INT IDENTITY(1,1) PRIMARY KEY,
-    BRa_Symbol NVARCHAR(20) NOT NULL
+    BRa_Symbol NVARCHAR(20) NOT NULL,
+    BRa_Akronim NVARCHAR(20) NOT NULL
 )
 GO
-INSERT INTO CDN.BnkRachunki (BRa_Symbol) VALUES ('KASA')
+INSERT INTO CDN.BnkRachunki (BRa_Symbol, BRa_Akronim) VALUES ('KASA', 'KASA')
 GO
 CREATE TABLE CDN.BnkRaporty (
     BRp_BRpID INT IDENTITY(1,1) PRIMARY KEY,

@@ -1,5 +1,5 @@
 -- Stand-in for the ERP host program's database (not the ERP's own schema): payment forms (ProgID CDN.FormyPlatnosci),
--- currencies (CDN.Waluty), VAT register entries (ProgID CDN.RejestryVAT: header CDN.VatNag, elements CDN.VatTab), only
+-- currencies (CDN.Waluty, CDN.WalNazwy), VAT register entries (ProgID CDN.RejestryVAT: header CDN.VatNag, elements CDN.VatTab), only
 -- the columns that the project's code reads or filters on, and those that show what an import stored.
 CREATE TABLE CDN.FormyPlatnosci (
     FPl_FPlId INT IDENTITY(1,1) PRIMARY KEY,
@@ -9,20 +9,20 @@ GO
 INSERT INTO CDN.FormyPlatnosci (FPl_Nazwa) VALUES ('gotówka')
 INSERT INTO CDN.FormyPlatnosci (FPl_Nazwa) VALUES ('przelew')
 GO
-CREATE TABLE CDN.Waluty (
-    WNa_WNaID INT IDENTITY(1,1) PRIMARY KEY,
+CREATE TABLE CDN.WalNazwy (
+    WNa_WNaId INT IDENTITY(1,1) PRIMARY KEY,
     WNa_Symbol NVARCHAR(3) NOT NULL
 )
 GO
-INSERT INTO CDN.Waluty (WNa_Symbol) VALUES ('PLN')
-INSERT INTO CDN.Waluty (WNa_Symbol) VALUES ('EUR')
+INSERT INTO CDN.WalNazwy (WNa_Symbol) VALUES ('PLN')
+INSERT INTO CDN.WalNazwy (WNa_Symbol) VALUES ('EUR')
 GO
 CREATE TABLE CDN.VatNag (
     VaN_VaNID INT IDENTITY(1,1) PRIMARY KEY,
     VaN_Typ INT NOT NULL DEFAULT 1,
     VaN_Rejestr NVARCHAR(20) NULL,
     VaN_Dokument NVARCHAR(60) NULL,
-    VaN_IdentKsieg NVARCHAR(60) NULL,
+    VaN_NumerPelny NVARCHAR(60) NULL,
     VaN_PodID INT NULL,
     VaN_DataWys DATETIME NULL,
     VaN_DataZap DATETIME NULL,

@@ -52,7 +52,7 @@ namespace optimaEdi.Tests
                 Assert.Equal(Liczba("select Knt_KntId from CDN.Kontrahenci where Knt_Kod = '113-000-00-02'"),
                     Liczba("select VaN_PodID from CDN.VatNag where VaN_Dokument = 'FZ/1'"));
                 Assert.Equal(1, Liczba("select VaN_PodID from CDN.VatNag where VaN_Dokument = 'FZ/2'"));
-                Assert.Equal(new DateTime(2026, 3, 16), Sql("select VaN_Termin from CDN.VatNag where VaN_Dokument = 'FZ/1' and VaN_FPlId = 2 and VaN_DeklRokMies = 202603"));
+                Assert.Equal(new DateTime(2026, 3, 16), Sql("select VaN_Termin from CDN.VatNag where VaN_Dokument = 'FZ/1' and VaN_FPlId = (select FPl_FPlId from CDN.FormyPlatnosci where FPl_Nazwa = 'przelew') and VaN_DeklRokMies = 202603"));
                 Assert.Equal(2, Liczba("select count(*) from CDN.VatTab join CDN.VatNag on VaT_VaNID = VaN_VaNID where VaN_Dokument = 'FZ/1'"));
                 Assert.Equal(1, Liczba("select count(*) from CDN.VatTab join CDN.VatNag on VaT_VaNID = VaN_VaNID where VaN_Dokument = 'FZ/2'"));
                 Assert.Contains("CDN.RejestryVAT", erp.Dziennik);
