@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Globalization;
 using Microsoft.Data.SqlClient;
 using DokumentLibraryCore;
 
@@ -17,10 +16,7 @@ namespace optimaEdi
         /// <summary>Tekst wiersza "wszystkie" w listach filtrów; Id tego wiersza = 0.</summary>
         public const string Wszystkie = "<wszystkie>";
 
-        public dsPlanowanie()
-        {
-            Locale = CultureInfo.CurrentCulture;   // filtr "Data = '<ToShortDateString>'" czyta datę w bieżącej kulturze
-        }
+        public dsPlanowanie() { }
 
         public DateTime pierwszyDzien = DateTime.Today;
         public DateTime ostatniDzien = DateTime.Today;
