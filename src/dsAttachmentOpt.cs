@@ -97,7 +97,7 @@ public class dsAttachmentOpt : dsAttachment
 			try
 			{
 				httpClient.DefaultRequestHeaders.Add("X-API-Key", ApiKey);
-				string requestUri = $"https://portal.clinic.example:8443/api/cash-entry-documents/{attachmentId}";
+				string requestUri = $"{Properties.Settings.Default.PortalUrl}api/cash-entry-documents/{attachmentId}";
 				// Set process-wide, so it affects every later connection in the application.
 				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 				HttpResponseMessage httpResponseMessage = httpClient.GetAsync(requestUri).Result;
@@ -140,12 +140,12 @@ public class dsAttachmentOpt : dsAttachment
 	{
 		try
 		{
-			// Takes the text between "filename%" and the next "&"; a url where the name ends the
-			// string yields no match and the download is skipped.
-			Match match = Regex.Match(url, "filename%([^&]+)&");
+			// Takes the URL-encoded text between "filename%3D" ("filename=") and the next "&", decoded; a
+			// url where the name ends the string yields no match and the download is skipped.
+			Match match = Regex.Match(url, "filename%3D([^&]+)&");
 			if (match.Success)
 			{
-				return match.Groups[1].Value;
+				return Uri.UnescapeDataString(match.Groups[1].Value);
 			}
 		}
 		catch (Exception ex)

@@ -110,6 +110,9 @@ namespace DokumentLibraryCore
                         dodajWynik(schemat, id, wynik);
                         if (zapiszWynik) dsSchematyImportu.updateAfterError(id, wynik, schemat);
                     }
+                    if ((rodzaj == dsSchematyImportu.RodzajSchematu.PracownicyUmowy || rodzaj == dsSchematyImportu.RodzajSchematu.PracownicyDodatki)
+                        && !optimaEdi.OptimaErp.Headless)
+                        Pracownicy.PresentResoult();
                     break;
             }
         }
@@ -130,8 +133,10 @@ namespace DokumentLibraryCore
                     tabela = Pracownicy.Pracownicy;
                     break;
                 default:
+                    // Załączniki: Isc_ImpNagCond to zapytanie o plik (dsAttachment.GetFileFromDB), nie warunek.
                     string sql = schemat.Isc_ImpNagQuery
-                        + (string.IsNullOrWhiteSpace(schemat.Isc_ImpNagCond) ? "" : " where " + schemat.Isc_ImpNagCond);
+                        + (string.IsNullOrWhiteSpace(schemat.Isc_ImpNagCond) || rodzaj == dsSchematyImportu.RodzajSchematu.Zalaczniki
+                            ? "" : " where " + schemat.Isc_ImpNagCond);
                     tabela = new DataTable();
                     using (var da = new SqlDataAdapter(sql, remoteConn))
                         da.Fill(tabela);

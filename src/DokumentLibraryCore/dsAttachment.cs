@@ -11,8 +11,22 @@ namespace DokumentLibraryCore
     {
         public AttachmentsDataTable Attachments { get; } = new AttachmentsDataTable();
         public class AttachmentsDataTable : TabelaTypowana<AttachmentsRow> { }
-        public byte[] GetFileFromDB(string query, int id) { throw new NotImplementedException("#17"); }
-        public virtual dsSchematyImportu.ImportResoult saveAttachmentToErp(dsSchematyImportu.ImportSchematRow schemat, AttachmentsRow crow) { throw new NotImplementedException("#17"); }
+
+        /// <summary>
+        /// Treść pliku załącznika z bazy integracyjnej (Erp.remoteConn): pierwsza kolumna pierwszego wiersza
+        /// zapytania schematu z parametrem @Id; null, gdy nie ma wiersza albo pliku.
+        /// </summary>
+        public byte[] GetFileFromDB(string query, int id)
+        {
+            using (var cmd = new SqlCommand(query, Erp.remoteConn))
+            {
+                cmd.Parameters.AddWithValue("@Id", id);
+                return cmd.ExecuteScalar() as byte[];
+            }
+        }
+
+        /// <summary>Zapisuje załącznik w ERP (nadpisuje dsAttachmentOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveAttachmentToErp(dsSchematyImportu.ImportSchematRow schemat, AttachmentsRow crow) => null;
         public class AttachmentsRow : WierszTypowany
         {
             internal AttachmentsRow(DataRowBuilder rb) : base(rb) { }

@@ -11,9 +11,15 @@ namespace DokumentLibraryCore
     {
         public DelegacjeDataTable Delegacje { get; } = new DelegacjeDataTable();
         public class DelegacjeDataTable : TabelaTypowana<DelegacjeRow> { }
-        /// <summary>Wczytuje delegacje z pliku CSV do tabeli Delegacje.</summary>
-        public DataTable czytajPlik(string plik) { throw new NotImplementedException("#17"); }
-        public virtual dsSchematyImportu.ImportResoult saveDelToErp(dsSchematyImportu.ImportSchematRow schemat, DelegacjeRow dlgRow) { throw new NotImplementedException("#17"); }
+        /// <summary>Wczytuje delegacje z pliku CSV (format: PlikCsv, README) do tabeli Delegacje i ją zwraca.</summary>
+        public DataTable czytajPlik(string plik)
+        {
+            PlikCsv.Wczytaj(Delegacje, plik);
+            return Delegacje;
+        }
+
+        /// <summary>Zapisuje delegację w ERP (nadpisuje dsDelegacjeOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveDelToErp(dsSchematyImportu.ImportSchematRow schemat, DelegacjeRow dlgRow) => null;
         public class DelegacjeRow : WierszTypowany
         {
             internal DelegacjeRow(DataRowBuilder rb) : base(rb) { }

@@ -10,10 +10,24 @@ namespace DokumentLibraryCore
     public class dsPracownicy : ZbiorTypowany
     {
         public PracownicyDataTable Pracownicy { get; } = new PracownicyDataTable();
-        public void readPracownicy(string fileName) { throw new NotImplementedException("#17"); }
-        public virtual string PresentResoult() { throw new NotImplementedException("#17"); }
-        public virtual dsSchematyImportu.ImportResoult saveToERPZlecenia(PracownicyRow pr, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#17"); }
-        public virtual dsSchematyImportu.ImportResoult saveToERPWyplaty(PracownicyRow pr, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#17"); }
+
+        /// <summary>Wczytuje pracowników z kwotami z pliku CSV (format: PlikCsv, README) do tabeli Pracownicy.</summary>
+        public void readPracownicy(string fileName) => PlikCsv.Wczytaj(Pracownicy, fileName);
+
+        /// <summary>Wyniki importu: wiersz na pracownika (nadpisuje dsPracownicyOpt oknem).</summary>
+        public virtual string PresentResoult()
+        {
+            var tekst = new System.Text.StringBuilder();
+            foreach (PracownicyRow pr in Pracownicy)
+                tekst.AppendLine((pr.PracKod != "" ? pr.PracKod : pr.PracId.ToString()) + ": " + pr.WartoscPoprzenia + " -> " + pr.WartoscNowa + " " + pr.Info);
+            return tekst.ToString();
+        }
+
+        /// <summary>Podnosi kwotę brutto umowy pracownika w ERP (nadpisuje dsPracownicyOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveToERPZlecenia(PracownicyRow pr, dsSchematyImportu.ImportSchematRow schemat) => null;
+
+        /// <summary>Ustawia element wypłaty pracownika w ERP (nadpisuje dsPracownicyOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveToERPWyplaty(PracownicyRow pr, dsSchematyImportu.ImportSchematRow schemat) => null;
         public class PracownicyRow : WierszTypowany
         {
             internal PracownicyRow(DataRowBuilder rb) : base(rb) { }

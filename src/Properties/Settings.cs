@@ -205,5 +205,13 @@ namespace optimaEdi.Properties {
             get { return ((int)(this["ZamowieniaKorektySchemat"])); }
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
+
+        // Adres bazowy portalu załączników (dsAttachmentOpt.GetFileFromAM), zakończony '/'.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://portal.clinic.example:8443/")]
+        public string PortalUrl {
+            get { return ((string)(this["PortalUrl"])); }
+            set { this["PortalUrl"] = value; }
+        }
     }
 }
