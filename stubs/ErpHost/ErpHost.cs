@@ -46,6 +46,27 @@ namespace ErpHost
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
                 "Lp=TrE_Lp, TowarID=TrE_TwrId, Ilosc=TrE_Ilosc, CenaT=TrE_Cena")
                 { Klasa = typeof(ElementHaMag) },
+            new Definicja("CDN.Delegacje", "CDN.Delegacje", "Dlg_DlgId",
+                "NumerPelny=Dlg_NumerPelny, PodmiotId=Dlg_PodmiotId, PodmiotTyp=Dlg_PodmiotTyp, DataDok=Dlg_DataDok, DataOd=Dlg_DataOd, " +
+                "DataDo=Dlg_DataDo, DataRozliczenia=Dlg_DataRozliczenia, Status=Dlg_Status, RazemKoszty=Dlg_RazemKoszty, " +
+                "RazemZaliczki=Dlg_RazemZaliczki, DoWyplaty=Dlg_DoWyplaty",
+                kolekcje: "Elementy=CDN.Delegacje.Elementy:DlE_DlgId", numeracja: "DEL") { Klasa = typeof(Delegacja) },
+            new Definicja("CDN.Delegacje.Elementy", "CDN.DelegacjeElem", "DlE_DlEId",
+                "DataOd=DlE_DataOd, DataDo=DlE_DataDo, DietyKwota=DlE_DietyKwota, RazemWydatkiNoclegi=DlE_Noclegi",
+                kolekcje: "Zaliczki=CDN.Delegacje.Zaliczki:DlZ_DlEId"),
+            new Definicja("CDN.Delegacje.Zaliczki", "CDN.DelegacjeZaliczki", "DlZ_DlZId", "ZapisKB=DlZ_BZpId"),
+            new Definicja("CDN.Rachunki", "CDN.BnkRachunki", "BRa_BRaID", "Symbol=BRa_Symbol, Akronim=BRa_Akronim"),
+            new Definicja("CDN.ZapisyKB", "CDN.BnkZapisy", "BZp_BZpID",
+                "NumerPelny=BZp_NumerPelny, Rachunek=BZp_BRaID, DefinicjaDokumentu=BZp_DDfId, DataDok=BZp_DataDok, Kwota=BZp_Kwota",
+                numeracja: "KB"),
+            new Definicja("CDN.Pracownicy", "CDN.Pracownicy", "Pra_PraId", "Kod=Pra_Kod",
+                kolekcje: "Umowy=CDN.Pracownicy.Umowy:UMW_PraId, Wyplaty=CDNWyplaty.Wyplaty:WPL_PraId"),
+            new Definicja("CDN.Pracownicy.Umowy", "CDN.Umowy", "UMW_UmwId",
+                "NumerPelny=UMW_NumerPelny, Okres.Do=UMW_OkresDo, Brutto=UMW_Brutto", podobiekty: "Okres"),
+            new Definicja("CDNWyplaty.Wyplaty", "CDN.Wyplaty", "WPL_WplId", "ListaPlac.ID=WPL_LplId, Miesiac=WPL_Miesiac, Rok=WPL_Rok",
+                kolekcje: "Elementy=CDNWyplaty.Wyplaty.Elementy:WPE_WplId", podobiekty: "ListaPlac"),
+            new Definicja("CDNWyplaty.Wyplaty.Elementy", "CDN.WypElementy", "WPE_WpeId", "Typ=WPE_Typ, Wartosc=WPE_Wartosc")
+                { Klasa = typeof(ElementWyplaty) },
             new Definicja("CDNKonfig.Konfiguracja"),
         };
 

@@ -1,0 +1,39 @@
+using System.IO;
+using DokumentLibraryCore;
+using Xunit;
+
+namespace optimaEdi.Tests
+{
+    /// <summary>Delegacje (S9, E19): plik CSV importowany schematem rodzaju 9 grupy Mechanizmy.</summary>
+    [Collection(ErpZastepczy.Kolekcja)]
+    public class DelegacjeTests : IClassFixture<ErpZastepczy>
+    {
+        readonly ErpZastepczy erp;
+
+        public DelegacjeTests(ErpZastepczy erp)
+        {
+            this.erp = erp;
+            OptimaErp.Headless = true;
+        }
+
+        [Fact]
+        public void UruchomImportDelegacjiTworzyDelegacjeIZaliczkeKW()
+        {
+            Program.ERP.PolaczSql();
+            BazaTestowa.Sql("INSERT INTO CDN.Pracownicy (Pra_Kod) VALUES ('K01'), ('K02')");
+            BazaTestowa.Sql("INSERT INTO CDN.BnkRachunki (BRa_Symbol, BRa_Akronim) VALUES ('KASA', 'KASA')");
+            BazaTestowa.Sql("INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('KW', 'Wypłata z kasy', 0)");
+            BazaTestowa.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny) VALUES (90, 'Delegacje', 9, 2)");
+            dsSchematyImportu.Odswiez(null);
+            string plik = Path.Combine(erp.Katalog, "dlg.csv");
+            File.WriteAllText(plik, "Kierowca;Poczatek;Koniec;Zaliczki;Diety;Noclegi\n"
+                + "K01;2026-03-02 08:00;2026-03-04 18:00;200,00;135,00;300,00\nK02;2026-03-05;2026-03-05;;45.00;\n");
+
+            OperacjeStarter.UruchomImportDelegacji(plik);
+
+            Assert.Equal("1|3|235;2|3|45;", BazaTestowa.Wiersze("SELECT Dlg_PodmiotId, Dlg_Status, Dlg_DoWyplaty FROM CDN.Delegacje ORDER BY Dlg_DlgId"));
+            Assert.Equal("1|200|KW/1/2026;", BazaTestowa.Wiersze("SELECT BZp_BRaID, BZp_Kwota, BZp_NumerPelny FROM CDN.BnkZapisy"));
+            Assert.Equal("1|1;", BazaTestowa.Wiersze("SELECT DlE_DlgId, DlZ_BZpId FROM CDN.DelegacjeZaliczki JOIN CDN.DelegacjeElem ON DlE_DlEId = DlZ_DlEId"));
+        }
+    }
+}
