@@ -44,7 +44,7 @@ namespace optimaEdi
                 if (pr.PracKod != "")
                     placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
                 else if (pr.PracId != 0)
-                    placownik = Umowy["Pra_Id = '" + pr.PracId.ToString() + "'"];
+                    placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
                 if (placownik != null)
                 {
                     bool found = false;
@@ -119,7 +119,7 @@ namespace optimaEdi
                 if (pr.PracKod != "")
                     placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
                 else if (pr.PracId != 0)
-                    placownik = Umowy["Pra_Id = '" + pr.PracId.ToString() + "'"];
+                    placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
                 if (placownik != null)
                 {
                     bool found = false;

@@ -65,11 +65,11 @@ namespace optimaEdi.Tests
         {
             BazaTestowa.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 1, 4, 2, 2026), (2, 1, 5, 3, 2026), (3, 2, 5, 3, 2026)");
             BazaTestowa.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1), (2, 7, 2), (2, 8, 3), (3, 8, 4)");
-            string plik = Plik("PracKod;Kwota\nK01;150\nK02;60\n");
+            string plik = Plik("PracKod;PracId;Kwota\nK01;;150\n;2;60\n");
 
             string okno = ZamknijOknoWynikow(() => OperacjeStarter.UruchomImportDodatkow(plik, 5, 7));
 
-            Assert.Equal("K01|2|150|OK;K02|0|0|Nie znaleziono elementu", okno);
+            Assert.Equal("K01|2|150|OK;|0|0|Nie znaleziono elementu", okno);
             Assert.Equal("1;150;3;4;", BazaTestowa.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy ORDER BY WPE_WpeId"));
         }
 

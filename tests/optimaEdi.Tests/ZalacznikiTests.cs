@@ -63,6 +63,7 @@ namespace optimaEdi.Tests
             gniazdo.Start();
             int port = ((IPEndPoint)gniazdo.LocalEndpoint).Port;
             gniazdo.Stop();
+            string adres = Properties.Settings.Default.PortalUrl;
             using (var portal = new PortalZastepczy(pliki, port, "klucz1"))
             {
                 Properties.Settings.Default.PortalUrl = portal.Adres;
@@ -74,6 +75,7 @@ namespace optimaEdi.Tests
                 BazaTestowa.Sql("DELETE FROM dbo.ImportSchematy WHERE Isc_Id = 70");
                 Schemat("AP:klucz1");
                 Program.Main(new[] { "SCHEMAT", "70" });
+                Properties.Settings.Default.PortalUrl = adres;
             }
 
             Assert.Equal("20|faktura 5.pdf|PDF5;21|paragon.jpg|JPG6;", Zapisane());
