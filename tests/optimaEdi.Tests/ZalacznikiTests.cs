@@ -47,8 +47,7 @@ namespace optimaEdi.Tests
             Program.Main(new[] { "SCHEMAT", "70" });
 
             Assert.Equal("10|a.txt|AAA;11|b.txt|BBB;", Zapisane());
-            Assert.Equal(0L, Convert.ToInt64(BazaTestowa.Sql("SELECT ErpId FROM dbo.ApiAttachments WHERE Id = 3")));
-            Assert.Equal(2L, Convert.ToInt64(BazaTestowa.Sql("SELECT COUNT(*) FROM dbo.ApiAttachments WHERE ErpId > 0")));
+            Assert.Equal("1|1;2|2;3|0;", BazaTestowa.Wiersze("SELECT Id, ErpId FROM dbo.ApiAttachments ORDER BY Id"));
         }
 
         [Fact]
