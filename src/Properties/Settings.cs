@@ -206,6 +206,13 @@ namespace optimaEdi.Properties {
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
 
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8025/sms")]
+        public string SmsBramkaUrl {
+            get { return ((string)(this["SmsBramkaUrl"])); }
+            set { this["SmsBramkaUrl"] = value; }
+        }
+
         // Adres bazowy portalu załączników (dsAttachmentOpt.GetFileFromAM), zakończony '/'.
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("https://portal.clinic.example:8443/")]

@@ -21,8 +21,6 @@ namespace optimaEdi.Tests
         {
             Program.ERP.PolaczSql();
             BazaTestowa.Sql("INSERT INTO CDN.Pracownicy (Pra_Kod) VALUES ('K01'), ('K02')");
-            BazaTestowa.Sql("INSERT INTO CDN.BnkRachunki (BRa_Symbol, BRa_Akronim) VALUES ('KASA', 'KASA')");
-            BazaTestowa.Sql("INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('KW', 'Wypłata z kasy', 0)");
             BazaTestowa.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny) VALUES (90, 'Delegacje', 9, 2)");
             dsSchematyImportu.Odswiez(null);
             string plik = Path.Combine(erp.Katalog, "dlg.csv");
