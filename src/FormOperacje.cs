@@ -109,6 +109,21 @@ namespace optimaEdi
         /// <summary>
         /// Import dekretów w porcjach (polecenie DEKRETY); błędne pokazuje BledyForm, gdy program nie pracuje bez okien.
         /// </summary>
-        public static void ImportDekPorcjami() { throw new NotImplementedException("#7"); }
+        public static void ImportDekPorcjami()
+        {
+            Erp.ERP.LogIn();
+            Erp.ERP.PolaczSql();
+            dsKsiegowosc.bledy = new System.Collections.ArrayList();
+            dsKsiegowosc.bledyNumery = new System.Collections.ArrayList();
+            dsKsiegowosc.Przeriwj = false;
+            // Każda porcja w nowym obiekcie i sesji; koniec, gdy nic nie zostało albo porcja niczego nie ubyła
+            // (dekrety z datą do ostatniego księgowania zostają w źródle).
+            int poprzednio = int.MaxValue, zostalo;
+            while (!dsKsiegowosc.Przeriwj && (zostalo = new dsKsiegowoscOpt().importujDekrety(true)) > 0 && zostalo < poprzednio)
+                poprzednio = zostalo;
+            Log.LogAdd("Import dekretów zakończony, błędnych: " + dsKsiegowosc.bledyNumery.Count, 3);
+            if (!OptimaErp.Headless && dsKsiegowosc.bledyNumery.Count > 0)
+                BledyForm.pokazBledy(dsKsiegowosc.bledyNumery);
+        }
     }
 }

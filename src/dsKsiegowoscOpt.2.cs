@@ -167,6 +167,7 @@ namespace optimaEdi
                 }
 
                 LogAdd("Dodaje informacje do Loga importu " + row.VaN_Dokument);
+                dodajImportDoLoga(RodzajImportu.RejestryVat, row.VaN_VaNID, (int)objNag.ID, impSesja, StanImportu.Nowy);
 
 
                 LogAdd("Dokument dodany " + row.VaN_Dokument);

@@ -10,7 +10,7 @@ namespace optimaEdi
 {
     public partial class dsKsiegowoscOpt : dsKsiegowosc
     {
-        public void SprawdzZmienioneZapisy(RodzajImportu r, int impSes)
+        public override void SprawdzZmienioneZapisy(RodzajImportu r, int impSes)
         {
             Log.LogAdd("Sprawdzam dokumenty powtórnie wysłane do importu", 0, "", 0);
             ImportElem.Clear();

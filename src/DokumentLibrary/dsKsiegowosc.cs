@@ -1,27 +1,37 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
-using System.Windows.Forms;
+using System.Globalization;
+using System.Linq;
 using Microsoft.Data.SqlClient;
 using DokumentLibraryCore;
 
 namespace DokumentLibrary
 {
-    // ---------------------------------------------------------------- dsKsiegowosc (base of optimaEdi.dsKsiegowoscOpt)
-    public class dsKsiegowosc : ZbiorTypowany
+    /// <summary>
+    /// Import księgowy: dekrety (schemat rodzaju Dekrety) i rejestry VAT (RejestryVatKsiegowe) z bazy źródłowej do ERP.
+    /// Wiersze źródła trafiają do DekNag/DekElem albo VatNag/VatElem; każdy dokument wysłany do ERP ma wiersz
+    /// w dzienniku importu dbo.ImpElem (bazy ERP), więc nie jest wysyłany drugi raz. Zapis w ERP robi klasa pochodna.
+    /// </summary>
+    public abstract class dsKsiegowosc : ZbiorTypowany
     {
-        public dsKsiegowosc() { }
+        protected dsKsiegowosc() { }
 
-        public enum RodzajImportu { Dekret, Dekrety }      // both member names are used (see report)
-        public enum StanImportu { Nowy, Pominiety }         // NS? could also be top-level in DokumentLibrary(Core)
+        /// <summary>Rodzaj dokumentów w dzienniku importu (ImE_Rodzaj); Dekret i Dekrety to ta sama wartość.</summary>
+        public enum RodzajImportu { Dekret = 0, Dekrety = 0, RejestryVat = 1 }
+        /// <summary>Stan wiersza dziennika importu (ImE_Stan).</summary>
+        public enum StanImportu { Nowy = 0, Pominiety = 1, Wycofany = 2 }
 
-        // static state
-        public static ArrayList bledy;                      // Contains(int)/Add(int)  (element type: DeN_DeNId)
-        public static ArrayList bledyNumery;                // Add(string)
+        /// <summary>Id (DeN_DeNId) i opisy dekretów, których zapis się nie udał; pomijane w następnych porcjach.</summary>
+        public static ArrayList bledy = new ArrayList();
+        public static ArrayList bledyNumery = new ArrayList();
+        /// <summary>Przerwanie importu dekretów.</summary>
         public static bool Przeriwj;
 
-        // instance state
+        /// <summary>Odczyt źródła się nie udał: nic nie jest wysyłane.</summary>
         public bool Bledne;
+        /// <summary>Data ostatniego dekretu zaksięgowanego "na czysto" w ERP; dekrety z datą do niej nie są wysyłane.</summary>
         public DateTime ostatnieKsiegowanie;
         public string DefaultRejestrVAT;
 
@@ -33,19 +43,143 @@ namespace DokumentLibrary
         public DekElemDataTable DekElem { get; } = new DekElemDataTable();
         public ImportElemDataTable ImportElem { get; } = new ImportElemDataTable();
 
-        // non-virtual methods used
-        public void pobierzKonta(string where) { throw new NotImplementedException("#7"); }
-        public void importujDekrety() { throw new NotImplementedException("#7"); }
-        public void importujRejestryVat() { throw new NotImplementedException("#7"); }
-        public int dodajImportDoLoga(RodzajImportu r, int dokId, int optimaId, int impSesja, StanImportu stan) { throw new NotImplementedException("#7"); }
-        public string getMapDziennik(string dziennik, RodzajImportu r) { throw new NotImplementedException("#7"); }
-        public void wycofajLoga(ImportElemRow row) { throw new NotImplementedException("#7"); }
+        /// <summary>Wczytuje do Konta plan kont ERP (CDN.Konta) spełniający warunek SQL.</summary>
+        public void pobierzKonta(string where)
+        {
+            polacz();
+            Konta.Clear();
+            using (var da = new SqlDataAdapter("select Acc_AccId as Id, Acc_ParId as Nadrzedne, Acc_Numer as Numer, Acc_Nazwa as Nazwa from CDN.Konta where " + where, Erp.conn))
+                da.Fill(Konta);
+        }
 
-        // virtual members overridden in optimaEdi.dsKsiegowoscOpt
-        public virtual void saveVatToOptima(int impSesja, int porcja = 0, bool SessionAferEach = true, dsSchematyImportu.ImportSchematRow schemat = null) { throw new NotImplementedException("#7"); }
-        public virtual void saveDekToOptima(int impSesja, int paczka, bool sesjaPoKazdymZapisije, int ile, string rodzaj, string rejestr, DateTime odDek, DateTime doDek, bool rozliczaj) { throw new NotImplementedException("#7"); }
-        public virtual void usunVatOptima(int Id) { throw new NotImplementedException("#7"); }
-        public virtual void usunDekretOptima(int Id) { throw new NotImplementedException("#7"); }
+        /// <summary>Importuje wszystkie dekrety schematu dekretów.</summary>
+        public void importujDekrety() { importujDekrety(false); }
+
+        /// <summary>
+        /// Importuje dekrety schematu dekretów (Isc_Parm1: paczka, dekretów na jeden zapis sesji, puste = każdy osobno;
+        /// Isc_Parm2: tylko ten dziennik; Isc_Parm3: tylko ta kategoria). porcja: najwyżej jedna paczka.
+        /// Zwraca liczbę dekretów do wysłania (wczytanych, bez tych z bledy).
+        /// </summary>
+        public int importujDekrety(bool porcja)
+        {
+            var schemat = schematKsiegowy(dsSchematyImportu.RodzajSchematu.Dekrety);
+            if (schemat == null) return 0;
+            int impSesja = nowaSesjaImportu();
+            SprawdzZmienioneZapisy(RodzajImportu.Dekret, impSesja);
+            wczytajZrodlo(schemat, DekNag, DekElem, RodzajImportu.Dekret, "DeN_DeNId");
+            object data = new SqlCommand("select max(DeN_DataOpe) from CDN.DekretyNag where DeN_Bufor = 0", Erp.conn).ExecuteScalar();
+            ostatnieKsiegowanie = data == null || data == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(data, CultureInfo.InvariantCulture);
+            int paczka = liczba(schemat.Isc_Parm1);
+            int doWyslania = DekNag.Rows.Cast<DekNagRow>().Count(r => !bledy.Contains(r.DeN_DeNId));
+            Log.LogAdd("Dekrety do importu: " + doWyslania + ", sesja importu " + impSesja, 3);
+            if (doWyslania > 0)
+                saveDekToOptima(impSesja, paczka, paczka == 0, porcja ? paczka : 0, schemat.Isc_Parm3, schemat.Isc_Parm2, DateTime.MinValue, DateTime.MaxValue, true);
+            return doWyslania;
+        }
+
+        /// <summary>Importuje rejestry VAT schematu rejestrów VAT księgowych (Isc_Parm1: rejestr domyślny, Isc_Parm2: porcja).</summary>
+        public void importujRejestryVat()
+        {
+            var schemat = schematKsiegowy(dsSchematyImportu.RodzajSchematu.RejestryVatKsiegowe);
+            if (schemat == null) return;
+            int impSesja = nowaSesjaImportu();
+            SprawdzZmienioneZapisy(RodzajImportu.RejestryVat, impSesja);
+            wczytajZrodlo(schemat, VatNag, VatElem, RodzajImportu.RejestryVat, "VaN_VaNID");
+            Log.LogAdd("Rejestry VAT do importu: " + VatNag.Count + ", sesja importu " + impSesja, 3);
+            if (!Bledne)
+                saveVatToOptima(impSesja, liczba(schemat.Isc_Parm2), true, schemat);
+        }
+
+        /// <summary>Dopisuje dokument do dziennika importu; zwraca id wiersza (ImE_Id).</summary>
+        public int dodajImportDoLoga(RodzajImportu r, int dokId, int optimaId, int impSesja, StanImportu stan)
+        {
+            var cmd = new SqlCommand("insert into dbo.ImpElem (ImE_ImpId, ImE_Rodzaj, ImE_DokId, ImE_OptimaId, ImE_Stan) values (@imp, @r, @dok, @erp, @stan); select SCOPE_IDENTITY()", Erp.conn);
+            cmd.Parameters.AddWithValue("@imp", impSesja);
+            cmd.Parameters.AddWithValue("@r", (int)r);
+            cmd.Parameters.AddWithValue("@dok", dokId);
+            cmd.Parameters.AddWithValue("@erp", optimaId);
+            cmd.Parameters.AddWithValue("@stan", (int)stan);
+            return Convert.ToInt32(cmd.ExecuteScalar());
+        }
+
+        /// <summary>Symbol dziennika ERP dla symbolu ze źródła (dbo.MapDziennikow); bez mapowania ten sam symbol.</summary>
+        public string getMapDziennik(string dziennik, RodzajImportu r)
+        {
+            var cmd = new SqlCommand("select MaD_Symbol from dbo.MapDziennikow where MaD_Rodzaj = @r and MaD_Zrodlo = @d", Erp.conn);
+            cmd.Parameters.AddWithValue("@r", (int)r);
+            cmd.Parameters.AddWithValue("@d", dziennik ?? "");
+            object symbol = cmd.ExecuteScalar();
+            return symbol == null || symbol == DBNull.Value ? dziennik : symbol.ToString();
+        }
+
+        /// <summary>Wycofuje wiersz dziennika poprzedniego importu dokumentu wysłanego ponownie.</summary>
+        public void wycofajLoga(ImportElemRow row)
+        {
+            var cmd = new SqlCommand("update dbo.ImpElem set ImE_Stan = @stan where ImE_Id = @id", Erp.conn);
+            cmd.Parameters.AddWithValue("@stan", (int)StanImportu.Wycofany);
+            cmd.Parameters.AddWithValue("@id", row.ImE_Id);
+            cmd.ExecuteNonQuery();
+        }
+
+        /// <summary>Dokumenty wysłane ponownie (widoki dbo.Powtorka*NagImpView): zastąpić w ERP albo pominąć.</summary>
+        public abstract void SprawdzZmienioneZapisy(RodzajImportu r, int impSes);
+        public abstract void saveVatToOptima(int impSesja, int porcja = 0, bool SessionAferEach = true, dsSchematyImportu.ImportSchematRow schemat = null);
+        public abstract void saveDekToOptima(int impSesja, int paczka, bool sesjaPoKazdymZapisije, int ile, string rodzaj, string rejestr, DateTime odDek, DateTime doDek, bool rozliczaj);
+        public abstract void usunVatOptima(int Id);
+        public abstract void usunDekretOptima(int Id);
+
+        /// <summary>Pierwszy schemat danego rodzaju.</summary>
+        static dsSchematyImportu.ImportSchematRow schematKsiegowy(dsSchematyImportu.RodzajSchematu rodzaj)
+        {
+            polacz();
+            var schemat = dsSchematyImportu.getSchematy().FirstOrDefault(s => s.Isc_Rodzaj == (int)rodzaj);
+            if (schemat == null) Log.LogAdd("Brak schematu importu rodzaju " + rodzaj, 4);
+            return schemat;
+        }
+
+        static void polacz()
+        {
+            if (Erp.conn == null || Erp.conn.State != ConnectionState.Open) Erp.ERP.PolaczSql();
+        }
+
+        static int nowaSesjaImportu()
+            => Convert.ToInt32(new SqlCommand("select isnull(max(ImE_ImpId), 0) + 1 from dbo.ImpElem", Erp.conn).ExecuteScalar());
+
+        static int liczba(string tekst) => int.TryParse(tekst, out int n) ? n : 0;
+
+        /// <summary>
+        /// Nagłówki (Isc_ImpNagQuery where Isc_ImpNagCond) i pozycje (Isc_ImpElemQuery where Isc_ImpElemCond) z bazy
+        /// źródłowej, bez dokumentów, które już są w dzienniku importu.
+        /// </summary>
+        void wczytajZrodlo(dsSchematyImportu.ImportSchematRow schemat, DataTable nag, DataTable elem, RodzajImportu r, string klucz)
+        {
+            nag.Clear();
+            elem.Clear();
+            try
+            {
+                Erp.PolaczRemoteSql(schemat);
+                using (var da = new SqlDataAdapter(zapytanie(schemat.Isc_ImpNagQuery, schemat.Isc_ImpNagCond), Erp.remoteConn))
+                    da.Fill(nag);
+                if (!string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery))
+                    using (var da = new SqlDataAdapter(zapytanie(schemat.Isc_ImpElemQuery, schemat.Isc_ImpElemCond), Erp.remoteConn))
+                        da.Fill(elem);
+                var cmd = new SqlCommand("select ImE_DokId from dbo.ImpElem where ImE_Rodzaj = @r", Erp.conn);
+                cmd.Parameters.AddWithValue("@r", (int)r);
+                var byly = new HashSet<int>();
+                using (var czytnik = cmd.ExecuteReader())
+                    while (czytnik.Read()) byly.Add(Convert.ToInt32(czytnik[0]));
+                foreach (DataRow row in nag.Select())
+                    if (byly.Contains(Convert.ToInt32(row[klucz]))) row.Delete();
+                nag.AcceptChanges();
+            }
+            catch (Exception ex)
+            {
+                Bledne = true;
+                Log.LogAdd("Błąd odczytu źródła schematu " + schemat.Isc_Id + ": " + ex.Message, 4);
+            }
+        }
+
+        static string zapytanie(string query, string cond) => query + (string.IsNullOrWhiteSpace(cond) ? "" : " where " + cond);
 
         // ---- typed rows / tables
         public class VatNagRow : WierszTypowany
@@ -81,6 +215,7 @@ namespace DokumentLibrary
         public class VatElemRow : WierszTypowany
         {
             internal VatElemRow(DataRowBuilder rb) : base(rb) { }
+            public int VaT_VaNID { get => Pole<int>(); set => Ustaw(value); }
             public int VaT_RodzajZakupu { get => Pole<int>(); set => Ustaw(value); }
             public string VaT_Kategoria { get => Pole<string>(); set => Ustaw(value); }
             public string VaT_KatOpis { get => Pole<string>(); set => Ustaw(value); }
@@ -122,6 +257,7 @@ namespace DokumentLibrary
         public class DekElemRow : WierszTypowany
         {
             internal DekElemRow(DataRowBuilder rb) : base(rb) { }
+            public int DeE_DeNId { get => Pole<int>(); set => Ustaw(value); }
             public string DeE_Dokument { get => Pole<string>(); set => Ustaw(value); }
             public string DeE_KontoWn { get => Pole<string>(); set => Ustaw(value); }
             public string DeE_KontoMa { get => Pole<string>(); set => Ustaw(value); }
@@ -137,6 +273,7 @@ namespace DokumentLibrary
         public class ImportElemRow : WierszTypowany
         {
             internal ImportElemRow(DataRowBuilder rb) : base(rb) { }
+            public int ImE_Id { get => Pole<int>(); set => Ustaw(value); }
             public string IdentyfikatorKsiegowy { get => Pole<string>(); set => Ustaw(value); }
             public DateTime ImE_TSImport { get => Pole<DateTime>(); set => Ustaw(value); }
             public DateTime ImE_TSOptima { get => Pole<DateTime>(); set => Ustaw(value); }
