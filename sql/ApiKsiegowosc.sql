@@ -70,11 +70,11 @@ CREATE TABLE dbo.ApiRejestryVatElem (
 )
 GO
 -- Dokumenty źródła wysłane ponownie: nowy wiersz (NewDokId) o identyfikatorze księgowym dokumentu już
--- zaimportowanego (ImE_Id: jego wiersz w dzienniku importu, ImE_OptimaId: dokument w ERP, ImE_TSImport: czas importu,
--- ImE_TSOptima: ostatnia zmiana w ERP).
+-- zaimportowanego (ImE_Id: jego wiersz w dzienniku importu, ImE_OptimaId: dokument w ERP, ImE_TSImport: jego zapis
+-- w ERP przy imporcie, ImE_TSOptima: jego ostatnia zmiana w ERP).
 CREATE VIEW dbo.PowtorkaDekNagImpView AS
 SELECT i.ImE_Id, n.DeN_IdentKsieg AS IdentyfikatorKsiegowy, n.DeN_DeNId AS NewDokId, d.DeN_DeNId AS ImE_OptimaId,
-    i.ImE_TSImport, d.DeN_TSMod AS ImE_TSOptima
+    d.DeN_TSZal AS ImE_TSImport, d.DeN_TSMod AS ImE_TSOptima
 FROM dbo.ApiDekretyNag n
 JOIN dbo.ApiDekretyNag s ON s.DeN_IdentKsieg = n.DeN_IdentKsieg AND s.DeN_DeNId <> n.DeN_DeNId
 JOIN dbo.ImpElem i ON i.ImE_DokId = s.DeN_DeNId AND i.ImE_Rodzaj = 0 AND i.ImE_Stan = 0
@@ -83,7 +83,7 @@ WHERE NOT EXISTS (SELECT 1 FROM dbo.ImpElem x WHERE x.ImE_DokId = n.DeN_DeNId AN
 GO
 CREATE VIEW dbo.PowtorkaVatNagImpView AS
 SELECT i.ImE_Id, n.VaN_IdentKsieg AS IdentyfikatorKsiegowy, n.VaN_VaNID AS NewDokId, v.VaN_VaNID AS ImE_OptimaId,
-    i.ImE_TSImport, v.VaN_TSMod AS ImE_TSOptima
+    v.VaN_TSZal AS ImE_TSImport, v.VaN_TSMod AS ImE_TSOptima
 FROM dbo.ApiRejestryVatNag n
 JOIN dbo.ApiRejestryVatNag s ON s.VaN_IdentKsieg = n.VaN_IdentKsieg AND s.VaN_VaNID <> n.VaN_VaNID
 JOIN dbo.ImpElem i ON i.ImE_DokId = s.VaN_VaNID AND i.ImE_Rodzaj = 1 AND i.ImE_Stan = 0

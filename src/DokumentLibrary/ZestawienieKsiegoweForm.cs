@@ -72,6 +72,10 @@ namespace DokumentLibrary
             cmd.Parameters.AddWithValue("@od", dtOd.Value.Date);
             cmd.Parameters.AddWithValue("@do", dtDo.Value.Date.AddDays(1));
             var tabela = new DataTable();
+            tabela.Columns.Add("Konto");
+            tabela.Columns.Add("Nazwa");
+            foreach (string kolumna in new[] { "ObrotyWn", "ObrotyMa", "Saldo" })
+                tabela.Columns.Add(kolumna, typeof(decimal));
             try
             {
                 using (var da = new SqlDataAdapter(cmd)) da.Fill(tabela);

@@ -1,4 +1,5 @@
 -- Stand-in ERP database: accounting (decrees, chart of accounts, journals, VAT registers, categories, "4" settings).
+-- *_TSZal / *_TSMod: when the ERP created / last changed the document.
 CREATE TABLE CDN.Konta (
     Acc_AccId INT IDENTITY(1,1) PRIMARY KEY,
     Acc_OObId INT NOT NULL DEFAULT 1,
@@ -25,6 +26,7 @@ CREATE TABLE CDN.DekretyNag (
     DeN_Opis NVARCHAR(100) NULL,
     DeN_Storno INT NOT NULL DEFAULT 0,
     DeN_Bufor INT NOT NULL DEFAULT 1,
+    DeN_TSZal DATETIME NOT NULL DEFAULT GETDATE(),
     DeN_TSMod DATETIME NOT NULL DEFAULT GETDATE()
 )
 GO
@@ -71,6 +73,7 @@ CREATE TABLE CDN.VatNag (
     VaN_DeklRokMies INT NOT NULL DEFAULT 0,
     VaN_FPlId INT NULL,
     VaN_Termin DATETIME NULL,
+    VaN_TSZal DATETIME NOT NULL DEFAULT GETDATE(),
     VaN_TSMod DATETIME NOT NULL DEFAULT GETDATE()
 )
 GO
