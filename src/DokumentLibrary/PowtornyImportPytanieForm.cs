@@ -60,8 +60,9 @@ namespace DokumentLibrary
             this.Name = "PowtornyImportPytanieForm";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "Powtórny import";
-            this.Shown += (s, e) =>
+            this.VisibleChanged += (s, e) =>
             {
+                if (!Visible) return;
                 Odp = Odpowiedz.Nie;
                 lPytanie.Text = "Dokument " + NumerDok + " był zmieniony w Optimie po imporcie. Zastąpić go nową wersją?";
             };

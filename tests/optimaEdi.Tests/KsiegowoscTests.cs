@@ -42,6 +42,8 @@ namespace optimaEdi.Tests
 
         static int Ile(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 
+        static int Kwota(string ident) => Ile("select e.DeE_Kwota from CDN.DekretyElem e join CDN.DekretyNag n on n.DeN_DeNId = e.DeE_DeNId where n.DeN_IdentKsieg = @p0", ident);
+
         // Dekret źródła; każda pozycja: kwota na Wn 401-1 / Ma 201 (z walutą, gdy podana).
         static int Dekret(string ident, string data, string dziennik = "ZAK", params decimal[] kwoty)
         {
@@ -124,11 +126,43 @@ namespace optimaEdi.Tests
 
                 OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety);
 
-                Assert.Equal(111, Ile("select e.DeE_Kwota from CDN.DekretyElem e join CDN.DekretyNag n on n.DeN_DeNId = e.DeE_DeNId where n.DeN_IdentKsieg = 'PK/A'"));
-                Assert.Equal(200, Ile("select e.DeE_Kwota from CDN.DekretyElem e join CDN.DekretyNag n on n.DeN_DeNId = e.DeE_DeNId where n.DeN_IdentKsieg = 'PK/B'"));
+                Assert.Equal(111, Kwota("PK/A"));
+                Assert.Equal(200, Kwota("PK/B"));
                 Assert.Equal(2, Ile("select count(*) from CDN.DekretyNag"));
                 Assert.Equal(1, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 2"));
                 Assert.Equal(1, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 1"));
+            }
+        }
+
+        [Fact]
+        public void ZmienionyWERPPytaOKazdyIRobiWgOdpowiedzi()
+        {
+            using (Baza())
+            {
+                Dekret("PK/A", "2026-01-05", "ZAK", 100m);
+                Dekret("PK/B", "2026-01-05", "ZAK", 200m);
+                OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety);
+                Sql("update CDN.DekretyNag set DeN_TSMod = @p0", DateTime.Now.AddHours(1));
+                Dekret("PK/A", "2026-01-05", "ZAK", 111m);
+                Dekret("PK/B", "2026-01-05", "ZAK", 222m);
+                var pytania = new System.Collections.Generic.List<string>();
+                EventHandler odpowiedz = (s, e) =>
+                {
+                    var okno = Application.OpenForms.OfType<PowtornyImportPytanieForm>().FirstOrDefault(f => f.Visible);
+                    if (okno == null) return;
+                    pytania.Add(okno.Controls.Find("lPytanie", true)[0].Text);
+                    ((Button)okno.Controls.Find(pytania.Count == 1 ? "bTak" : "bNie", true)[0]).PerformClick();
+                };
+                Application.Idle += odpowiedz;
+                OptimaErp.Headless = false;
+                try { OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety); }
+                finally { OptimaErp.Headless = true; Application.Idle -= odpowiedz; }
+
+                Assert.Equal(2, pytania.Count);
+                Assert.Contains("PK/A", pytania[0]);
+                Assert.Contains("PK/B", pytania[1]);
+                Assert.Equal(111, Kwota("PK/A"));
+                Assert.Equal(200, Kwota("PK/B"));
             }
         }
 
