@@ -153,6 +153,7 @@ namespace DokumentLibrary
         /// </summary>
         void wczytajZrodlo(dsSchematyImportu.ImportSchematRow schemat, DataTable nag, DataTable elem, RodzajImportu r, string klucz)
         {
+            Bledne = false;
             nag.Clear();
             elem.Clear();
             try

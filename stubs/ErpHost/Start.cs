@@ -88,8 +88,9 @@ namespace ErpHost
             }
             if (metoda.ReturnType != typeof(void)) Console.WriteLine(wynik);
             // The ERP's own message loop keeps a window that the call showed (Show, not ShowDialog) open until it is closed.
-            if (System.Windows.Forms.Application.OpenForms.Count > 0)
-                System.Windows.Forms.Application.Run(System.Windows.Forms.Application.OpenForms[0]);
+            var okno = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                .LastOrDefault(f => !(f is DokumentLibraryCore.PostepOperacji));
+            if (okno != null) System.Windows.Forms.Application.Run(okno);
             return 0;
         }
 

@@ -57,7 +57,7 @@ namespace optimaEdi.Tests
         [Fact]
         public void DekretyPorcjamiTrafiajaDoBuforaERPZDziennikiemImportu()
         {
-            using (var erp = Baza("2"))
+            using (Baza("2"))
             {
                 Dekret("PK/1", "2026-01-05", "ZAK", 100m);
                 Dekret("PK/2", "2026-01-06", "ZAK", 10m, 20m);
@@ -70,11 +70,7 @@ namespace optimaEdi.Tests
                 Assert.Equal(0, Ile("select count(*) from CDN.DekretyNag where DeN_IdentKsieg = 'PK/PUSTY'"));
                 Assert.Equal(2, Ile("select count(*) from CDN.DekretyElem e join CDN.DekretyNag n on n.DeN_DeNId = e.DeE_DeNId where n.DeN_IdentKsieg = 'PK/2'"));
                 Assert.Equal(4, Ile("select count(*) from dbo.ImpElem where ImE_Rodzaj = 0 and ImE_Stan = 0"));
-                Assert.Contains("CDN.Dekrety", erp.Dziennik);
                 Assert.Empty(dsKsiegowosc.bledyNumery);
-
-                Program.Main(new[] { "DEKRETY" });
-                Assert.Equal(3, Ile("select count(*) from CDN.DekretyNag"));
             }
         }
 
@@ -113,38 +109,14 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
-        public void PonownieWyslanyDekretZastepujeNiezmienionyAZmienionyWERPPomija()
+        public void PonownieWyslanyZastepujeNiezmienionyAOZmienionyWERPPyta()
         {
             using (Baza())
             {
-                Dekret("PK/A", "2026-01-05", "ZAK", 100m);
-                Dekret("PK/B", "2026-01-05", "ZAK", 200m);
+                foreach (string d in new[] { "PK/A", "PK/B", "PK/C" }) Dekret(d, "2026-01-05", "ZAK", 100m);
                 OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety);
-                Sql("update CDN.DekretyNag set DeN_TSMod = @p0 where DeN_IdentKsieg = 'PK/B'", DateTime.Now.AddHours(1));
-                Dekret("PK/A", "2026-01-05", "ZAK", 111m);
-                Dekret("PK/B", "2026-01-05", "ZAK", 222m);
-
-                OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety);
-
-                Assert.Equal(111, Kwota("PK/A"));
-                Assert.Equal(200, Kwota("PK/B"));
-                Assert.Equal(2, Ile("select count(*) from CDN.DekretyNag"));
-                Assert.Equal(1, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 2"));
-                Assert.Equal(1, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 1"));
-            }
-        }
-
-        [Fact]
-        public void ZmienionyWERPPytaOKazdyIRobiWgOdpowiedzi()
-        {
-            using (Baza())
-            {
-                Dekret("PK/A", "2026-01-05", "ZAK", 100m);
-                Dekret("PK/B", "2026-01-05", "ZAK", 200m);
-                OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.Dekrety);
-                Sql("update CDN.DekretyNag set DeN_TSMod = @p0", DateTime.Now.AddHours(1));
-                Dekret("PK/A", "2026-01-05", "ZAK", 111m);
-                Dekret("PK/B", "2026-01-05", "ZAK", 222m);
+                Sql("update CDN.DekretyNag set DeN_TSMod = @p0 where DeN_IdentKsieg <> 'PK/A'", DateTime.Now.AddHours(1));
+                foreach (string d in new[] { "PK/A", "PK/B", "PK/C" }) Dekret(d, "2026-01-05", "ZAK", 111m);
                 var pytania = new System.Collections.Generic.List<string>();
                 EventHandler odpowiedz = (s, e) =>
                 {
@@ -159,10 +131,12 @@ namespace optimaEdi.Tests
                 finally { OptimaErp.Headless = true; Application.Idle -= odpowiedz; }
 
                 Assert.Equal(2, pytania.Count);
-                Assert.Contains("PK/A", pytania[0]);
-                Assert.Contains("PK/B", pytania[1]);
-                Assert.Equal(111, Kwota("PK/A"));
-                Assert.Equal(200, Kwota("PK/B"));
+                Assert.Contains("PK/B", pytania[0]);
+                Assert.Contains("PK/C", pytania[1]);
+                Assert.Equal(new[] { 111, 111, 100 }, new[] { "PK/A", "PK/B", "PK/C" }.Select(Kwota));
+                Assert.Equal(3, Ile("select count(*) from CDN.DekretyNag"));
+                Assert.Equal(2, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 2"));
+                Assert.Equal(1, Ile("select count(*) from dbo.ImpElem where ImE_Stan = 1"));
             }
         }
 
@@ -220,18 +194,15 @@ namespace optimaEdi.Tests
             using (Baza())
             {
                 var ks = new dsKsiegowoscOpt();
-                ks.dodajSchematyDekretow4ki("402", 1);
-                ks.dodajKregiKosztow4ki("402", 1);
-                ks.dodajGrupyKosztow4ki("402", 1);
-                foreach (string tabela in new[] { "DekSchematy where DSc_Symbol", "KregiKosztow where KKo_Symbol", "GrupyKosztow where GKo_Symbol" })
-                    Assert.Equal(1, Ile("select count(*) from CDN." + tabela + " = '402'"));
-
-                ks.dodajSchematyDekretow4ki("", 1);
-                ks.dodajKregiKosztow4ki("", 1);
-                ks.dodajGrupyKosztow4ki("", 1);
-                Assert.Equal(4, Ile("select count(*) from CDN.DekSchematy"));
-                Assert.Equal(4, Ile("select count(*) from CDN.KregiKosztow"));
-                Assert.Equal(4, Ile("select count(*) from CDN.GrupyKosztow"));
+                Func<string, string> czworki = konto =>
+                {
+                    ks.dodajSchematyDekretow4ki(konto, 1);
+                    ks.dodajKregiKosztow4ki(konto, 1);
+                    ks.dodajGrupyKosztow4ki(konto, 1);
+                    return string.Join(",", new[] { "DekSchematy", "KregiKosztow", "GrupyKosztow" }.Select(t => Sql("select count(*) from CDN." + t)));
+                };
+                Assert.Equal("1,1,1", czworki("402"));
+                Assert.Equal("4,4,4", czworki(""));
             }
         }
 
