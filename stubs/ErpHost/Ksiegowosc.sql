@@ -1,5 +1,5 @@
--- Stand-in ERP database: accounting (decrees, chart of accounts, journals, VAT registers, categories, "4" settings).
--- *_TSZal / *_TSMod: when the ERP created / last changed the document.
+-- Stand-in ERP database: accounting (decrees, chart of accounts, journals, categories, "4" settings).
+-- DeN_TSZal / DeN_TSMod: when the ERP created / last changed the decree.
 CREATE TABLE CDN.Konta (
     Acc_AccId INT IDENTITY(1,1) PRIMARY KEY,
     Acc_OObId INT NOT NULL DEFAULT 1,
@@ -58,33 +58,6 @@ CREATE TABLE CDN.Kategorie (
     Kat_Poziom INT NOT NULL DEFAULT 1,
     Kat_KontoSegmentWN NVARCHAR(30) NULL,
     Kat_KontoSegmentMA NVARCHAR(30) NULL
-)
-GO
-CREATE TABLE CDN.VatNag (
-    VaN_VaNID INT IDENTITY(1,1) PRIMARY KEY,
-    VaN_Typ INT NOT NULL DEFAULT 1,
-    VaN_NumerPelny NVARCHAR(50) NULL,
-    VaN_Rejestr NVARCHAR(20) NULL,
-    VaN_PodID INT NULL,
-    VaN_Dokument NVARCHAR(50) NULL,
-    VaN_DataWys DATETIME NULL,
-    VaN_DataZap DATETIME NULL,
-    VaN_DataOpe DATETIME NULL,
-    VaN_DeklRokMies INT NOT NULL DEFAULT 0,
-    VaN_FPlId INT NULL,
-    VaN_Termin DATETIME NULL,
-    VaN_TSZal DATETIME NOT NULL DEFAULT GETDATE(),
-    VaN_TSMod DATETIME NOT NULL DEFAULT GETDATE()
-)
-GO
-CREATE TABLE CDN.VatTab (
-    VaT_VaTID INT IDENTITY(1,1) PRIMARY KEY,
-    VaT_VaNID INT NOT NULL,
-    VaT_KatID INT NULL,
-    VaT_Stawka DECIMAL(5,2) NOT NULL DEFAULT 0,
-    VaT_Flaga INT NOT NULL DEFAULT 2,
-    VaT_Netto DECIMAL(15,2) NOT NULL DEFAULT 0,
-    VaT_VAT DECIMAL(15,2) NOT NULL DEFAULT 0
 )
 GO
 CREATE TABLE CDN.DekSchematy (

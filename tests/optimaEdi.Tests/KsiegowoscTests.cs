@@ -12,7 +12,7 @@ namespace optimaEdi.Tests
     [Collection(ErpZastepczy.Kolekcja)]
     public class KsiegowoscTests
     {
-        // Świeże bazy: plan kont (401 z dwiema analitykami), dziennik ZAK, waluta EUR, schematy 5 (dekrety) i 6 (VAT).
+        // Świeże bazy: plan kont (401 z dwiema analitykami), dziennik ZAK, schematy 5 (dekrety) i 6 (VAT).
         static ErpZastepczy Baza(string paczka = "")
         {
             var erp = new ErpZastepczy();
@@ -21,7 +21,6 @@ namespace optimaEdi.Tests
             Sql("insert into CDN.Konta (Acc_Numer, Acc_Nazwa, Acc_ParId) values ('401', 'Zużycie', 0), ('401-1', 'Materiały', 1), "
                 + "('401-2', 'Energia', 1), ('201', 'Rozrachunki', 0), ('402', 'Usługi', 0)");
             Sql("insert into CDN.Dzienniki (Dzi_Symbol) values ('ZAK')");
-            Sql("insert into CDN.WalNazwy (WNa_Symbol) values ('EUR')");
             Sql("insert into dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Parm1, Isc_ImpNagQuery, Isc_ImpElemQuery) values "
                 + "(5, 'Dekrety', 5, @p0, 'select * from dbo.ApiDekretyNag', 'select * from dbo.ApiDekretyElem'), "
                 + "(6, 'Rejestry VAT', 6, 'ZAKUP', 'select * from dbo.ApiRejestryVatNag', 'select * from dbo.ApiRejestryVatElem')", paczka);
