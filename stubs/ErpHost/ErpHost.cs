@@ -96,6 +96,18 @@ namespace ErpHost
             new Definicja("CDNWyplaty.Wyplaty.Elementy", "CDN.WypElementy", "WPE_WpeId", "Typ=WPE_Typ, Wartosc=WPE_Wartosc")
                 { Klasa = typeof(ElementWyplaty) },
             new Definicja("CDNKonfig.Konfiguracja"),
+            new Definicja("CDN.Konta", "CDN.Konta", "Acc_AccId", "Numer=Acc_Numer, Nazwa=Acc_Nazwa"),
+            new Definicja("CDN.Dzienniki", "CDN.Dzienniki", "Dzi_DziId", "Symbol=Dzi_Symbol"),
+            new Definicja("CDN.Dekrety", "CDN.DekretyNag", "DeN_DeNId",
+                "NumerPelny=DeN_NumerPelny, DziID=DeN_DziId, DataDok=DeN_DataDok, DataOpe=DeN_DataOpe, DataWys=DeN_DataWys, " +
+                "Dokument=DeN_Dokument, IdentKsieg=DeN_IdentKsieg, Opis=DeN_Opis, Storno=DeN_Storno, Bufor=DeN_Bufor",
+                kolekcje: "Elementy=CDN.Dekrety.Elementy:DeE_DeNId", numeracja: "PK") { Klasa = typeof(Dekret) },
+            new Definicja("CDN.Dekrety.Elementy", "CDN.DekretyElem", "DeE_DeEId",
+                "KontoWn=DeE_KontoWn, KontoMa=DeE_KontoMa, Dokument=DeE_Dokument, Opis=DeE_Opis, Kwota=DeE_Kwota, " +
+                "Waluta=DeE_WNaId, KwotaWal=DeE_KwotaWal, KursL=DeE_KursL, KursM=DeE_KursM"),
+            new Definicja("CDN.Kategorie", "CDN.Kategorie", "Kat_KatID",
+                "Kod=Kat_KodSzczegol, KodOgolny=Kat_KodOgolny, Opis=Kat_Opis, Typ=Kat_Typ, Poziom=Kat_Poziom, " +
+                "KontoSegmentWN=Kat_KontoSegmentWN, KontoSegmentMA=Kat_KontoSegmentMA"),
         };
 
         /// <summary>The definition of a ProgID; an unknown ProgID fails as CreateObject of an unregistered class.</summary>

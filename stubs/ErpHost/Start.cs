@@ -87,6 +87,10 @@ namespace ErpHost
                 return 1;
             }
             if (metoda.ReturnType != typeof(void)) Console.WriteLine(wynik);
+            // The ERP's own message loop keeps a window that the call showed (Show, not ShowDialog) open until it is closed.
+            var okno = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                .LastOrDefault(f => !(f is DokumentLibraryCore.PostepOperacji));
+            if (okno != null) System.Windows.Forms.Application.Run(okno);
             return 0;
         }
 
