@@ -84,10 +84,13 @@ namespace optimaEdi.Tests
             Erp.ERP.ResultsList = null;
 
             Program.Main(new[] { "SCHEMAT", "100", Plik("PracId;Kwota\n1;100\n") });
-            Program.Main(new[] { "SCHEMAT", "110", Plik("PracId;Kwota;ElementId;Miesiac;Rok\n2;80;7;12;2026\n1;0;7;12;2026\n") });
+            OptimaErp.Headless = false;
+            string okno = ZamknijOknoWynikow(() => Program.Main(new[] { "SCHEMAT", "110", Plik("PracId;Kwota;ElementId;Miesiac;Rok\n2;80;7;12;2026\n1;0;7;12;2026\n") }));
+            OptimaErp.Headless = true;
 
             Assert.Equal("3100;", BazaTestowa.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy"));
             Assert.Equal("80;", BazaTestowa.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy"));
+            Assert.Equal("K02|1|80|OK;|0|0|Zerowa Kwota wypłaty", okno);
             Assert.Equal(new[] { "OK 1 Zmieniono :UZ/1", "OK 1 OK", "OK 0 Zerowa Kwota wypłaty" },
                 Erp.ERP.ResultsList.Results.Select(r => r.Resoult + " " + r.Info));
         }
