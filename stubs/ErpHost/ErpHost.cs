@@ -78,7 +78,36 @@ namespace ErpHost
             new Definicja("CDN.ZapisyKB", "CDN.BnkZapisy", "BZp_BZpID",
                 "RaportKB=BZp_BRpID, Rachunek=BZp_BRaID, DefinicjaDokumentu=BZp_DDfId, Podmiot=BZp_PodmiotID, NumerPelny=BZp_NumerPelny, " +
                 "NumerObcy=BZp_NumerObcy, DataDok=BZp_DataDok, Kwota=BZp_Kwota, Opis=BZp_Opis, Rozliczono=BZp_Rozliczono", numeracja: "KB"),
+            new Definicja("CDN.Delegacje", "CDN.Delegacje", "Dlg_DlgId",
+                "NumerPelny=Dlg_NumerPelny, PodmiotId=Dlg_PodmiotId, PodmiotTyp=Dlg_PodmiotTyp, DataDok=Dlg_DataDok, DataOd=Dlg_DataOd, " +
+                "DataDo=Dlg_DataDo, DataRozliczenia=Dlg_DataRozliczenia, Status=Dlg_Status, RazemKoszty=Dlg_RazemKoszty, " +
+                "RazemZaliczki=Dlg_RazemZaliczki, DoWyplaty=Dlg_DoWyplaty",
+                kolekcje: "Elementy=CDN.Delegacje.Elementy:DlE_DlgId", numeracja: "DEL") { Klasa = typeof(Delegacja) },
+            new Definicja("CDN.Delegacje.Elementy", "CDN.DelegacjeElem", "DlE_DlEId",
+                "DataOd=DlE_DataOd, DataDo=DlE_DataDo, DietyKwota=DlE_DietyKwota, RazemWydatkiNoclegi=DlE_Noclegi",
+                kolekcje: "Zaliczki=CDN.Delegacje.Zaliczki:DlZ_DlEId"),
+            new Definicja("CDN.Delegacje.Zaliczki", "CDN.DelegacjeZaliczki", "DlZ_DlZId", "ZapisKB=DlZ_BZpId"),
+            new Definicja("CDN.Pracownicy", "CDN.Pracownicy", "Pra_PraId", "Kod=Pra_Kod",
+                kolekcje: "Umowy=CDN.Pracownicy.Umowy:UMW_PraId, Wyplaty=CDNWyplaty.Wyplaty:WPL_PraId"),
+            new Definicja("CDN.Pracownicy.Umowy", "CDN.Umowy", "UMW_UmwId",
+                "NumerPelny=UMW_NumerPelny, Okres.Do=UMW_OkresDo, Brutto=UMW_Brutto", podobiekty: "Okres"),
+            new Definicja("CDNWyplaty.Wyplaty", "CDN.Wyplaty", "WPL_WplId", "ListaPlac.ID=WPL_LplId, Miesiac=WPL_Miesiac, Rok=WPL_Rok",
+                kolekcje: "Elementy=CDNWyplaty.Wyplaty.Elementy:WPE_WplId", podobiekty: "ListaPlac"),
+            new Definicja("CDNWyplaty.Wyplaty.Elementy", "CDN.WypElementy", "WPE_WpeId", "Typ=WPE_Typ, Wartosc=WPE_Wartosc")
+                { Klasa = typeof(ElementWyplaty) },
             new Definicja("CDNKonfig.Konfiguracja"),
+            new Definicja("CDN.Konta", "CDN.Konta", "Acc_AccId", "Numer=Acc_Numer, Nazwa=Acc_Nazwa"),
+            new Definicja("CDN.Dzienniki", "CDN.Dzienniki", "Dzi_DziId", "Symbol=Dzi_Symbol"),
+            new Definicja("CDN.Dekrety", "CDN.DekretyNag", "DeN_DeNId",
+                "NumerPelny=DeN_NumerPelny, DziID=DeN_DziId, DataDok=DeN_DataDok, DataOpe=DeN_DataOpe, DataWys=DeN_DataWys, " +
+                "Dokument=DeN_Dokument, IdentKsieg=DeN_IdentKsieg, Opis=DeN_Opis, Storno=DeN_Storno, Bufor=DeN_Bufor",
+                kolekcje: "Elementy=CDN.Dekrety.Elementy:DeE_DeNId", numeracja: "PK") { Klasa = typeof(Dekret) },
+            new Definicja("CDN.Dekrety.Elementy", "CDN.DekretyElem", "DeE_DeEId",
+                "KontoWn=DeE_KontoWn, KontoMa=DeE_KontoMa, Dokument=DeE_Dokument, Opis=DeE_Opis, Kwota=DeE_Kwota, " +
+                "Waluta=DeE_WNaId, KwotaWal=DeE_KwotaWal, KursL=DeE_KursL, KursM=DeE_KursM"),
+            new Definicja("CDN.Kategorie", "CDN.Kategorie", "Kat_KatID",
+                "Kod=Kat_KodSzczegol, KodOgolny=Kat_KodOgolny, Opis=Kat_Opis, Typ=Kat_Typ, Poziom=Kat_Poziom, " +
+                "KontoSegmentWN=Kat_KontoSegmentWN, KontoSegmentMA=Kat_KontoSegmentMA"),
         };
 
         /// <summary>The definition of a ProgID; an unknown ProgID fails as CreateObject of an unregistered class.</summary>

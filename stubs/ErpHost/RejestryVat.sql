@@ -1,6 +1,7 @@
 -- Stand-in for the ERP host program's database (not the ERP's own schema): payment forms (ProgID CDN.FormyPlatnosci),
 -- currencies (CDN.Waluty, CDN.WalNazwy), VAT register entries (ProgID CDN.RejestryVAT: header CDN.VatNag, elements CDN.VatTab), only
--- the columns that the project's code reads or filters on, and those that show what an import stored.
+-- the columns that the project's code reads or filters on, and those that show what an import stored; VaN_TSZal /
+-- VaN_TSMod: when the ERP created / last changed the entry.
 CREATE TABLE CDN.FormyPlatnosci (
     FPl_FPlId INT IDENTITY(1,1) PRIMARY KEY,
     FPl_Nazwa NVARCHAR(40) NOT NULL
@@ -29,7 +30,9 @@ CREATE TABLE CDN.VatNag (
     VaN_DataOpe DATETIME NULL,
     VaN_DeklRokMies INT NOT NULL DEFAULT 0,
     VaN_FPlId INT NULL,
-    VaN_Termin DATETIME NULL
+    VaN_Termin DATETIME NULL,
+    VaN_TSZal DATETIME NOT NULL DEFAULT GETDATE(),
+    VaN_TSMod DATETIME NOT NULL DEFAULT GETDATE()
 )
 GO
 CREATE TABLE CDN.VatTab (
