@@ -14,6 +14,24 @@ namespace optimaEdi
         public void importTowary(string sql, bool b) { throw new NotImplementedException("#16"); }
         public void importCeny(string cenySql, string towarySql) { throw new NotImplementedException("#16"); }
         public void importStany(string sql, int paczka, int lp) { throw new NotImplementedException("#16"); }
-        public static object getGrupaTwr(object sesja, string grupa) { throw new NotImplementedException("#9"); }
+        /// <summary>Grupa towarowa (CDN.TwrGrupy) o kodzie grupa; brakującą zakłada.</summary>
+        public static object getGrupaTwr(object sesja, string grupa)
+        {
+            dynamic Sesja = sesja;
+            string filtr = "TwG_Kod = '" + grupa.Replace("'", "''") + "'";
+            dynamic g = Sesja.CreateObject("CDN.TwrGrupy", null)[filtr];
+            if (g == null)
+            {
+                // Osobna sesja: numer grupy nadaje zapis, a sesja wołającego ma jeszcze niezapisany towar.
+                dynamic s2 = Sesja.Login.CreateSession();
+                dynamic nowa = s2.CreateObject("CDN.TwrGrupy", null).AddNew(null);
+                nowa.Kod = grupa;
+                nowa.Nazwa = grupa;
+                s2.Save();
+                Log.LogAdd("Dodano grupę towarową " + grupa, 3);
+                g = Sesja.CreateObject("CDN.TwrGrupy", null)[filtr];
+            }
+            return g;
+        }
     }
 }

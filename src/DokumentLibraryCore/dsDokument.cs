@@ -2,6 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
@@ -11,18 +15,19 @@ namespace DokumentLibraryCore
     {
         public dsDokument() { }
 
-        // header values (seller / invoice)
-        public string InvoiceNumber;
+        // header values (seller / invoice); Id = wiersz źródła (dbo.ApiDocuments.Id) albo dokument ERP (eksport)
+        public int Id;
+        public string InvoiceNumber = "";
         public int SellerId;
-        public string SellerTaxID;
-        public string SellerName;
-        public string SellerILN;
-        public string SellerCode;
-        public string SellerAccountNumber;
-        public string SellerStreetAndNumber;
-        public string SellerPostalCode;
-        public string SellerCountry;
-        public string SellerCityName;
+        public string SellerTaxID = "";
+        public string SellerName = "";
+        public string SellerILN = "";
+        public string SellerCode = "";
+        public string SellerAccountNumber = "";
+        public string SellerStreetAndNumber = "";
+        public string SellerPostalCode = "";
+        public string SellerCountry = "";
+        public string SellerCityName = "";
 
         // SQL texts
         public string porzadkujZamowieniaNaKorekte;
@@ -31,29 +36,186 @@ namespace DokumentLibraryCore
         public string getFakturaPozycjeDoKorekty;
 
         // tables
+        public ElementsDataTable Elements { get; } = new ElementsDataTable();
         public ListaTrnDataTable ListaTrn { get; } = new ListaTrnDataTable();
         public KorektaZamowieniaDataTable KorektaZamowienia { get; } = new KorektaZamowieniaDataTable();
         public FakturyDataTable Faktury { get; } = new FakturyDataTable();
         public FsDoKorektyDataTable FsDoKorekty { get; } = new FsDoKorektyDataTable();
 
-        // static
-        public static void PreExecquteQuery(SqlConnection conn, string query) { throw new NotImplementedException("#9"); }
+        /// <summary>Wykonuje zapytanie (np. Isc_PreQuery schematu); puste pomija.</summary>
+        public static void PreExecquteQuery(SqlConnection conn, string query)
+        {
+            if (string.IsNullOrWhiteSpace(query)) return;
+            Log.LogAdd("Zapytanie wstępne: " + query, 5);
+            using (var cmd = new SqlCommand(query, conn)) cmd.ExecuteNonQuery();
+        }
 
-        // non-virtual instance methods used
-        /// <summary>Import dokumentu z wiersza źródła schematu (wołany przez Erp.uruchomSchemat); dokForm: pokaż przed zapisem.</summary>
-        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo, DokumentLibrary.dokForm dokForm) { throw new NotImplementedException("#9"); }
-        public void getFromDataBase(SqlConnection conn, int trnId, int priceId, string zaznaczenia, string nagQuery, string elemQuery) { throw new NotImplementedException("#9"); }
-        public void savePCMFormat(string fileName, bool markAsExported) { throw new NotImplementedException("#9"); }
-        public void importujZodleglejBazy(dsSchematyImportu.ImportSchematRow schemat, bool b1, bool b2, DokumentLibrary.dokForm dokForm, DokumentLibrary.ImportZdalnyForm importForm) { throw new NotImplementedException("#9"); }
-        public void ImportKolektor(dsSchematyImportu.ImportSchematRow schemat, bool b, DokumentLibrary.dokForm dokForm) { throw new NotImplementedException("#9"); }
-        public void ProcesujAutomat(bool b, DokumentLibrary.dokForm dokForm) { throw new NotImplementedException("#9"); }
-        public dsSchematyImportu.ImportResoult saveToOptima(bool loguj, int rodzaj, int typ, int knt, int mag, int ddf, int checkIn, int fpId, bool b, string czekajNaSchemat) { throw new NotImplementedException("#9"); }
+        /// <summary>Pola nagłówka z kolumn wiersza o tych samych nazwach.</summary>
+        public void wczytajNaglowek(DataRow zrodlo)
+        {
+            foreach (FieldInfo f in typeof(dsDokument).GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (zrodlo.Table.Columns.Contains(f.Name) && zrodlo[f.Name] != DBNull.Value)
+                    f.SetValue(this, Convert.ChangeType(zrodlo[f.Name], f.FieldType, CultureInfo.InvariantCulture));
+        }
+
+        static DataTable czytaj(SqlConnection conn, string sql, params object[] parametry)
+        {
+            var t = new DataTable();
+            using (var cmd = new SqlCommand(sql, conn))
+            {
+                for (int i = 0; i < parametry.Length; i += 2) cmd.Parameters.AddWithValue((string)parametry[i], parametry[i + 1]);
+                using (var da = new SqlDataAdapter(cmd)) da.Fill(t);
+            }
+            return t;
+        }
+
+        /// <summary>
+        /// Import dokumentu z wiersza źródła schematu (wołany przez Erp.uruchomSchemat): nagłówek z wiersza, pozycje z
+        /// Isc_ImpElemQuery where Isc_ImpElemCond (parametr @Id = Id wiersza); dokForm: pokaż przed zapisem.
+        /// </summary>
+        public dsSchematyImportu.ImportResoult importujWiersz(dsSchematyImportu.ImportSchematRow schemat, DataRow zrodlo, DokumentLibrary.dokForm dokForm)
+        {
+            dsDokument dok = getNewDoc();
+            dok.wczytajNaglowek(zrodlo);
+            if (!string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery))
+                foreach (DataRow r in czytaj(Erp.remoteConn, schemat.Isc_ImpElemQuery
+                    + (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemCond) ? "" : " where " + schemat.Isc_ImpElemCond), "@Id", dok.Id).Rows)
+                    dok.Elements.Wczytaj(r);
+            if (dokForm != null)
+            {
+                dokForm.dsDokument1 = dok;
+                dokForm.ShowDialog();
+                if (!dokForm.zapisz) return new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Dokument nie zapisany przez użytkownika" };
+            }
+            dsSchematyImportu.ImportResoult wynik = dok.saveToERP(false, schemat);
+            if (wynik.ErrStatus == 0 && schemat.Isc_Parm3.StartsWith("CRM:"))
+            {
+                try { dok.addCRMTask(false, new List<dsSchematyImportu.ImportResoult> { wynik }, schemat); }
+                catch (Exception ex) { Log.LogAdd("Nie dodano zadania CRM do dokumentu " + wynik.Numer + ": " + ex.Message, 4); }
+            }
+            return wynik;
+        }
+
+        /// <summary>Dokument ERP do eksportu: nagłówek z nagQuery, pozycje z elemQuery (parametry @TrNId, @PriceId, @Zaznaczenia).</summary>
+        public void getFromDataBase(SqlConnection conn, int trnId, int priceId, string zaznaczenia, string nagQuery, string elemQuery)
+        {
+            Id = trnId;
+            object[] p = { "@TrNId", trnId, "@PriceId", priceId, "@Zaznaczenia", zaznaczenia ?? "" };
+            DataTable nag = czytaj(conn, nagQuery, p);
+            if (nag.Rows.Count > 0) wczytajNaglowek(nag.Rows[0]);
+            Elements.Clear();
+            foreach (DataRow r in czytaj(conn, elemQuery, p).Rows) Elements.Wczytaj(r);
+        }
+
+        /// <summary>
+        /// Plik PCM: wiersz NAG;numer;NIP;GLN;kod;nazwa, potem wiersz POZ;lp;EAN;kod;nazwa;jm;ilość;cena netto;VAT na pozycję.
+        /// markAsExported: Isc_PostQuery schematu EDI na bazie ERP (@Id = dokument, @Numer = plik).
+        /// </summary>
+        public void savePCMFormat(string fileName, bool markAsExported)
+        {
+            fileName = fileName.Replace('\\', Path.DirectorySeparatorChar);
+            var linie = new List<string> { string.Join(";", "NAG", InvoiceNumber, SellerTaxID, SellerILN, SellerCode, SellerName) };
+            int lp = 0;
+            foreach (ElementsRow e in Elements.Rows)
+                linie.Add(string.Join(";", "POZ", ++lp, e.EAN, e.Code, e.Name, e.UnitOfMeasure, e.InvoiceQuantity.ToString(CultureInfo.InvariantCulture),
+                    e.InvoiceUnitNetPrice.ToString(CultureInfo.InvariantCulture), e.TaxRate.ToString(CultureInfo.InvariantCulture)));
+            File.WriteAllLines(fileName, linie);
+            Log.LogAdd("Zapisano plik " + fileName, 3);
+            dsSchematyImportu.ImportSchematRow schemat = dsSchematyImportu.getSchematEDI();
+            if (markAsExported && schemat != null && !string.IsNullOrWhiteSpace(schemat.Isc_PostQuery))
+                czytaj(Erp.conn, schemat.Isc_PostQuery, "@Id", Id, "@ErpId", Id, "@Numer", fileName, "@Status", 0, "@Blad", "");
+        }
+
+        /// <summary>Import dokumentów schematu z bazy integracyjnej (Erp.uruchomSchemat).</summary>
+        public void importujZodleglejBazy(dsSchematyImportu.ImportSchematRow schemat, bool loguj, bool zapiszWynik, DokumentLibrary.dokForm dokForm, DokumentLibrary.ImportZdalnyForm importForm)
+        {
+            Erp.ERP.uruchomSchemat(schemat, dokForm, importForm, false, false, loguj, zapiszWynik);
+        }
+
+        /// <summary>
+        /// Dokumenty z plików kolektora (katalog z ustawienia KolektorKatalog; plik = dokument, wiersz = kod lub EAN;ilość),
+        /// zapisane schematem; plik zaimportowany (lub pusty) przeniesiony do podkatalogu Zaimportowane.
+        /// </summary>
+        public void ImportKolektor(dsSchematyImportu.ImportSchematRow schemat, bool loguj, DokumentLibrary.dokForm dokForm)
+        {
+            string katalog = optimaEdi.Properties.Settings.Default.KolektorKatalog;
+            if (string.IsNullOrWhiteSpace(katalog) || !Directory.Exists(katalog)) { Log.LogAdd("Brak katalogu kolektora: " + katalog, 4); return; }
+            foreach (string plik in Directory.GetFiles(katalog).OrderBy(f => f))
+            {
+                Elements.Clear();
+                foreach (string linia in File.ReadAllLines(plik))
+                {
+                    string[] pola = linia.Split(';', '\t');
+                    if (pola[0].Trim().Length == 0) continue;
+                    ElementsRow e = Elements.NowyWiersz();
+                    string kod = pola[0].Trim();
+                    if (kod.All(char.IsDigit)) e.EAN = kod; else e.Code = kod;
+                    e.InvoiceQuantity = pola.Length > 1 ? decimal.Parse(pola[1].Trim().Replace(',', '.'), CultureInfo.InvariantCulture) : 1;
+                    Elements.Dodaj(e);
+                }
+                if (Elements.Count == 0) Log.LogAdd("Pusty plik kolektora " + plik, 3);
+                else if (!importujPlik(plik, schemat, loguj, optimaEdi.OptimaErp.Headless ? null : dokForm)) continue;
+                przeniesZaimportowany(plik);
+            }
+        }
+
+        /// <summary>
+        /// Dokumenty z plików EDI pobranych do katalogu roboczego (dsPobieraniePlikow): plik = XML zbioru dsDokument
+        /// (Dokument/Naglowek z polami nagłówka, Dokument/Elements z pozycjami), zapisany schematem EDI.
+        /// </summary>
+        public void ProcesujAutomat(bool loguj, DokumentLibrary.dokForm dokForm)
+        {
+            dsSchematyImportu.ImportSchematRow schemat = dsSchematyImportu.getSchematEDI();
+            string katalog = DokumentLibrary.dsPobieraniePlikow.KatalogRoboczy;
+            if (schemat == null || !Directory.Exists(katalog)) { Log.LogAdd("Brak schematu EDI lub plików do importu", 4); return; }
+            foreach (string plik in Directory.GetFiles(katalog).OrderBy(f => f))
+            {
+                dsDokument dok = getNewDoc();
+                try
+                {
+                    dok.ReadXml(plik, XmlReadMode.IgnoreSchema);
+                    DataSet nag = new DataSet();
+                    nag.ReadXml(plik);
+                    if (nag.Tables.Contains("Naglowek")) dok.wczytajNaglowek(nag.Tables["Naglowek"].Rows[0]);
+                }
+                catch (Exception ex) { Log.LogAdd("Błędny plik EDI " + plik + ": " + ex.Message, 4); continue; }
+                if (dok.Elements.Count == 0) Log.LogAdd("Pusty plik EDI " + plik, 3);
+                else if (!dok.importujPlik(plik, schemat, loguj, null)) continue;
+                przeniesZaimportowany(plik);
+            }
+        }
+
+        bool importujPlik(string plik, dsSchematyImportu.ImportSchematRow schemat, bool loguj, DokumentLibrary.dokForm dokForm)
+        {
+            if (dokForm != null)
+            {
+                dokForm.dsDokument1 = this;
+                dokForm.ShowDialog();
+                if (!dokForm.zapisz) return false;
+            }
+            dsSchematyImportu.ImportResoult wynik;
+            try { wynik = saveToERP(loguj, schemat); }
+            catch (Exception ex) { wynik = new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = ex.Message }; }
+            Erp.ERP.dodajWynik(schemat, 0, wynik);
+            Log.LogAdd("Plik " + Path.GetFileName(plik) + ": " + (wynik.ErrStatus == 0 ? "dokument " + wynik.Numer : "błąd " + wynik.ErrMsg), wynik.ErrStatus == 0 ? 3 : 4);
+            return wynik.ErrStatus == 0;
+        }
+
+        static void przeniesZaimportowany(string plik)
+        {
+            string cel = Path.Combine(Path.GetDirectoryName(plik), "Zaimportowane");
+            Directory.CreateDirectory(cel);
+            File.Move(plik, Path.Combine(cel, DateTime.Now.ToString("yyyyMMddHHmmss_") + Path.GetFileName(plik)));
+        }
 
         // virtual members overridden in optimaEdi.dsDokumentOpt
-        public virtual dsDokument getNewDoc() { throw new NotImplementedException("#9"); }
+        public virtual dsDokument getNewDoc() => new dsDokument();
         public virtual void realizujListeKorektNaZamowienie(bool loguj, SqlConnection conn, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#10"); }
-        public virtual dsSchematyImportu.ImportResoult saveToERP(bool loguj, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#9"); }
-        public virtual dsSchematyImportu.ImportResoult addCRMTask(bool loguj, List<dsSchematyImportu.ImportResoult> list, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#9"); }
+        /// <summary>Zapis dokumentu w ERP: tylko w klasie ERP (dsDokumentOpt).</summary>
+        public virtual dsSchematyImportu.ImportResoult saveToERP(bool loguj, dsSchematyImportu.ImportSchematRow schemat)
+            => new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Zapis dokumentów nieobsługiwany" };
+        public virtual dsSchematyImportu.ImportResoult addCRMTask(bool loguj, List<dsSchematyImportu.ImportResoult> list, dsSchematyImportu.ImportSchematRow schemat)
+            => new dsSchematyImportu.ImportResoult();
         public virtual dsSchematyImportu.ImportResoult utworzDokumentZRealizacji(int zrodloTrNId, IList<Easyship.EasyshipRealizacja> realizacja, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#12"); }
         public virtual dsSchematyImportu.ImportResoult utworzDokumentZZamowieniaZewnetrznego(Integracje.ZamowienieZewnetrzne zam, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#12"); }
         public virtual (int erpId, string numer)? znajdzDokumentZeZrodla(int zrodloErpId, int typDocelowy) { throw new NotImplementedException("#12"); }
@@ -64,6 +226,7 @@ namespace DokumentLibraryCore
         public virtual Integracje.StatusDokumentuErp pobierzStatusDokumentu(int erpId) { throw new NotImplementedException("#12"); }
 
         // ---- typed rows / tables
+        public class ElementsDataTable : TabelaTypowana<ElementsRow> { }
         public class ElementsRow : WierszTypowany
         {
             internal ElementsRow(DataRowBuilder rb) : base(rb) { }

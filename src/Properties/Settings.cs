@@ -205,5 +205,21 @@ namespace optimaEdi.Properties {
             get { return ((int)(this["ZamowieniaKorektySchemat"])); }
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
+
+        // Katalog plików kolektora danych (ImportKolektor): plik = dokument, wiersz = kod lub EAN;ilość.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string KolektorKatalog {
+            get { return ((string)(this["KolektorKatalog"])); }
+            set { this["KolektorKatalog"] = value; }
+        }
+
+        // Katalog, z którego dsPobieraniePlikow pobiera pliki EDI (puste = nie pobiera).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string EdiKatalog {
+            get { return ((string)(this["EdiKatalog"])); }
+            set { this["EdiKatalog"] = value; }
+        }
     }
 }
