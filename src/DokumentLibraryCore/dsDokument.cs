@@ -173,13 +173,14 @@ namespace DokumentLibraryCore
                 dsDokument dok = getNewDoc();
                 try
                 {
+                    if (new FileInfo(plik).Length == 0) { Log.LogAdd("Pusty plik EDI " + plik, 3); przeniesZaimportowany(plik); continue; }
                     dok.ReadXml(plik, XmlReadMode.IgnoreSchema);
                     DataSet nag = new DataSet();
                     nag.ReadXml(plik);
                     if (nag.Tables.Contains("Naglowek")) dok.wczytajNaglowek(nag.Tables["Naglowek"].Rows[0]);
                 }
                 catch (Exception ex) { Log.LogAdd("Błędny plik EDI " + plik + ": " + ex.Message, 4); continue; }
-                if (dok.Elements.Count == 0) Log.LogAdd("Pusty plik EDI " + plik, 3);
+                if (dok.Elements.Count == 0) Log.LogAdd("Dokument EDI bez pozycji " + plik, 3);
                 else if (!dok.importujPlik(plik, schemat, loguj, null)) continue;
                 przeniesZaimportowany(plik);
             }
