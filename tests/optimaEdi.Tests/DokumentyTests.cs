@@ -26,6 +26,7 @@ namespace optimaEdi.Tests
         static void Dane(int domyslny = 1, string parm1 = "", string preQuery = "")
         {
             Ustawienia.Default.FirstRun = false;
+            OptimaErp.Headless = true;
             Ustawienia.Default.GrupaDomyslnaTwrImport = "IMPORT";
             Program.ERP.PolaczSql();
             Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_Parm1, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, " +
@@ -126,15 +127,29 @@ namespace optimaEdi.Tests
                 File.WriteAllText(Path.Combine(k, "a.txt"), "T1;2\n5900000000024;1,5\n");
                 File.WriteAllText(Path.Combine(k, "b.txt"), "");
                 Ustawienia.Default.KolektorKatalog = k;
-                bool headless = OptimaErp.Headless;
-                OptimaErp.Headless = true;
-                try { OperacjeStarter.DokumentZKolektoraKnt(1); }
-                finally { OptimaErp.Headless = headless; }
+                OperacjeStarter.DokumentZKolektoraKnt(1);
 
                 Assert.Equal(1, Int("SELECT TrN_PodId FROM CDN.TraNag"));
                 Assert.Equal(3.5m, Convert.ToDecimal(Sql("SELECT SUM(TrE_Ilosc) FROM CDN.TraElem")));
                 Assert.Empty(Directory.GetFiles(k));
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(k, "Zaimportowane")).Length);
+            }
+        }
+
+        [Fact]
+        public void KolektorDopisujePozycjeDoOtwartegoDokumentuGospodarza()
+        {
+            using (var erp = new ErpZastepczy())
+            {
+                Dane();
+                string k = Katalog("Obj");
+                File.WriteAllText(Path.Combine(k, "a.txt"), "T1;2\n");
+                Ustawienia.Default.KolektorKatalog = k;
+                dynamic sesja = erp.Login.CreateSession();
+                dynamic dok = sesja.CreateObject("CDN.DokumentyHaMag", null).AddNew(null);
+                dok.TypDokumentu = 308;
+                OperacjeStarter.DokumentZKolektoraObjekt(sesja, dok);
+                Assert.Equal(308, Int("SELECT TrN_TypDokumentu FROM CDN.TraNag JOIN CDN.TraElem ON TrE_TrNId = TrN_TrNId"));
             }
         }
 
