@@ -221,5 +221,12 @@ namespace optimaEdi.Properties {
             get { return ((string)(this["EdiKatalog"])); }
             set { this["EdiKatalog"] = value; }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8025/sms")]
+        public string SmsBramkaUrl {
+            get { return ((string)(this["SmsBramkaUrl"])); }
+            set { this["SmsBramkaUrl"] = value; }
+        }
     }
 }

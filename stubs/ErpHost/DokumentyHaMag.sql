@@ -13,6 +13,8 @@ INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('RW', 'Rozchód wewnętrzny', 304)
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('RO', 'Rezerwacja odbiorcy', 308)
 INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('MM', 'Przesunięcie międzymagazynowe', 312)
+-- service order definition (class 900)
+INSERT INTO CDN.DefinicjeDokumentow (DDf_Symbol, DDf_Nazwa, DDf_Klasa) VALUES ('ZS', 'Zlecenie serwisowe', 900)
 GO
 CREATE TABLE CDN.TraNag (
     TrN_TrNId INT IDENTITY(1,1) PRIMARY KEY,

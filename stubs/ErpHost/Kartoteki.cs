@@ -1,33 +1,10 @@
-// Stand-in for the ERP host program (not the ERP itself): contractor and product objects with the methods the code
-// calls on them (NumerNIP.UstawNIP, UstawEAN) and the prices a new product gets.
+// Stand-in for the ERP host program (not the ERP itself): the product (ProgID CDN.Towary) with the method the code calls
+// on it (UstawEAN) and the prices a new product gets, and the product group (CDN.TwrGrupy).
 using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 
 namespace ErpHost
 {
-    /// <summary>CDN.Kontrahenci: NumerNIP is a sub-object whose UstawNIP sets the contractor's NIP.</summary>
-    public class Kontrahent : ObiektErp
-    {
-        public object NumerNIP
-        {
-            get
-            {
-                if (!Podrzedne.TryGetValue("NumerNIP", out object n)) Podrzedne["NumerNIP"] = n = new NumerNip { Sesja = Sesja, Wlasciciel = this };
-                return n;
-            }
-        }
-    }
-
-    public class NumerNip : ObiektErp
-    {
-        /// <summary>NIP = the number, NipE = the country prefix and the number.</summary>
-        public void UstawNIP(string prefiks, string nip, int typ)
-        {
-            Wlasciciel.UstawWartosc("NIP", nip);
-            Wlasciciel.UstawWartosc("NipE", prefiks + nip);
-        }
-    }
-
     /// <summary>CDN.Towary: UstawEAN sets the EAN; a new product has one price of each type in CDN.DefCeny.</summary>
     public class Towar : ObiektErp
     {
