@@ -64,7 +64,11 @@ namespace ErpHost
             new Definicja("CDN.SrsUrzadzenia", "CDN.SrsUrzadzenia", "SrU_SrUId", "Kod=SrU_Kod, Nazwa=SrU_Nazwa"),
             new Definicja("CDN.KONTAKTY", "CDN.Kontakty", "Kon_KonId",
                 "NumerPelny=Kon_NumerPelny, Podmiot=Kon_PodmiotId, Opis=Kon_Opis, OpiekunId=Kon_OpiekunId, Zadanie=Kon_Zadanie, " +
-                "Przypomnienie=Kon_Przypomnienie", numeracja: "CRM"),
+                "Przypomnienie=Kon_Przypomnienie", numeracja: "CRM",
+                kolekcje: "Uczestnicy=CDN.KONTAKTY.Uczestnicy:KoU_KonId, Dokumenty=CDN.KONTAKTY.Dokumenty:KoD_KonId"),
+            new Definicja("CDN.KONTAKTY.Uczestnicy", "CDN.KontaktyUczestnicy", "KoU_KoUId", "PodmiotTyp=KoU_PodmiotTyp, PodmiotId=KoU_PodmiotId"),
+            new Definicja("CDN.KONTAKTY.Dokumenty", "CDN.KontaktyDokumenty", "KoD_KoDId",
+                "DokumentId=KoD_DokumentId, DokumentTyp=KoD_DokumentTyp, ParentTyp=KoD_ParentTyp"),
             new Definicja("CDN.SrsFaktura") { Klasa = typeof(SrsFaktura) },
             new Definicja("CDN.TraElemRelacje", "CDN.TraElemRelacje", "TER_TERId",
                 "ParentTyp=TER_ParentTyp, ParentId=TER_ParentId, ChildTyp=TER_ChildTyp, ChildId=TER_ChildId, Flaga=TER_Flaga"),

@@ -52,6 +52,22 @@ CREATE TABLE CDN.Kontakty (
     Kon_Przypomnienie INT NOT NULL DEFAULT 0
 )
 GO
+-- Participants and linked documents of a CRM contact (collections Uczestnicy, Dokumenty of CDN.KONTAKTY).
+CREATE TABLE CDN.KontaktyUczestnicy (
+    KoU_KoUId INT IDENTITY(1,1) PRIMARY KEY,
+    KoU_KonId INT NOT NULL,
+    KoU_PodmiotTyp INT NOT NULL DEFAULT 0,
+    KoU_PodmiotId INT NOT NULL DEFAULT 0
+)
+GO
+CREATE TABLE CDN.KontaktyDokumenty (
+    KoD_KoDId INT IDENTITY(1,1) PRIMARY KEY,
+    KoD_KonId INT NOT NULL,
+    KoD_DokumentId INT NOT NULL DEFAULT 0,
+    KoD_DokumentTyp INT NOT NULL DEFAULT 0,
+    KoD_ParentTyp INT NOT NULL DEFAULT 0
+)
+GO
 CREATE TABLE CDN.TraElemRelacje (
     TER_TERId INT IDENTITY(1,1) PRIMARY KEY,
     TER_ParentTyp INT NOT NULL,

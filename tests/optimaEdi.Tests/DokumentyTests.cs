@@ -23,16 +23,16 @@ namespace optimaEdi.Tests
         static int Int(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 
         // Schemat dokumentów (domyślny 1) na dbo.ApiDocuments, kontrahent ABC (NIP 5250001009) i towar T1 w ERP.
-        static void Dane(int domyslny = 1, string parm1 = "", string preQuery = "")
+        static void Dane(int domyslny = 1, string parm1 = "", string preQuery = "", string parm3 = "")
         {
             Ustawienia.Default.FirstRun = false;
             OptimaErp.Headless = true;
             Ustawienia.Default.GrupaDomyslnaTwrImport = "IMPORT";
             Program.ERP.PolaczSql();
             Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_Parm1, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, " +
-                "Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery, Isc_ImpTyp, Isc_ImpMag) VALUES (1, 'Dokumenty', 1, @p0, @p1, @p2, " +
+                "Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery, Isc_ImpTyp, Isc_ImpMag, Isc_Parm3) VALUES (1, 'Dokumenty', 1, @p0, @p1, @p2, " +
                 "'SELECT * FROM dbo.ApiDocuments', 'ErpId = 0', 'SELECT * FROM dbo.ApiDocumentElements', 'DocumentId = @Id', " +
-                "'UPDATE dbo.ApiDocuments SET ErpId = @ErpId, ErpNumberString = @Numer WHERE Id = @Id', 302, 1)", domyslny, parm1, preQuery);
+                "'UPDATE dbo.ApiDocuments SET ErpId = @ErpId, ErpNumberString = @Numer WHERE Id = @Id', 302, 1, @p3)", domyslny, parm1, preQuery, parm3);
             dsSchematyImportu.Odswiez(null);
             Sql("INSERT INTO CDN.Kontrahenci (Knt_Kod, Knt_Nazwa1, Knt_NIP) VALUES ('ABC', 'Abc', '5250001009')");
             Sql("INSERT INTO CDN.Towary (Twr_Kod, Twr_Nazwa, Twr_EAN) VALUES ('T1', 'Towar 1', '5901234123457')");
@@ -51,7 +51,7 @@ namespace optimaEdi.Tests
         {
             using (new ErpZastepczy())
             {
-                Dane();
+                Dane(1, "", "", "CRM:5,6");
                 Dokument("FV/1", "PL5250001009", "Abc", "5901234123457");
                 Dokument("FV/2", "1234563218", "Nowy Sp. z o.o.", "5900000000017");
                 Program.Main(new[] { "SCHEMAT", "1" });
@@ -61,6 +61,8 @@ namespace optimaEdi.Tests
                 Assert.Equal(4, Int("SELECT COUNT(*) FROM CDN.TraElem"));
                 Assert.Equal(2, Int("SELECT COUNT(*) FROM CDN.Kontrahenci"));
                 Assert.Equal("FV/2", Sql("SELECT TrN_NumerObcy FROM CDN.TraNag JOIN CDN.Kontrahenci ON Knt_KntId = TrN_PodId WHERE Knt_NIP = '1234563218'"));
+                Assert.Equal(2, Int("SELECT COUNT(*) FROM CDN.Kontakty JOIN CDN.KontaktyDokumenty ON KoD_KonId = Kon_KonId JOIN CDN.TraNag " +
+                    "ON TrN_TrNId = KoD_DokumentId JOIN CDN.KontaktyUczestnicy ON KoU_KonId = Kon_KonId WHERE Kon_OpiekunId = 5 AND KoU_PodmiotId = 6"));
                 Assert.Equal("IMPORT", Sql("SELECT TwG_Kod FROM CDN.Towary JOIN CDN.TwrGrupy ON TwG_GIDNumer = Twr_TwGGIDNumer WHERE Twr_EAN = '5900000000017'"));
             }
         }
