@@ -205,5 +205,21 @@ namespace optimaEdi.Properties {
             get { return ((int)(this["ZamowieniaKorektySchemat"])); }
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
+
+        // Katalog kolektora danych: pliki towarów Towary_NNN.txt (dsTowary.SendToKolektor).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Kolektor")]
+        public string KolektorKatalog {
+            get { return ((string)(this["KolektorKatalog"])); }
+            set { this["KolektorKatalog"] = value; }
+        }
+
+        // Katalog wagi: plik PLU.txt towarów na wagę (dsTowary.SendToWaga).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Waga")]
+        public string WagaKatalog {
+            get { return ((string)(this["WagaKatalog"])); }
+            set { this["WagaKatalog"] = value; }
+        }
     }
 }
