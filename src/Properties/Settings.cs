@@ -206,6 +206,13 @@ namespace optimaEdi.Properties {
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
 
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8025/sms")]
+        public string SmsBramkaUrl {
+            get { return ((string)(this["SmsBramkaUrl"])); }
+            set { this["SmsBramkaUrl"] = value; }
+        }
+
         // Katalog kolektora danych: pliki towarów Towary_NNN.txt (dsTowary.SendToKolektor).
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Kolektor")]

@@ -1,0 +1,85 @@
+-- Stand-in ERP database: accounting (decrees, chart of accounts, journals, categories, "4" settings).
+-- DeN_TSZal / DeN_TSMod: when the ERP created / last changed the decree.
+CREATE TABLE CDN.Konta (
+    Acc_AccId INT IDENTITY(1,1) PRIMARY KEY,
+    Acc_OObId INT NOT NULL DEFAULT 1,
+    Acc_Numer NVARCHAR(30) NOT NULL,
+    Acc_Nazwa NVARCHAR(100) NULL,
+    Acc_ParId INT NOT NULL DEFAULT 0
+)
+GO
+CREATE TABLE CDN.Dzienniki (
+    Dzi_DziId INT IDENTITY(1,1) PRIMARY KEY,
+    Dzi_OObId INT NOT NULL DEFAULT 1,
+    Dzi_Symbol NVARCHAR(20) NOT NULL
+)
+GO
+CREATE TABLE CDN.DekretyNag (
+    DeN_DeNId INT IDENTITY(1,1) PRIMARY KEY,
+    DeN_DziId INT NOT NULL DEFAULT 0,
+    DeN_NumerPelny NVARCHAR(50) NULL,
+    DeN_DataDok DATETIME NULL,
+    DeN_DataOpe DATETIME NULL,
+    DeN_DataWys DATETIME NULL,
+    DeN_Dokument NVARCHAR(50) NULL,
+    DeN_IdentKsieg NVARCHAR(50) NULL,
+    DeN_Opis NVARCHAR(100) NULL,
+    DeN_Storno INT NOT NULL DEFAULT 0,
+    DeN_Bufor INT NOT NULL DEFAULT 1,
+    DeN_TSZal DATETIME NOT NULL DEFAULT GETDATE(),
+    DeN_TSMod DATETIME NOT NULL DEFAULT GETDATE()
+)
+GO
+CREATE TABLE CDN.DekretyElem (
+    DeE_DeEId INT IDENTITY(1,1) PRIMARY KEY,
+    DeE_DeNId INT NOT NULL,
+    DeE_KontoWn INT NULL,
+    DeE_KontoMa INT NULL,
+    DeE_Dokument NVARCHAR(50) NULL,
+    DeE_Opis NVARCHAR(100) NULL,
+    DeE_Kwota DECIMAL(15,2) NOT NULL DEFAULT 0,
+    DeE_WNaId INT NULL,
+    DeE_KwotaWal DECIMAL(15,2) NOT NULL DEFAULT 0,
+    DeE_KursL DECIMAL(15,4) NOT NULL DEFAULT 0,
+    DeE_KursM INT NOT NULL DEFAULT 1
+)
+GO
+CREATE TABLE CDN.KsiRozrachunki (
+    KRo_KRoId INT IDENTITY(1,1) PRIMARY KEY,
+    KRo_Waluta NVARCHAR(3) NULL
+)
+GO
+CREATE TABLE CDN.Kategorie (
+    Kat_KatID INT IDENTITY(1,1) PRIMARY KEY,
+    Kat_KodSzczegol NVARCHAR(50) NOT NULL,
+    Kat_KodOgolny NVARCHAR(50) NULL,
+    Kat_Opis NVARCHAR(100) NULL,
+    Kat_Typ INT NOT NULL DEFAULT 1,
+    Kat_Poziom INT NOT NULL DEFAULT 1,
+    Kat_KontoSegmentWN NVARCHAR(30) NULL,
+    Kat_KontoSegmentMA NVARCHAR(30) NULL
+)
+GO
+CREATE TABLE CDN.DekSchematy (
+    DSc_DScId INT IDENTITY(1,1) PRIMARY KEY,
+    DSc_Symbol NVARCHAR(30) NOT NULL,
+    DSc_Nazwa NVARCHAR(100) NULL,
+    DSc_AccId INT NOT NULL
+)
+GO
+CREATE TABLE CDN.KregiKosztow (
+    KKo_KKoId INT IDENTITY(1,1) PRIMARY KEY,
+    KKo_OObId INT NOT NULL,
+    KKo_Symbol NVARCHAR(30) NOT NULL,
+    KKo_Nazwa NVARCHAR(100) NULL,
+    KKo_AccId INT NOT NULL
+)
+GO
+CREATE TABLE CDN.GrupyKosztow (
+    GKo_GKoId INT IDENTITY(1,1) PRIMARY KEY,
+    GKo_OObId INT NOT NULL,
+    GKo_Symbol NVARCHAR(30) NOT NULL,
+    GKo_Nazwa NVARCHAR(100) NULL,
+    GKo_AccId INT NOT NULL
+)
+GO
