@@ -16,7 +16,7 @@ namespace DokumentLibrary
             this.dataGridView1.Dock = DockStyle.Fill;
             this.dataGridView1.ReadOnly = true;
             this.dataGridView1.AllowUserToAddRows = false;
-            this.dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+            this.dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             // TrwaleWydrukForm
             this.ClientSize = new System.Drawing.Size(700, 300);
             this.Controls.Add(this.dataGridView1);
