@@ -213,6 +213,14 @@ namespace optimaEdi.Properties {
             set { this["SmsBramkaUrl"] = value; }
         }
 
+        // Adres bazowy portalu załączników (dsAttachmentOpt.GetFileFromAM), zakończony '/'.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://portal.clinic.example:8443/")]
+        public string PortalUrl {
+            get { return ((string)(this["PortalUrl"])); }
+            set { this["PortalUrl"] = value; }
+        }
+
         // Katalog kolektora danych: pliki towarów Towary_NNN.txt (dsTowary.SendToKolektor).
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Kolektor")]
