@@ -133,14 +133,15 @@ namespace DokumentLibraryCore
         }
 
         /// <summary>
-        /// Dokumenty z plików kolektora (katalog z ustawienia KolektorKatalog; plik = dokument, wiersz = kod lub EAN;ilość),
+        /// Dokumenty z plików kolektora (katalog z ustawienia KolektorKatalog, poza Towary_*; plik = dokument, wiersz = kod lub EAN;ilość),
         /// zapisane schematem; plik zaimportowany (lub pusty) przeniesiony do podkatalogu Zaimportowane.
         /// </summary>
         public void ImportKolektor(dsSchematyImportu.ImportSchematRow schemat, bool loguj, DokumentLibrary.dokForm dokForm)
         {
             string katalog = optimaEdi.Properties.Settings.Default.KolektorKatalog;
             if (string.IsNullOrWhiteSpace(katalog) || !Directory.Exists(katalog)) { Log.LogAdd("Brak katalogu kolektora: " + katalog, 4); return; }
-            foreach (string plik in Directory.GetFiles(katalog).OrderBy(f => f))
+            // Pliki towarów wysłane na kolektor (dsTowary.SendToKolektor) nie są dokumentami.
+            foreach (string plik in Directory.GetFiles(katalog).Where(f => !Path.GetFileName(f).StartsWith("Towary_")).OrderBy(f => f))
             {
                 Elements.Clear();
                 foreach (string linia in File.ReadAllLines(plik))

@@ -206,14 +206,6 @@ namespace optimaEdi.Properties {
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
 
-        // Katalog plików kolektora danych (ImportKolektor): plik = dokument, wiersz = kod lub EAN;ilość.
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
-        public string KolektorKatalog {
-            get { return ((string)(this["KolektorKatalog"])); }
-            set { this["KolektorKatalog"] = value; }
-        }
-
         // Katalog, z którego dsPobieraniePlikow pobiera pliki EDI (puste = nie pobiera).
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
@@ -227,6 +219,31 @@ namespace optimaEdi.Properties {
         public string SmsBramkaUrl {
             get { return ((string)(this["SmsBramkaUrl"])); }
             set { this["SmsBramkaUrl"] = value; }
+        }
+
+        // Adres bazowy portalu załączników (dsAttachmentOpt.GetFileFromAM), zakończony '/'.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://portal.clinic.example:8443/")]
+        public string PortalUrl {
+            get { return ((string)(this["PortalUrl"])); }
+            set { this["PortalUrl"] = value; }
+        }
+
+        // Katalog kolektora danych: pliki towarów Towary_NNN.txt (dsTowary.SendToKolektor); inne pliki to dokumenty
+        // z kolektora (dsDokument.ImportKolektor), wiersz = kod lub EAN;ilość.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Kolektor")]
+        public string KolektorKatalog {
+            get { return ((string)(this["KolektorKatalog"])); }
+            set { this["KolektorKatalog"] = value; }
+        }
+
+        // Katalog wagi: plik PLU.txt towarów na wagę (dsTowary.SendToWaga).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Waga")]
+        public string WagaKatalog {
+            get { return ((string)(this["WagaKatalog"])); }
+            set { this["WagaKatalog"] = value; }
         }
     }
 }

@@ -18,12 +18,17 @@ namespace ErpHost
                 var ceny = (KolekcjaErp)Wartosc("Ceny");
                 if (pierwszy && Nowy)
                 {
-                    var nazwy = new List<string>();
+                    var rodzaje = new List<KeyValuePair<int, string>>();
                     using (var polaczenie = Sesja.Polacz())
-                    using (var polecenie = new SqlCommand("SELECT DfC_Nazwa FROM CDN.DefCeny ORDER BY DfC_DfCId", polaczenie))
+                    using (var polecenie = new SqlCommand("SELECT DfC_DfCId, DfC_Nazwa FROM CDN.DefCeny ORDER BY DfC_DfCId", polaczenie))
                     using (var czytnik = polecenie.ExecuteReader())
-                        while (czytnik.Read()) nazwy.Add(czytnik.GetString(0));
-                    foreach (string nazwa in nazwy) ((ObiektErp)ceny.AddNew(null)).UstawWartosc("NazwaCeny", nazwa);
+                        while (czytnik.Read()) rodzaje.Add(new KeyValuePair<int, string>(System.Convert.ToInt32(czytnik[0]), czytnik.GetString(1)));
+                    foreach (var rodzaj in rodzaje)
+                    {
+                        var cena = (ObiektErp)ceny.AddNew(null);
+                        cena.UstawWartosc("Numer", rodzaj.Key);
+                        cena.UstawWartosc("NazwaCeny", rodzaj.Value);
+                    }
                 }
                 return ceny;
             }
