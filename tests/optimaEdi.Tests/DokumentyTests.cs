@@ -9,8 +9,20 @@ using Ustawienia = optimaEdi.Properties.Settings;
 namespace optimaEdi.Tests
 {
     [Collection(ErpZastepczy.Kolekcja)]
-    public class DokumentyTests
+    public class DokumentyTests : IDisposable
     {
+        readonly bool headless = OptimaErp.Headless;
+        readonly string kolektor = Ustawienia.Default.KolektorKatalog, grupa = Ustawienia.Default.GrupaDomyslnaTwrImport;
+
+        public DokumentyTests() => OptimaErp.Headless = true;
+
+        public void Dispose()
+        {
+            OptimaErp.Headless = headless;
+            Ustawienia.Default.KolektorKatalog = kolektor;
+            Ustawienia.Default.GrupaDomyslnaTwrImport = grupa;
+        }
+
         static object Sql(string sql, params object[] p)
         {
             using (var cmd = new SqlCommand(sql, Erp.conn))
@@ -26,7 +38,6 @@ namespace optimaEdi.Tests
         static void Dane(int domyslny = 1, string parm1 = "", string preQuery = "", string parm3 = "")
         {
             Ustawienia.Default.FirstRun = false;
-            OptimaErp.Headless = true;
             Ustawienia.Default.GrupaDomyslnaTwrImport = "IMPORT";
             Program.ERP.PolaczSql();
             Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_Parm1, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, " +
