@@ -196,6 +196,7 @@ namespace optimaEdi {
                                 //save
                                 DokumentLibraryCore.Log.LogAdd("Zapisuje dokument", 0);
                                 a.Save();
+                                KorektaZamowienia.AcceptChanges();
                                 insertKorektyZamowien = insertKorektyZamowien.Replace("FakturaID", id.ID.ToString());
 
                                 if (conn.State != System.Data.ConnectionState.Open)
@@ -233,6 +234,7 @@ namespace optimaEdi {
                         catch (Exception e)
                         {
                             DokumentLibraryCore.Log.LogAdd("Błąd podczas tworzenia korekty. Tworzę nową sesje " + e,0);
+                            KorektaZamowienia.RejectChanges(); // ilości do korekty sprzed niezapisanej korekty
                             a = null;
                             a = Program.ERP.Login.CreateSession();
                         }

@@ -29,11 +29,22 @@ namespace DokumentLibraryCore
         public string SellerCountry = "";
         public string SellerCityName = "";
 
-        // SQL texts
-        public string porzadkujZamowieniaNaKorekte;
-        public string getListaZamowieniaNaKorekte;
-        public string getZamowienieKorekta;
-        public string getFakturaPozycjeDoKorekty;
+        // SQL korekt zamówień (baza ERP): zamówienie = dokument 308; korekta faktury ma TrN_ZwrId = faktura i Lp pozycji faktury
+        /// <summary>Usuwa wiersze CDN.KorektyZamowien bez zamówienia lub bez korekty.</summary>
+        public string porzadkujZamowieniaNaKorekte = "DELETE FROM CDN.KorektyZamowien WHERE NOT EXISTS (SELECT 1 FROM CDN.TraNag WHERE TrN_TrNId = Kzm_TrNId)"
+            + " OR NOT EXISTS (SELECT 1 FROM CDN.TraNag WHERE TrN_TrNId = Kzm_KorId)";
+        /// <summary>Zamówienia z ilością do korekty; COND = dodatkowy warunek (" and ...").</summary>
+        public string getListaZamowieniaNaKorekte = "SELECT TrN_TrNId FROM CDN.TraNag WHERE TrN_TypDokumentu = 308 AND TrN_Anulowany = 0 COND"
+            + " AND EXISTS (SELECT 1 FROM CDN.TraElem WHERE TrE_TrNId = TrN_TrNId AND TrE_Ilosc >"
+            + " ISNULL((SELECT SUM(Kzm_Ilosc) FROM CDN.KorektyZamowien WHERE Kzm_TrEId = TrE_TrEId), 0)) ORDER BY TrN_TrNId";
+        /// <summary>Pozycje zamówienia z TrE_DoKorekty = ilość - skorygowano; dopisywane " and TrE_TrNId =N".</summary>
+        public string getZamowienieKorekta = "SELECT TrN_TrNId, TrN_NumerPelny, TrN_PodId, TrN_MagZrdId, TrE_TrEId, TrE_TwrId,"
+            + " TrE_Ilosc - ISNULL((SELECT SUM(Kzm_Ilosc) FROM CDN.KorektyZamowien WHERE Kzm_TrEId = TrE_TrEId), 0) AS TrE_DoKorekty"
+            + " FROM CDN.TraNag JOIN CDN.TraElem ON TrE_TrNId = TrN_TrNId WHERE TrN_Anulowany = 0";
+        /// <summary>Pozycje faktury z TrE_DoKorekty = -(ilość po wcześniejszych korektach); dopisywane " and TrE_TrNId = N".</summary>
+        public string getFakturaPozycjeDoKorekty = "SELECT f.TrE_Lp, f.TrE_TwrId, -(f.TrE_Ilosc + ISNULL((SELECT SUM(k.TrE_Ilosc) FROM CDN.TraElem k"
+            + " JOIN CDN.TraNag kn ON kn.TrN_TrNId = k.TrE_TrNId WHERE kn.TrN_ZwrId = f.TrE_TrNId AND k.TrE_Lp = f.TrE_Lp), 0)) AS TrE_DoKorekty"
+            + " FROM CDN.TraElem f WHERE f.TrE_Ilosc > 0";
 
         // tables
         public ElementsDataTable Elements { get; } = new ElementsDataTable();
@@ -211,7 +222,9 @@ namespace DokumentLibraryCore
 
         // virtual members overridden in optimaEdi.dsDokumentOpt
         public virtual dsDokument getNewDoc() => new dsDokument();
-        public virtual void realizujListeKorektNaZamowienie(bool loguj, SqlConnection conn, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#10"); }
+        /// <summary>Korekty zamówień schematu: tylko w klasie ERP (dsDokumentOpt).</summary>
+        public virtual void realizujListeKorektNaZamowienie(bool loguj, SqlConnection conn, dsSchematyImportu.ImportSchematRow schemat)
+            => Log.LogAdd("Korekty zamówień nieobsługiwane", 4);
         /// <summary>Zapis dokumentu w ERP: tylko w klasie ERP (dsDokumentOpt).</summary>
         public virtual dsSchematyImportu.ImportResoult saveToERP(bool loguj, dsSchematyImportu.ImportSchematRow schemat)
             => new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Zapis dokumentów nieobsługiwany" };
@@ -257,6 +270,7 @@ namespace DokumentLibraryCore
             public int TrN_MagZrdId { get => Pole<int>(); set => Ustaw(value); }
             public int TrN_TrNId { get => Pole<int>(); set => Ustaw(value); }
             public int TrE_TrEId { get => Pole<int>(); set => Ustaw(value); }
+            public int TrE_TwrId { get => Pole<int>(); set => Ustaw(value); }
             public double TrE_DoKorekty { get => Pole<double>(); set => Ustaw(value); }
         }
         public class KorektaZamowieniaDataTable : TabelaTypowana<KorektaZamowieniaRow> { }

@@ -46,13 +46,16 @@ namespace ErpHost
                 "NumerPelny=TrN_NumerPelny, TypDokumentu=TrN_TypDokumentu, Bufor=TrN_Bufor, Anulowany=TrN_Anulowany, " +
                 "Korekta=TrN_Korekta, Podmiot=TrN_PodId, MagazynZrodlowyID=TrN_MagZrdId, MagazynZrodlowy=TrN_MagZrdId, " +
                 "DataDok=TrN_DataDok, DefinicjaDokumentu=TrN_DDfId, Numerator.DefinicjaDokumentu=TrN_DDfId, " +
-                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis",
+                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis, " +
+                "OryginalID=TrN_ZwrId, Odbiorca=TrN_OdbId",
                 kolekcje: "Elementy=CDN.DokumentyHaMag.Elementy:TrE_TrNId", podobiekty: "Numerator", numeracja: "HM")
                 { Klasa = typeof(DokumentHaMag) },
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
                 "Lp=TrE_Lp, TowarID=TrE_TwrId, Ilosc=TrE_Ilosc, CenaT=TrE_Cena")
                 { Klasa = typeof(ElementHaMag) },
             new Definicja("CDNKonfig.Konfiguracja"),
+            new Definicja("CDN.Waluty", "CDN.Waluty", "WNa_WNaId", "Symbol=WNa_Symbol"),
+            new Definicja("CDN.SerwisHaMag") { Klasa = typeof(SerwisHaMag) },
         };
 
         /// <summary>The definition of a ProgID; an unknown ProgID fails as CreateObject of an unregistered class.</summary>

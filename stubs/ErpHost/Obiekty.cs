@@ -130,10 +130,16 @@ namespace ErpHost
             return o;
         }
 
-        /// <summary>Deletes the rows that match the SQL filter (of the parent's rows, for a nested collection).</summary>
+        /// <summary>Deletes the rows that match the SQL filter (of the parent's rows, for a nested collection; of an unsaved
+        /// parent's elements, a filter "column = value").</summary>
         public void Delete(object filtr)
         {
-            foreach (var o in Wczytaj(Convert.ToString(filtr, CultureInfo.InvariantCulture))) Sesja.Usun(o);
+            string f = Convert.ToString(filtr, CultureInfo.InvariantCulture);
+            var warunek = System.Text.RegularExpressions.Regex.Match(f, @"^\s*(\w+)\s*=\s*'?([^']*?)'?\s*$");
+            foreach (var o in Rodzic != null && Rodzic.Nowy
+                ? Wydane.Where(o => warunek.Success && string.Equals(Convert.ToString(o.Wartosc(Definicja.Wlasciwosc(warunek.Groups[1].Value)),
+                    CultureInfo.InvariantCulture), warunek.Groups[2].Value, StringComparison.OrdinalIgnoreCase)).ToList()
+                : Wczytaj(f)) Sesja.Usun(o);
             Wydane.RemoveAll(o => o.Usuniety);
             lista = null;
         }
