@@ -29,12 +29,12 @@ namespace optimaEdi
             if (!string.IsNullOrEmpty(nip))
             {
                 using (SqlCommand cmd = PoleceniePoErpConn(
-                    "SELECT TOP 1 Knt_GIDNumer FROM CDN.KntKarty " +
+                    "SELECT TOP 1 Knt_KntId FROM CDN.Kontrahenci " +
                     "WHERE (Knt_Nip = @N OR Knt_NipE = @N) AND Knt_Nieaktywny = 0 " +
-                    "ORDER BY Knt_GIDNumer"))
+                    "ORDER BY Knt_KntId"))
                 {
                     // The tax number is compared with both Knt_Nip and Knt_NipE. If several active
-                    // cards match, TOP 1 with ORDER BY returns the lowest Knt_GIDNumer, so the
+                    // cards match, TOP 1 with ORDER BY returns the lowest Knt_KntId, so the
                     // same card is picked on every import.
                     cmd.Parameters.Add("@N", SqlDbType.VarChar, 20).Value = nip;
                     object o = cmd.ExecuteScalar();
@@ -46,11 +46,11 @@ namespace optimaEdi
                 // Bez NIP-u szukamy po nazwie, miescie i emailu, ale tylko
                 // wsrod kontrahentow bez NIP-u.
                 using (SqlCommand cmd = PoleceniePoErpConn(
-                    "SELECT TOP 1 Knt_GIDNumer FROM CDN.KntKarty\r\n" +
+                    "SELECT TOP 1 Knt_KntId FROM CDN.Kontrahenci\r\n" +
                     " WHERE Knt_Nieaktywny = 0 AND Knt_Nazwa1 = @Naz AND " +
                     "Knt_Miasto = @Mia AND (@Mail = '' OR Knt_EMail = @Mail) " +
                     "AND ISNULL(Knt_Nip, '') = '' " +
-                    "ORDER BY Knt_GIDNumer"))
+                    "ORDER BY Knt_KntId"))
                 {
                     // The name is cut to the same 50 characters written to Nazwa1 below. This lets
                     // a partner created here without a tax number be found again on the next
@@ -131,7 +131,7 @@ namespace optimaEdi
                 try
                 {
                     // The country prefix passed is always "PL", whatever a.KrajKod holds.
-                    Knt.UstawNIP(Knt.NumerNIP, "PL", nip, 1);
+                    Knt.NumerNIP.UstawNIP("PL", nip, 1);
                 }
                 catch (Exception ex)
                 {

@@ -230,14 +230,17 @@ namespace DokumentLibraryCore
             => new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Zapis dokumentów nieobsługiwany" };
         public virtual dsSchematyImportu.ImportResoult addCRMTask(bool loguj, List<dsSchematyImportu.ImportResoult> list, dsSchematyImportu.ImportSchematRow schemat)
             => new dsSchematyImportu.ImportResoult();
-        public virtual dsSchematyImportu.ImportResoult utworzDokumentZRealizacji(int zrodloTrNId, IList<Easyship.EasyshipRealizacja> realizacja, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#12"); }
-        public virtual dsSchematyImportu.ImportResoult utworzDokumentZZamowieniaZewnetrznego(Integracje.ZamowienieZewnetrzne zam, dsSchematyImportu.ImportSchematRow schemat) { throw new NotImplementedException("#12"); }
-        public virtual (int erpId, string numer)? znajdzDokumentZeZrodla(int zrodloErpId, int typDocelowy) { throw new NotImplementedException("#12"); }
-        public virtual (int, string)? znajdzDokumentPoNumerzeObcym(string numerObcy, int typ) { throw new NotImplementedException("#12"); }
-        public virtual void zapiszNumerListu(int erpId, int? dokumentPochodnyId, string nrListu, string trackingUrl) { throw new NotImplementedException("#12"); }
+        // Operacje modułów integracji (Easyship, sklepy): bez ERP nic nie tworzą ani nie znajdują
+        public virtual dsSchematyImportu.ImportResoult utworzDokumentZRealizacji(int zrodloTrNId, IList<Easyship.EasyshipRealizacja> realizacja, dsSchematyImportu.ImportSchematRow schemat)
+            => new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Realizacja dokumentów nieobsługiwana" };
+        public virtual dsSchematyImportu.ImportResoult utworzDokumentZZamowieniaZewnetrznego(Integracje.ZamowienieZewnetrzne zam, dsSchematyImportu.ImportSchematRow schemat)
+            => new dsSchematyImportu.ImportResoult { ErrStatus = 1, ErrMsg = "Zamówienia zewnętrzne nieobsługiwane" };
+        public virtual (int erpId, string numer)? znajdzDokumentZeZrodla(int zrodloErpId, int typDocelowy) => null;
+        public virtual (int, string)? znajdzDokumentPoNumerzeObcym(string numerObcy, int typ) => null;
+        public virtual void zapiszNumerListu(int erpId, int? dokumentPochodnyId, string nrListu, string trackingUrl) { }
         public virtual bool ObslugujePlikDokumentu => false;
-        public virtual byte[] pobierzPlikDokumentu(int erpId) { throw new NotImplementedException("#12"); }
-        public virtual Integracje.StatusDokumentuErp pobierzStatusDokumentu(int erpId) { throw new NotImplementedException("#12"); }
+        public virtual byte[] pobierzPlikDokumentu(int erpId) => null;
+        public virtual Integracje.StatusDokumentuErp pobierzStatusDokumentu(int erpId) => new Integracje.StatusDokumentuErp { ErpId = erpId };
 
         // ---- typed rows / tables
         public class ElementsDataTable : TabelaTypowana<ElementsRow> { }
