@@ -38,7 +38,7 @@ namespace ErpHost
 
     /// <summary>A correction (Korekta = 1) of the document OryginalID: it takes that document's contractor and warehouse,
     /// and each of its lines with the same Lp and the quantity left after earlier corrections, negated.</summary>
-    public class KorektaHaMag
+    internal static class KorektaHaMag
     {
         internal static void Kopiuj(ObiektErp korekta, object oryginalId)
         {
