@@ -142,7 +142,7 @@ namespace optimaEdi.Tests
                 Assert.Equal("5250001009", Sql("SELECT Knt_NIP FROM CDN.Kontrahenci WHERE Knt_KntId = 1"));
                 Assert.Contains("Adres.Ulica=\"Długa\" Adres.NrDomu=\"12\" Adres.NrLokalu=\"3\"", erp.Dziennik);
                 Assert.Contains("Adres.Ulica=\"Krótka\" Adres.NrDomu=\"5\" Adres.NrLokalu=\"2\"", erp.Dziennik);
-                Assert.Contains("Waluta=CDN.Waluty#1", erp.Dziennik);
+                Assert.Contains("Waluta=CDN.Waluty#2", erp.Dziennik);
             }
         }
 
