@@ -45,7 +45,8 @@ namespace ErpHost
                 "NumerPelny=TrN_NumerPelny, TypDokumentu=TrN_TypDokumentu, Bufor=TrN_Bufor, Anulowany=TrN_Anulowany, " +
                 "Korekta=TrN_Korekta, Podmiot=TrN_PodId, MagazynZrodlowyID=TrN_MagZrdId, MagazynZrodlowy=TrN_MagZrdId, " +
                 "DataDok=TrN_DataDok, DefinicjaDokumentu=TrN_DDfId, Numerator.DefinicjaDokumentu=TrN_DDfId, " +
-                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis",
+                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis, " +
+                "OryginalID=TrN_ZwrId, Odbiorca=TrN_OdbId",
                 kolekcje: "Elementy=CDN.DokumentyHaMag.Elementy:TrE_TrNId", podobiekty: "Numerator", numeracja: "HM")
                 { Klasa = typeof(DokumentHaMag) },
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
@@ -117,6 +118,7 @@ namespace ErpHost
             new Definicja("CDN.Kategorie", "CDN.Kategorie", "Kat_KatID",
                 "Kod=Kat_KodSzczegol, KodOgolny=Kat_KodOgolny, Opis=Kat_Opis, Typ=Kat_Typ, Poziom=Kat_Poziom, " +
                 "KontoSegmentWN=Kat_KontoSegmentWN, KontoSegmentMA=Kat_KontoSegmentMA"),
+            new Definicja("CDN.SerwisHaMag") { Klasa = typeof(SerwisHaMag) },
         };
 
         /// <summary>The definition of a ProgID; an unknown ProgID fails as CreateObject of an unregistered class.</summary>
