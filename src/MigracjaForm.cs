@@ -16,21 +16,25 @@ namespace optimaEdi
 
         private void bImpKnt_Click(object sender, EventArgs e)
         {
+            zapiszQuery();
             dsMigracja1.importKnt(tKntSql.Text);
         }
         private void bImportTwr_Click(object sender, EventArgs e)
         {
+            zapiszQuery();
             dsMigracja1.importTowary(tTowarySql.Text, false);
         }
 
         private void bImpCeny_Click(object sender, EventArgs e)
         {
+            zapiszQuery();
             // The prices import receives the products query as well as its own.
             dsMigracja1.importCeny(tCenySql.Text,tTowarySql.Text);
         }
 
         private void bImpStan_Click(object sender, EventArgs e)
         {
+            zapiszQuery();
             // Both controls keep the default range of 0 to 100 with no decimal places, so casting
             // their decimal values to int never truncates or overflows.
             dsMigracja1.importStany(tStanySql.Text,(int)nudPaczki.Value, (int)nudLp.Value);

@@ -33,6 +33,12 @@ namespace ErpHost
     {
         public void UstawEAN(string ean) => Ustaw(ean, "EAN");
 
+        /// <summary>A new product is stored with its prices even when the code never read them.</summary>
+        protected internal override void PrzedZapisem()
+        {
+            if (Nowy) _ = Ceny;
+        }
+
         public object Ceny
         {
             get
