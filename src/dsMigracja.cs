@@ -33,7 +33,7 @@ namespace optimaEdi
                         SellerStreetAndNumber = r.Ulica, SellerPostalCode = r.KodPocztowy, SellerCityName = r.Miasto
                     };
                     dynamic Knt = dok.getKnt(Sesja);
-                    if (Knt == null) throw new InvalidOperationException("brak kodu, nazwy i NIP");
+                    if (Knt == null) throw new InvalidOperationException("brak kodu i NIP");
                     return "ID " + Knt.ID;
                 });
             podsumuj("Kontrahenci", ok, Kontrahenci.Count);
@@ -121,7 +121,7 @@ namespace optimaEdi
                     return "dokument " + Dok.NumerPelny;
                 });
             }
-            podsumuj("Stany (dokumenty)", ok, (Stany.Count - od + paczka) / paczka);
+            podsumuj("Stany (dokumenty)", ok, Math.Max(Stany.Count - od + paczka, 0) / paczka);
         }
 
         /// <summary>Wiersze zapytania użytkownika z bazy źródłowej (Erp.remoteConn) do tabeli; błąd zapytania zgłasza.</summary>
