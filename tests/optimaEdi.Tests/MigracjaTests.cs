@@ -69,9 +69,9 @@ namespace optimaEdi.Tests
                 new dsMigracja().importCeny("SELECT 'MLEKO' AS Kod, 'detaliczna' AS NazwaCeny, 3.49 AS Cena "
                     + "UNION ALL SELECT 'MLEKO', 'Hurtowa', 3 UNION ALL SELECT 'BRAK', 'Detaliczna', 1 "
                     + "UNION ALL SELECT 'MAKA', 'Zakupu', 2.5", Towary);
-                Assert.Equal(3.49m, Convert.ToDecimal(Sql("SELECT TwC_WartoscNetto FROM CDN.TwrCeny JOIN CDN.Towary ON Twr_TwrId = TwC_TwrId WHERE Twr_Kod = 'MLEKO' AND TwC_Nazwa = 'Detaliczna'")));
-                Assert.Equal(2.5m, Convert.ToDecimal(Sql("SELECT TwC_WartoscNetto FROM CDN.TwrCeny JOIN CDN.Towary ON Twr_TwrId = TwC_TwrId WHERE Twr_Kod = 'MAKA' AND TwC_Nazwa = 'Zakupu'")));
-                Assert.Equal(2, Int("SELECT COUNT(*) FROM CDN.TwrCeny WHERE TwC_WartoscNetto <> 0"));
+                Assert.Equal(3.49m, Convert.ToDecimal(Sql("SELECT TwC_Wartosc FROM CDN.TwrCeny JOIN CDN.Towary ON Twr_TwrId = TwC_TwrId WHERE Twr_Kod = 'MLEKO' AND TwC_Nazwa = 'Detaliczna'")));
+                Assert.Equal(2.5m, Convert.ToDecimal(Sql("SELECT TwC_Wartosc FROM CDN.TwrCeny JOIN CDN.Towary ON Twr_TwrId = TwC_TwrId WHERE Twr_Kod = 'MAKA' AND TwC_Nazwa = 'Zakupu'")));
+                Assert.Equal(2, Int("SELECT COUNT(*) FROM CDN.TwrCeny WHERE TwC_Wartosc <> 0"));
             }
         }
 
