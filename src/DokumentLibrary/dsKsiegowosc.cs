@@ -159,10 +159,10 @@ namespace DokumentLibrary
             try
             {
                 Erp.PolaczRemoteSql(schemat);
-                using (var da = new SqlDataAdapter(zapytanie(schemat.Isc_ImpNagQuery, schemat.Isc_ImpNagCond), Erp.remoteConn))
+                using (var da = new SqlDataAdapter(dsSchematyImportu.Zapytanie(schemat.Isc_ImpNagQuery, schemat.Isc_ImpNagCond), Erp.remoteConn))
                     da.Fill(nag);
                 if (!string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery))
-                    using (var da = new SqlDataAdapter(zapytanie(schemat.Isc_ImpElemQuery, schemat.Isc_ImpElemCond), Erp.remoteConn))
+                    using (var da = new SqlDataAdapter(dsSchematyImportu.Zapytanie(schemat.Isc_ImpElemQuery, schemat.Isc_ImpElemCond), Erp.remoteConn))
                         da.Fill(elem);
                 var cmd = new SqlCommand("select ImE_DokId from dbo.ImpElem where ImE_Rodzaj = @r", Erp.conn);
                 cmd.Parameters.AddWithValue("@r", (int)r);
@@ -180,7 +180,6 @@ namespace DokumentLibrary
             }
         }
 
-        static string zapytanie(string query, string cond) => query + (string.IsNullOrWhiteSpace(cond) ? "" : " where " + cond);
 
         // ---- typed rows / tables
         public class VatNagRow : WierszTypowany

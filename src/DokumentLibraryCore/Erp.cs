@@ -134,9 +134,7 @@ namespace DokumentLibraryCore
                     break;
                 default:
                     // Załączniki: Isc_ImpNagCond to zapytanie o plik (dsAttachment.GetFileFromDB), nie warunek.
-                    string sql = schemat.Isc_ImpNagQuery
-                        + (string.IsNullOrWhiteSpace(schemat.Isc_ImpNagCond) || rodzaj == dsSchematyImportu.RodzajSchematu.Zalaczniki
-                            ? "" : " where " + schemat.Isc_ImpNagCond);
+                    string sql = dsSchematyImportu.Zapytanie(schemat.Isc_ImpNagQuery, rodzaj == dsSchematyImportu.RodzajSchematu.Zalaczniki ? "" : schemat.Isc_ImpNagCond);
                     tabela = new DataTable();
                     using (var da = new SqlDataAdapter(sql, remoteConn))
                         da.Fill(tabela);

@@ -45,16 +45,7 @@ namespace DokumentLibraryCore
         public void getTaskElemMsSQLDB(dsSchematyImportu.ImportSchematRow schemat, int taskId)
         {
             Elementy.Clear();
-            if (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery)) return;
-            string sql = schemat.Isc_ImpElemQuery
-                + (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemCond) ? "" : " where " + schemat.Isc_ImpElemCond);
-            var tabela = new DataTable();
-            using (var da = new SqlDataAdapter(sql, Erp.remoteConn ?? Erp.conn))
-            {
-                da.SelectCommand.Parameters.AddWithValue("@Id", taskId);
-                da.Fill(tabela);
-            }
-            foreach (DataRow r in tabela.Rows) Elementy.Wczytaj(r);
+            foreach (DataRow r in schemat.CzytajElementy(taskId).Rows) Elementy.Wczytaj(r);
         }
 
         /// <summary>Zapis zadania w ERP; wynik z Id != 0 = sukces, null albo ErrStatus != 0 = błąd.</summary>

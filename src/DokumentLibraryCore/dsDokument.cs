@@ -88,10 +88,8 @@ namespace DokumentLibraryCore
         {
             dsDokument dok = getNewDoc();
             dok.wczytajNaglowek(zrodlo);
-            if (!string.IsNullOrWhiteSpace(schemat.Isc_ImpElemQuery))
-                foreach (DataRow r in czytaj(Erp.remoteConn, schemat.Isc_ImpElemQuery
-                    + (string.IsNullOrWhiteSpace(schemat.Isc_ImpElemCond) ? "" : " where " + schemat.Isc_ImpElemCond), "@Id", dok.Id).Rows)
-                    dok.Elements.Wczytaj(r);
+            foreach (DataRow r in schemat.CzytajElementy(dok.Id).Rows)
+                dok.Elements.Wczytaj(r);
             if (dokForm != null)
             {
                 dokForm.dsDokument1 = dok;

@@ -51,17 +51,8 @@ namespace DokumentLibraryCore
             Platnosci.Clear();
             if (zrodloVat != null && zrodloVat.Table.Columns.Contains("Sposob") && zrodloVat["Sposob"] != DBNull.Value)
                 Platnosci.Wczytaj(zrodloVat);
-            if (schematVat == null || string.IsNullOrWhiteSpace(schematVat.Isc_ImpElemQuery)) return;
-            string sql = schematVat.Isc_ImpElemQuery
-                + (string.IsNullOrWhiteSpace(schematVat.Isc_ImpElemCond) ? "" : " where " + schematVat.Isc_ImpElemCond);
-            var tabela = new DataTable();
-            using (var cmd = new SqlCommand(sql, Erp.remoteConn ?? Erp.conn))
-            {
-                cmd.Parameters.AddWithValue("@Id", row.Id);
-                using (var da = new SqlDataAdapter(cmd))
-                    da.Fill(tabela);
-            }
-            foreach (DataRow e in tabela.Rows) Elementy.Wczytaj(e);
+            if (schematVat == null) return;
+            foreach (DataRow e in schematVat.CzytajElementy(row.Id).Rows) Elementy.Wczytaj(e);
             Log.LogAdd("Zapis " + row.VaN_Dokument + ": elementów " + Elementy.Count + ", płatności " + Platnosci.Count, 3);
         }
 

@@ -111,7 +111,24 @@ namespace DokumentLibraryCore
             public int Isc_Rodzaj { get => Pole<int>(); set => Ustaw(value); }
             public int Isc_Domyslny { get => Pole<int>(); set => Ustaw(value); }
             public string Isc_PostQuery { get => Pole<string>(); set => Ustaw(value); }
+
+            /// <summary>Pozycje obiektu źródła: Isc_ImpElemQuery (+ " where " + Isc_ImpElemCond) z parametrem @Id na bazie integracyjnej.</summary>
+            public DataTable CzytajElementy(object id)
+            {
+                var tabela = new DataTable();
+                if (string.IsNullOrWhiteSpace(Isc_ImpElemQuery)) return tabela;
+                using (var da = new SqlDataAdapter(Zapytanie(Isc_ImpElemQuery, Isc_ImpElemCond), Erp.remoteConn ?? Erp.conn))
+                {
+                    da.SelectCommand.Parameters.AddWithValue("@Id", id);
+                    da.Fill(tabela);
+                }
+                return tabela;
+            }
         }
+
+        /// <summary>Zapytanie schematu z warunkiem: zapytanie + " where " + warunek (bez warunku, gdy pusty).</summary>
+        public static string Zapytanie(string zapytanie, string warunek)
+            => zapytanie + (string.IsNullOrWhiteSpace(warunek) ? "" : " where " + warunek);
 
         /// <summary>Wynik zapisu jednego obiektu w ERP (ErrStatus 0 = bez błędu).</summary>
         public class ImportResoult
