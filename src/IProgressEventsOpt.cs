@@ -1,9 +1,3 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Windows.Forms;
-using Microsoft.Data.SqlClient;
-
 namespace optimaEdi
 {
     // Implemented by ProgressSinkOpt (Program.3.cs:273). Members below are the public methods

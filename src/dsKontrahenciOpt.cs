@@ -1,9 +1,3 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Windows.Forms;
-using Microsoft.Data.SqlClient;
-
 namespace optimaEdi
 {
     public class dsKontrahenciOpt : DokumentLibraryCore.dsKontrahenci

@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
-using System.Data;
-using System.Windows.Forms;
 using Microsoft.Data.SqlClient;
 using DokumentLibraryCore;
 
 namespace optimaEdi
 {
-    // ---------------------------------------------------------------- typed DataSets (designer-generated in the original)
+    // typed DataSets (designer-generated in the original)
     public class dsPlanowanie : ZbiorTypowany
     {
         public dsPlanowanie() { }

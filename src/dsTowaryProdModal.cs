@@ -1,8 +1,5 @@
 using System;
-using System.Collections;
 using System.Data;
-using System.Windows.Forms;
-using Microsoft.Data.SqlClient;
 using DokumentLibraryCore;
 
 namespace optimaEdi

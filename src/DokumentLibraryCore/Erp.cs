@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -7,15 +6,15 @@ using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- Erp (base of optimaEdi.OptimaErp)
+    /// <summary>
+    /// Połączenie z ERP (baza optimaEdi.OptimaErp): bieżący obiekt ERP, połączenia z bazą ERP (conn) i integracyjną
+    /// (remoteConn), obiekty operacji i uruchamianie schematów importu.
+    /// </summary>
     public class Erp
     {
-        public Erp() { }
-
-        // static state
-        public static Erp ERP;                       // Erp.ERP = Program.ERP;  Erp.ERP.LogIn()
-        public static SqlConnection conn;            // new SqlCommand(q, Erp.conn); Erp.conn = new SqlConnection(..)
-        public static SqlConnection remoteConn;      // Erp.remoteConn = Erp.conn
+        public static Erp ERP;
+        public static SqlConnection conn;
+        public static SqlConnection remoteConn;
 
         /// <summary>
         /// Otwiera Erp.remoteConn na bazie integracyjnej; bez nazwy bazy zostaje połączenie z bazą ERP.
@@ -40,10 +39,10 @@ namespace DokumentLibraryCore
         public static void PolaczRemoteSql(dsSchematyImportu.ImportSchematRow schemat)
             => PolaczRemoteSql(schemat.Isc_Serwer, schemat.Isc_DB, schemat.Isc_User, schemat.Isc_Passwd);
 
-        // instance state (assigned in OptimaErp ctor); declared types = least-derived type known from usage
+        // obiekty operacji (przypisuje je konstruktor OptimaErp)
         public bool Biblioteka;
         public dsDokument dokument;
-        public static dsKontrahenci kontrahenci;           // name of base type inferred (dsKontrahenciOpt pattern)
+        public static dsKontrahenci kontrahenci;
         public dsCrmTask taski;
         public dsCechy cechy;
         public dsPowiadomienia powiadomienia;
@@ -54,7 +53,7 @@ namespace DokumentLibraryCore
         public dsAttachment zalacznniki;
         public DokumentLibrary.dokForm DocForm;
         public PytajOPlik PytajOPlik;
-        public dsWmsDocuments WMS;                   // name of base type inferred (dsWmsDocumentsOptima pattern)
+        public dsWmsDocuments WMS;
 
         public SchemaResultList ResultsList;
         public SchemaResultList GetResoultObject() => new SchemaResultList { Results = new List<ResultLine>() };

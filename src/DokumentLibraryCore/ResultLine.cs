@@ -1,12 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- results
+    // results
     public class ResultLine
     {
         public int SchemaId { get; set; }

@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsAttachment
+    // dsAttachment
     public class dsAttachment : ZbiorTypowany
     {
         public AttachmentsDataTable Attachments { get; } = new AttachmentsDataTable();

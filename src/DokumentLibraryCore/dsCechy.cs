@@ -1,12 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
-using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsCechy
+    // dsCechy
     public class dsCechy : ZbiorTypowany
     {
         public CechyDataTable Cechy { get; } = new CechyDataTable();

@@ -1,12 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsCrmTask (base of optimaEdi.dsCrmTaskOpt)
+    // dsCrmTask (base of optimaEdi.dsCrmTaskOpt)
     public abstract class dsCrmTask : ZbiorTypowany
     {
         protected dsCrmTask() { }

@@ -1,12 +1,9 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
-using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsDelegacje
+    // dsDelegacje
     public class dsDelegacje : ZbiorTypowany
     {
         public DelegacjeDataTable Delegacje { get; } = new DelegacjeDataTable();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -10,7 +9,7 @@ using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsDokument (base of optimaEdi.dsDokumentOpt)
+    // dsDokument (base of optimaEdi.dsDokumentOpt)
     public class dsDokument : ZbiorTypowany
     {
         public dsDokument() { }

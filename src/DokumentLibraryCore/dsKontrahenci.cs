@@ -1,6 +1,3 @@
-using System;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore
 {
     /// <summary>

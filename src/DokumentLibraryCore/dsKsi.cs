@@ -1,12 +1,9 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
-using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsKsi (base of optimaEdi.dsKsiOpt)
+    // dsKsi (base of optimaEdi.dsKsiOpt)
     public class dsKsi : ZbiorTypowany
     {
         public dsKsi() { }

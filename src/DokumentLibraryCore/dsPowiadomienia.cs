@@ -1,11 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore
 {
-    // NS? ; type of Erp.powiadomienia
+    // Powiadomienia (Erp.powiadomienia).
     public class dsPowiadomienia : ZbiorTypowany { public dsPowiadomienia() { } }
 }

@@ -1,12 +1,9 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
-using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore
 {
-    // ---------------------------------------------------------------- dsPracownicy
+    // dsPracownicy
     public class dsPracownicy : ZbiorTypowany
     {
         public PracownicyDataTable Pracownicy { get; } = new PracownicyDataTable();

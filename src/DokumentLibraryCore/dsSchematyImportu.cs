@@ -1,6 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 

@@ -1,11 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore
 {
-    // inferred base of optimaEdi.dsWmsDocumentsOptima
+    // Dokumenty magazynowe WMS (baza dsWmsDocumentsOptima).
     public class dsWmsDocuments : ZbiorTypowany { }
 }

@@ -1,9 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
-
 namespace DokumentLibraryCore.Integracje
 {
     public class PozycjaZamowieniaZewnetrznego

@@ -1,8 +1,4 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Data;
-using Microsoft.Data.SqlClient;
 
 namespace DokumentLibraryCore.Integracje
 {
