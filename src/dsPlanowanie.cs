@@ -35,8 +35,9 @@ namespace optimaEdi
         const string zapytaniePlanu =
             "select TrE_TrEId as ElemId, TrN_TrNId as DokId, TrE_TwrId as TwrId, TrN_MagZrdId as MagId, Mag_Symbol as MagKod, " +
             "ISNULL(Knt_Grupa, '') as KntGrupa, TrN_DataDok as Data, TrN_NumerPelny as DokNumer, TrN_PodId as KntId, Knt_Kod as KntKod, " +
-            "Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as TwrJM, TrE_Ilosc as Ilosc, ISNULL(Twr_Grupa, '') as GrupaProdukcja " +
+            "Twr_Kod as TwrKod, Twr_Nazwa as TwrNazwa, Twr_JM as TwrJM, TrE_Ilosc as Ilosc, ISNULL(TwG_Kod, '') as GrupaProdukcja " +
             "from CDN.TraNag join CDN.TraElem on TrE_TrNId = TrN_TrNId join CDN.Towary on Twr_TwrId = TrE_TwrId " +
+            "left join CDN.TwrGrupy on TwG_GIDNumer = Twr_TwGGIDNumer " +
             "left join CDN.Kontrahenci on Knt_KntId = TrN_PodId left join CDN.Magazyny on Mag_MagId = TrN_MagZrdId " +
             "where TrN_TypDokumentu = @Typ and TrN_Anulowany = 0 and TrN_DataDok >= @Od";
 

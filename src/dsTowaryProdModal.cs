@@ -20,7 +20,7 @@ namespace optimaEdi
             "ISNULL((select SUM(TwI_Ilosc) from CDN.TwrIlosci join CDN.Magazyny on Mag_MagId = TwI_MagId where TwI_TwrId = Twr_TwrId and Mag_Symbol = 'MG'), 0) as StanMG, " +
             "ISNULL((select SUM(TwI_Ilosc) from CDN.TwrIlosci join CDN.Magazyny on Mag_MagId = TwI_MagId where TwI_TwrId = Twr_TwrId and Mag_Symbol = 'PR'), 0) as StanPR, " +
             "ISNULL((select MAX(TwC_Wartosc) from CDN.TwrCeny where TwC_TwrId = Twr_TwrId and TwC_TwCNumer = 1), 0) as Cena, " +
-            "ISNULL(Twr_Grupa, '') as Grupa, Twr_Typ, Twr_Produkt from CDN.Towary " +
+            "ISNULL(TwG_Kod, '') as Grupa, Twr_Typ, Twr_Produkt from CDN.Towary left join CDN.TwrGrupy on TwG_GIDNumer = Twr_TwGGIDNumer " +
             "where @Produkty = 0 or EXISTS(select * from CDN.ProdReceptury where PdR_TwrId = Twr_TwrId) order by Twr_Kod";
 
         /// <summary>Wczytuje listę rodzaju TypList z bazy ERP (Erp.conn).</summary>

@@ -206,6 +206,14 @@ namespace optimaEdi.Properties {
             set { this["ZamowieniaKorektySchemat"] = value; }
         }
 
+        // Katalog, z którego dsPobieraniePlikow pobiera pliki EDI (puste = nie pobiera).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string EdiKatalog {
+            get { return ((string)(this["EdiKatalog"])); }
+            set { this["EdiKatalog"] = value; }
+        }
+
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8025/sms")]
         public string SmsBramkaUrl {
@@ -219,6 +227,23 @@ namespace optimaEdi.Properties {
         public string PortalUrl {
             get { return ((string)(this["PortalUrl"])); }
             set { this["PortalUrl"] = value; }
+        }
+
+        // Katalog kolektora danych: pliki towarów Towary_NNN.txt (dsTowary.SendToKolektor); inne pliki to dokumenty
+        // z kolektora (dsDokument.ImportKolektor), wiersz = kod lub EAN;ilość.
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Kolektor")]
+        public string KolektorKatalog {
+            get { return ((string)(this["KolektorKatalog"])); }
+            set { this["KolektorKatalog"] = value; }
+        }
+
+        // Katalog wagi: plik PLU.txt towarów na wagę (dsTowary.SendToWaga).
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Waga")]
+        public string WagaKatalog {
+            get { return ((string)(this["WagaKatalog"])); }
+            set { this["WagaKatalog"] = value; }
         }
     }
 }

@@ -32,7 +32,12 @@ namespace ErpHost
                 "Akronim=Knt_Kod, Nazwa1=Knt_Nazwa1, NIP=Knt_NIP, NipE=Knt_NipE, GLN=Knt_GLN, Email=Knt_EMail, " +
                 "Nieaktywny=Knt_Nieaktywny, Adres.Miasto=Knt_Miasto", podobiekty: "Adres") { Klasa = typeof(Kontrahent) },
             new Definicja("CDN.Towary", "CDN.Towary", "Twr_TwrId",
-                "Kod=Twr_Kod, Nazwa=Twr_Nazwa, KodDostawcy=Twr_KodDostawcy, EAN=Twr_EAN, Typ=Twr_Typ, Produkt=Twr_Produkt, JM=Twr_JM"),
+                "Kod=Twr_Kod, Nazwa=Twr_Nazwa, KodDostawcy=Twr_KodDostawcy, EAN=Twr_EAN, Typ=Twr_Typ, Produkt=Twr_Produkt, JM=Twr_JM, " +
+                "TwGGIDNumer=Twr_TwGGIDNumer", kolekcje: "Grupy=CDN.Towary.Grupy:TGE_TwrId, Ceny=CDN.Towary.Ceny:TwC_TwrId") { Klasa = typeof(Towar) },
+            new Definicja("CDN.Towary.Grupy", "CDN.TwrGrupyElem", "TGE_TGEId", "GIDNumer=TGE_GIDNumer"),
+            new Definicja("CDN.Towary.Ceny", "CDN.TwrCeny", "TwC_TwCId", "Numer=TwC_TwCNumer, NazwaCeny=TwC_Nazwa, WartoscNetto=TwC_Wartosc"),
+            new Definicja("CDN.TwrGrupy", "CDN.TwrGrupy", "TwG_GIDNumer", "Kod=TwG_Kod, Nazwa=TwG_Nazwa") { Klasa = typeof(GrupaTowarowa) },
+            new Definicja("CDN.CfgGrupy", "CDN.Grupy", "Gru_GruId", "Typ=Gru_Typ, Nazwa=Gru_Nazwa, Opis=Gru_Opis"),
             new Definicja("CDN.Magazyny", "CDN.Magazyny", "Mag_MagId", "Symbol=Mag_Symbol, Nazwa=Mag_Nazwa, Typ=Mag_Typ"),
             new Definicja("CDN.DefinicjeDokumentow", "CDN.DefinicjeDokumentow", "DDf_DDfID",
                 "Symbol=DDf_Symbol, Nazwa=DDf_Nazwa, Klasa=DDf_Klasa"),
@@ -40,7 +45,8 @@ namespace ErpHost
                 "NumerPelny=TrN_NumerPelny, TypDokumentu=TrN_TypDokumentu, Bufor=TrN_Bufor, Anulowany=TrN_Anulowany, " +
                 "Korekta=TrN_Korekta, Podmiot=TrN_PodId, MagazynZrodlowyID=TrN_MagZrdId, MagazynZrodlowy=TrN_MagZrdId, " +
                 "DataDok=TrN_DataDok, DefinicjaDokumentu=TrN_DDfId, Numerator.DefinicjaDokumentu=TrN_DDfId, " +
-                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis",
+                "NumerObcy=TrN_NumerObcy, Opis=TrN_Opis, " +
+                "OryginalID=TrN_ZwrId, Odbiorca=TrN_OdbId",
                 kolekcje: "Elementy=CDN.DokumentyHaMag.Elementy:TrE_TrNId", podobiekty: "Numerator", numeracja: "HM")
                 { Klasa = typeof(DokumentHaMag) },
             new Definicja("CDN.DokumentyHaMag.Elementy", "CDN.TraElem", "TrE_TrEId",
@@ -59,7 +65,11 @@ namespace ErpHost
             new Definicja("CDN.SrsUrzadzenia", "CDN.SrsUrzadzenia", "SrU_SrUId", "Kod=SrU_Kod, Nazwa=SrU_Nazwa"),
             new Definicja("CDN.KONTAKTY", "CDN.Kontakty", "Kon_KonId",
                 "NumerPelny=Kon_NumerPelny, Podmiot=Kon_PodmiotId, Opis=Kon_Opis, OpiekunId=Kon_OpiekunId, Zadanie=Kon_Zadanie, " +
-                "Przypomnienie=Kon_Przypomnienie", numeracja: "CRM"),
+                "Przypomnienie=Kon_Przypomnienie", numeracja: "CRM",
+                kolekcje: "Uczestnicy=CDN.KONTAKTY.Uczestnicy:KoU_KonId, Dokumenty=CDN.KONTAKTY.Dokumenty:KoD_KonId"),
+            new Definicja("CDN.KONTAKTY.Uczestnicy", "CDN.KontaktyUczestnicy", "KoU_KoUId", "PodmiotTyp=KoU_PodmiotTyp, PodmiotId=KoU_PodmiotId"),
+            new Definicja("CDN.KONTAKTY.Dokumenty", "CDN.KontaktyDokumenty", "KoD_KoDId",
+                "DokumentId=KoD_DokumentId, DokumentTyp=KoD_DokumentTyp, ParentTyp=KoD_ParentTyp"),
             new Definicja("CDN.SrsFaktura") { Klasa = typeof(SrsFaktura) },
             new Definicja("CDN.TraElemRelacje", "CDN.TraElemRelacje", "TER_TERId",
                 "ParentTyp=TER_ParentTyp, ParentId=TER_ParentId, ChildTyp=TER_ChildTyp, ChildId=TER_ChildId, Flaga=TER_Flaga"),
@@ -108,6 +118,7 @@ namespace ErpHost
             new Definicja("CDN.Kategorie", "CDN.Kategorie", "Kat_KatID",
                 "Kod=Kat_KodSzczegol, KodOgolny=Kat_KodOgolny, Opis=Kat_Opis, Typ=Kat_Typ, Poziom=Kat_Poziom, " +
                 "KontoSegmentWN=Kat_KontoSegmentWN, KontoSegmentMA=Kat_KontoSegmentMA"),
+            new Definicja("CDN.SerwisHaMag") { Klasa = typeof(SerwisHaMag) },
         };
 
         /// <summary>The definition of a ProgID; an unknown ProgID fails as CreateObject of an unregistered class.</summary>
