@@ -13,6 +13,12 @@ namespace ErpHost
         public object Serwisowy { get => Pobierz(); set => Ustaw(value); }
         public object MagazynZrodlowyID { get => Pobierz(); set => Ustaw(value); }
 
+        /// <summary>As in the ERP, a new document without a date is dated today.</summary>
+        protected internal override void PrzedZapisem()
+        {
+            if (Nowy && Wartosc("DataDok") == null) Ustaw(System.DateTime.Today, "DataDok");
+        }
+
         /// <summary>The corrected document: setting it on a new correction copies that document (KorektaHaMag).</summary>
         public object OryginalID
         {

@@ -22,7 +22,9 @@ namespace optimaEdi.Tests
         {
             var erp = new ErpZastepczy();
             Program.ERP.PolaczSql();
-            Sql("insert into dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_ImpTyp) values (40, 'Plany', 1, 4, 308)",
+            Sql("insert into dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_ImpTyp, Isc_ImpMag, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery) " +
+                "values (40, 'Plany', 1, 4, 308, 2, 'update CDN.TraNag set TrN_Opis = ''plan'' where TrN_TypDokumentu = 308', 'select * from dbo.ApiDocuments', 'ErpId = 0', " +
+                "'select * from dbo.ApiDocumentElements', 'DocumentId = @Id', 'update dbo.ApiDocuments set ErpId = @ErpId where Id = @Id')",
                 "insert into CDN.Magazyny (Mag_Symbol) values ('MG')", "insert into CDN.Magazyny (Mag_Symbol) values ('PR')", "insert into CDN.Magazyny (Mag_Symbol) values ('DR')",
                 "insert into CDN.Kontrahenci (Knt_Kod, Knt_Grupa) values ('ZETA', 'HURT')", "insert into CDN.Kontrahenci (Knt_Kod, Knt_Grupa) values ('ALFA', 'DETAL')",
                 "insert into CDN.TwrGrupy (TwG_Kod) values ('PIEKARNIA')", "insert into CDN.TwrGrupy (TwG_Kod) values ('CUKIERNIA')",
@@ -117,14 +119,7 @@ namespace optimaEdi.Tests
             {
                 int[] wiersze = new int[3];
                 decimal chleb = -1;
-                // OperacjeStarter.Planuj bez zapytania wstępnego schematu (PreExecquteQuery należy do dokumentów, #9)
-                Action planuj = () =>
-                {
-                    var plan = new PlanForm();
-                    plan.dsPlanowanie1.getNagFromDataBase(Erp.conn, DateTime.Today.AddDays(-optimaEdi.Properties.Settings.Default.PlanDniWstecz));
-                    plan.ShowDialog();
-                };
-                Steruj(planuj, f =>
+                Steruj(OperacjeStarter.Planuj, f =>
                 {
                     var lista = Kontrolka<DataGridView>(f, "dataGridView1");
                     var macierz = (WysylkiDGV)Kontrolka<DataGridView>(f, "wysylkiDGV1");
@@ -144,6 +139,32 @@ namespace optimaEdi.Tests
                 });
                 Assert.Equal(new[] { 2, 1, 0 }, wiersze);
                 Assert.Equal(4m, chleb);
+                Assert.Equal("plan", Wartosc("select TrN_Opis from CDN.TraNag where TrN_TrNId = 1"));
+            }
+        }
+
+        [Fact]
+        public void ImportPlanowDopisujePlanIWczytujeOknoOdNowa()
+        {
+            using (Baza())
+            {
+                Sql("insert into dbo.ApiDocuments (InvoiceNumber, SellerCode, SellerName) values ('PL/9', 'ALFA', 'Alfa')",
+                    "insert into dbo.ApiDocumentElements (DocumentId, Code, InvoiceQuantity) values (1, 'CHLEB', 3)");
+                int[] wiersze = new int[2];
+                decimal chleb = -1;
+                Steruj(OperacjeStarter.Planuj, f =>
+                {
+                    var lista = Kontrolka<DataGridView>(f, "dataGridView1");
+                    Kontrolka<ComboBox>(f, "cbOdb").SelectedIndex = 2;   // ZETA
+                    wiersze[0] = lista.Rows.Count;
+                    Kontrolka<Button>(f, "bPW").PerformClick();
+                    wiersze[1] = lista.Rows.Count;
+                    chleb = (decimal)((WysylkiDGV)Kontrolka<DataGridView>(f, "wysylkiDGV1")).getCell(DateTime.Today.ToShortDateString(), "Chleb").Value;
+                    f.Close();
+                    return true;
+                });
+                Assert.Equal(new[] { 3, 6 }, wiersze);   // filtr odbiorcy zdjęty, nowy plan na liście
+                Assert.Equal(17m, chleb);
             }
         }
 
