@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -36,14 +37,6 @@ namespace optimaEdi.Tests
             }
         }
 
-        static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
         // zadanie id: zlecenie serwisowe (Category 'ZS', numer 125/SERW) z czynnością i częścią albo kontakt CRM
         static void Zadanie(int id, string kategoria, int klient = 1)

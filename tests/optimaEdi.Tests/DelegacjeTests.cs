@@ -20,8 +20,8 @@ namespace optimaEdi.Tests
         public void UruchomImportDelegacjiTworzyDelegacjeIZaliczkeKW()
         {
             Program.ERP.PolaczSql();
-            BazaTestowa.Sql("INSERT INTO CDN.Pracownicy (Pra_Kod) VALUES ('K01'), ('K02')");
-            BazaTestowa.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny) VALUES (90, 'Delegacje', 9, 2)");
+            ErpZastepczy.Sql("INSERT INTO CDN.Pracownicy (Pra_Kod) VALUES ('K01'), ('K02')");
+            ErpZastepczy.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny) VALUES (90, 'Delegacje', 9, 2)");
             dsSchematyImportu.Odswiez(null);
             string plik = Path.Combine(erp.Katalog, "dlg.csv");
             File.WriteAllText(plik, "Kierowca;Poczatek;Koniec;Zaliczki;Diety;Noclegi\n"
@@ -29,9 +29,9 @@ namespace optimaEdi.Tests
 
             OperacjeStarter.UruchomImportDelegacji(plik);
 
-            Assert.Equal("1|3|235;2|3|45;", BazaTestowa.Wiersze("SELECT Dlg_PodmiotId, Dlg_Status, Dlg_DoWyplaty FROM CDN.Delegacje ORDER BY Dlg_DlgId"));
-            Assert.Equal("1|200|KW/1/2026;", BazaTestowa.Wiersze("SELECT BZp_BRaID, BZp_Kwota, BZp_NumerPelny FROM CDN.BnkZapisy"));
-            Assert.Equal("1|1;", BazaTestowa.Wiersze("SELECT DlE_DlgId, DlZ_BZpId FROM CDN.DelegacjeZaliczki JOIN CDN.DelegacjeElem ON DlE_DlEId = DlZ_DlEId"));
+            Assert.Equal("1|3|235;2|3|45;", ErpZastepczy.Wiersze("SELECT Dlg_PodmiotId, Dlg_Status, Dlg_DoWyplaty FROM CDN.Delegacje ORDER BY Dlg_DlgId"));
+            Assert.Equal("1|200|KW/1/2026;", ErpZastepczy.Wiersze("SELECT BZp_BRaID, BZp_Kwota, BZp_NumerPelny FROM CDN.BnkZapisy"));
+            Assert.Equal("1|1;", ErpZastepczy.Wiersze("SELECT DlE_DlgId, DlZ_BZpId FROM CDN.DelegacjeZaliczki JOIN CDN.DelegacjeElem ON DlE_DlEId = DlZ_DlEId"));
         }
     }
 }

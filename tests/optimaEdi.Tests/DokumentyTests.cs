@@ -5,6 +5,7 @@ using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
 using Ustawienia = optimaEdi.Properties.Settings;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -23,16 +24,7 @@ namespace optimaEdi.Tests
             Ustawienia.Default.GrupaDomyslnaTwrImport = grupa;
         }
 
-        static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
-        static int Int(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 
         // Schemat dokumentów (domyślny 1) na dbo.ApiDocuments, kontrahent ABC (NIP 5250001009) i towar T1 w ERP.
         static void Dane(int domyslny = 1, string parm1 = "", string preQuery = "", string parm3 = "")

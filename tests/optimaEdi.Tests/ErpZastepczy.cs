@@ -32,6 +32,34 @@ namespace optimaEdi.Tests
         /// <summary>The journal of what the stand-in ERP stored and deleted ("" when nothing yet).</summary>
         public string Dziennik => File.Exists(ErpHost.Dziennik.Plik) ? File.ReadAllText(ErpHost.Dziennik.Plik) : "";
 
+        /// <summary>Polecenie SQL na bazie ERP (Erp.conn, otwierane, gdy trzeba), parametry @p0, @p1, ...; wynik ExecuteScalar.</summary>
+        public static object Sql(string sql, params object[] p)
+        {
+            if (Erp.conn == null || Erp.conn.State != System.Data.ConnectionState.Open) Program.ERP.PolaczSql();
+            using (var cmd = new SqlCommand(sql, Erp.conn))
+            {
+                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        public static int Int(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
+
+        /// <summary>Wiersze wyniku: kolumny rozdzielone '|', każdy wiersz zakończony ';'.</summary>
+        public static string Wiersze(string sql)
+        {
+            var wynik = new System.Text.StringBuilder();
+            using (var cmd = new SqlCommand(sql, Erp.conn))
+            using (var r = cmd.ExecuteReader())
+                while (r.Read())
+                {
+                    for (int i = 0; i < r.FieldCount; i++)
+                        wynik.Append(i > 0 ? "|" : "").Append(r[i] is byte[] b ? System.Text.Encoding.UTF8.GetString(b) : Convert.ToString(r[i], System.Globalization.CultureInfo.InvariantCulture));
+                    wynik.Append(';');
+                }
+            return wynik.ToString();
+        }
+
         public void Dispose()
         {
             Erp.conn?.Close();

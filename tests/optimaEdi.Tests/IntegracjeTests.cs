@@ -6,6 +6,7 @@ using DokumentLibraryCore.Integracje;
 using Microsoft.Data.SqlClient;
 using Xunit;
 using Ustawienia = optimaEdi.Properties.Settings;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -13,16 +14,7 @@ namespace optimaEdi.Tests
     [Collection(ErpZastepczy.Kolekcja)]
     public class IntegracjeTests
     {
-        static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
-        static int Int(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 
         static ErpZastepczy Start()
         {

@@ -3,6 +3,7 @@ using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
 using Ustawienia = optimaEdi.Properties.Settings;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -10,16 +11,7 @@ namespace optimaEdi.Tests
     [Collection(ErpZastepczy.Kolekcja)]
     public class KorektyZamowienTests
     {
-        static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
-        static int Int(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 
         // Dokument kontrahenta 1 w magazynie 1 sprzed dni dni; pozycje: pary (TwrId, ilość), Lp kolejno.
         static int Dok(int typ, int dni, params int[] pozycje)

@@ -3,6 +3,7 @@ using System.Linq;
 using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -12,10 +13,6 @@ namespace optimaEdi.Tests
     {
         const string ZapisVat = "INSERT INTO dbo.ApiVatEntries (VaN_Rejestr, VaN_Dokument, VaN_DeklRokMies, VaN_DataWys, VaN_DataZap, VaN_DataOpe, VaN_KntNipE, VaN_KntNipKraj, VaN_KntNazwa1, Sposob, Termin) VALUES ";
 
-        static object Sql(string sql)
-        {
-            using (var c = new SqlCommand(sql, Erp.conn)) return c.ExecuteScalar();
-        }
 
         static int Liczba(string sql) => Convert.ToInt32(Sql(sql));
 

@@ -5,6 +5,7 @@ using DokumentLibrary;
 using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -30,14 +31,6 @@ namespace optimaEdi.Tests
             return erp;
         }
 
-        static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
 
         static int Ile(string sql, params object[] p) => Convert.ToInt32(Sql(sql, p));
 

@@ -5,6 +5,7 @@ using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
 using Ustawienia = optimaEdi.Properties.Settings;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -14,12 +15,7 @@ namespace optimaEdi.Tests
         const string Towary = "SELECT 'MLEKO' AS Kod, 'Mleko' AS Nazwa, '5901234123457' AS EAN, 'szt' AS JM, 'NABIAL' AS Grupa "
             + "UNION ALL SELECT 'MAKA', 'Mąka', '', 'kg', ''";
 
-        static object Sql(string sql)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn)) return cmd.ExecuteScalar();
-        }
 
-        static int Int(string sql) => Convert.ToInt32(Sql(sql));
 
         [Fact]
         public void OknoMigracjiImportujeKontrahentowIZapamietujeZapytanie()

@@ -16,9 +16,8 @@ namespace optimaEdi.Tests
         {
             using (new ErpZastepczy())
             {
-                Program.ERP.PolaczSql();
-                new SqlCommand("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_ImpNagQuery) VALUES (5, 'Cechy', 8, 'SELECT Id, ObiektTyp, DefId, ObiektId, Wartosc FROM dbo.ApiFeatures');"
-                    + "INSERT INTO dbo.ApiFeatures (ObiektTyp, DefId, ObiektId, Wartosc) VALUES (3, 7, 21, 'zielony')", Erp.conn).ExecuteNonQuery();
+                ErpZastepczy.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_ImpNagQuery) VALUES (5, 'Cechy', 8, 'SELECT Id, ObiektTyp, DefId, ObiektId, Wartosc FROM dbo.ApiFeatures');"
+                    + "INSERT INTO dbo.ApiFeatures (ObiektTyp, DefId, ObiektId, Wartosc) VALUES (3, 7, 21, 'zielony')");
                 dsSchematyImportu.Odswiez(null);
 
                 using (var okno = new FormOperacje())

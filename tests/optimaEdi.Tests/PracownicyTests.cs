@@ -18,8 +18,8 @@ namespace optimaEdi.Tests
             this.erp = erp;
             OptimaErp.Headless = true;
             Program.ERP.PolaczSql();
-            BazaTestowa.Sql("DELETE FROM CDN.Pracownicy; DELETE FROM CDN.Umowy; DELETE FROM CDN.Wyplaty; DELETE FROM CDN.WypElementy");
-            BazaTestowa.Sql("INSERT INTO CDN.Pracownicy (Pra_PraId, Pra_Kod) VALUES (1, 'K01'), (2, 'K02')");
+            ErpZastepczy.Sql("DELETE FROM CDN.Pracownicy; DELETE FROM CDN.Umowy; DELETE FROM CDN.Wyplaty; DELETE FROM CDN.WypElementy");
+            ErpZastepczy.Sql("INSERT INTO CDN.Pracownicy (Pra_PraId, Pra_Kod) VALUES (1, 'K01'), (2, 'K02')");
         }
 
         string Plik(string tresc)
@@ -50,36 +50,36 @@ namespace optimaEdi.Tests
         [Fact]
         public void UruchomImportUmowyZleceniaPodnosiBruttoBiezacejUmowy()
         {
-            BazaTestowa.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_OkresDo, UMW_Brutto) VALUES "
+            ErpZastepczy.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_OkresDo, UMW_Brutto) VALUES "
                 + "(1, 'UZ/1', NULL, 3000), (2, 'UZ/2', DATEADD(month, -2, GETDATE()), 1000), (2, 'UZ/3', NULL, 2000)");
             string plik = Plik("PracKod;Kwota\nK01;200\nK02;50,50\nX99;10\n");
 
             string okno = ZamknijOknoWynikow(() => OperacjeStarter.UruchomImportUmowyZlecenia(plik, 3));
 
             Assert.Equal("K01|3000|3200|Zmieniono :UZ/1;K02|2000|2050.50|Zmieniono :UZ/3;X99|0|0|nie znaleziono pracownika", okno);
-            Assert.Equal("3200;1000;2050.5;", BazaTestowa.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy ORDER BY UMW_UmwId"));
+            Assert.Equal("3200;1000;2050.5;", ErpZastepczy.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy ORDER BY UMW_UmwId"));
         }
 
         [Fact]
         public void UruchomImportDodatkowUstawiaElementWyplatyZListyPlac()
         {
-            BazaTestowa.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 1, 4, 2, 2026), (2, 1, 5, 3, 2026), (3, 2, 5, 3, 2026)");
-            BazaTestowa.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1), (2, 7, 2), (2, 8, 3), (3, 8, 4)");
+            ErpZastepczy.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 1, 4, 2, 2026), (2, 1, 5, 3, 2026), (3, 2, 5, 3, 2026)");
+            ErpZastepczy.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1), (2, 7, 2), (2, 8, 3), (3, 8, 4)");
             string plik = Plik("PracKod;PracId;Kwota\nK01;;150\n;2;60\n");
 
             string okno = ZamknijOknoWynikow(() => OperacjeStarter.UruchomImportDodatkow(plik, 5, 7));
 
             Assert.Equal("K01|2|150|OK;|0|0|Nie znaleziono elementu", okno);
-            Assert.Equal("1;150;3;4;", BazaTestowa.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy ORDER BY WPE_WpeId"));
+            Assert.Equal("1;150;3;4;", ErpZastepczy.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy ORDER BY WPE_WpeId"));
         }
 
         [Fact]
         public void SchematyPracownikowZapisujaUmowyIWyplatyNastepnegoMiesiacaAZerowaKwotePomijaja()
         {
-            BazaTestowa.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_Brutto) VALUES (1, 'UZ/1', 3000)");
-            BazaTestowa.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 2, 5, 1, 2027)");
-            BazaTestowa.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1)");
-            BazaTestowa.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj) VALUES (100, 'Umowy', 10), (110, 'Dodatki', 11)");
+            ErpZastepczy.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_Brutto) VALUES (1, 'UZ/1', 3000)");
+            ErpZastepczy.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 2, 5, 1, 2027)");
+            ErpZastepczy.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1)");
+            ErpZastepczy.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj) VALUES (100, 'Umowy', 10), (110, 'Dodatki', 11)");
             dsSchematyImportu.Odswiez(null);
             Erp.ERP.ResultsList = null;
 
@@ -88,8 +88,8 @@ namespace optimaEdi.Tests
             string okno = ZamknijOknoWynikow(() => Program.Main(new[] { "SCHEMAT", "110", Plik("PracId;Kwota;ElementId;Miesiac;Rok\n2;80;7;12;2026\n1;0;7;12;2026\n") }));
             OptimaErp.Headless = true;
 
-            Assert.Equal("3100;", BazaTestowa.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy"));
-            Assert.Equal("80;", BazaTestowa.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy"));
+            Assert.Equal("3100;", ErpZastepczy.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy"));
+            Assert.Equal("80;", ErpZastepczy.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy"));
             Assert.Equal("K02|1|80|OK;|0|0|Zerowa Kwota wypłaty", okno);
             Assert.Equal(new[] { "OK 1 Zmieniono :UZ/1", "OK 1 OK", "OK 0 Zerowa Kwota wypłaty" },
                 Erp.ERP.ResultsList.Results.Select(r => r.Resoult + " " + r.Info));

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -22,7 +23,7 @@ namespace optimaEdi.Tests
         {
             var erp = new ErpZastepczy();
             Program.ERP.PolaczSql();
-            Sql("insert into dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_ImpTyp, Isc_ImpMag, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery) " +
+            Wykonaj("insert into dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_ImpTyp, Isc_ImpMag, Isc_PreQuery, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery) " +
                 "values (40, 'Plany', 1, 4, 308, 2, 'update CDN.TraNag set TrN_Opis = ''plan'' where TrN_TypDokumentu = 308', 'select * from dbo.ApiDocuments', 'ErpId = 0', " +
                 "'select * from dbo.ApiDocumentElements', 'DocumentId = @Id', 'update dbo.ApiDocuments set ErpId = @ErpId where Id = @Id')",
                 "insert into CDN.Magazyny (Mag_Symbol) values ('MG')", "insert into CDN.Magazyny (Mag_Symbol) values ('PR')", "insert into CDN.Magazyny (Mag_Symbol) values ('DR')",
@@ -48,22 +49,16 @@ namespace optimaEdi.Tests
             return erp;
         }
 
+        static void Wykonaj(params string[] polecenia)
+        {
+            foreach (string p in polecenia) Sql(p);
+        }
+
         static void Dokument(int typ, int kntId, int magId, string data, params int[] towarIlosc)
         {
-            Sql($"insert into CDN.TraNag (TrN_NumerPelny, TrN_TypDokumentu, TrN_PodId, TrN_MagZrdId, TrN_DataDok) values ('DOK/{typ}/{data}/{kntId}', {typ}, {kntId}, {magId}, '{data}')");
+            Wykonaj($"insert into CDN.TraNag (TrN_NumerPelny, TrN_TypDokumentu, TrN_PodId, TrN_MagZrdId, TrN_DataDok) values ('DOK/{typ}/{data}/{kntId}', {typ}, {kntId}, {magId}, '{data}')");
             for (int i = 0; i < towarIlosc.Length; i += 2)
-                Sql($"insert into CDN.TraElem (TrE_TrNId, TrE_Lp, TrE_TwrId, TrE_Ilosc) values ((select MAX(TrN_TrNId) from CDN.TraNag), {i / 2 + 1}, {towarIlosc[i]}, {towarIlosc[i + 1]})");
-        }
-
-        static void Sql(params string[] polecenia)
-        {
-            foreach (string p in polecenia)
-                using (var cmd = new SqlCommand(p, Erp.conn)) cmd.ExecuteNonQuery();
-        }
-
-        static object Wartosc(string zapytanie)
-        {
-            using (var cmd = new SqlCommand(zapytanie, Erp.conn)) return cmd.ExecuteScalar();
+                Wykonaj($"insert into CDN.TraElem (TrE_TrNId, TrE_Lp, TrE_TwrId, TrE_Ilosc) values ((select MAX(TrN_TrNId) from CDN.TraNag), {i / 2 + 1}, {towarIlosc[i]}, {towarIlosc[i + 1]})");
         }
 
         /// <summary>Runs start, and on a UI timer the steps in turn against the topmost open window, until all are done.</summary>
@@ -139,7 +134,7 @@ namespace optimaEdi.Tests
                 });
                 Assert.Equal(new[] { 2, 1, 0 }, wiersze);
                 Assert.Equal(4m, chleb);
-                Assert.Equal("plan", Wartosc("select TrN_Opis from CDN.TraNag where TrN_TrNId = 1"));
+                Assert.Equal("plan", Sql("select TrN_Opis from CDN.TraNag where TrN_TrNId = 1"));
             }
         }
 
@@ -148,7 +143,7 @@ namespace optimaEdi.Tests
         {
             using (Baza())
             {
-                Sql("insert into dbo.ApiDocuments (InvoiceNumber, SellerCode, SellerName) values ('PL/9', 'ALFA', 'Alfa')",
+                Wykonaj("insert into dbo.ApiDocuments (InvoiceNumber, SellerCode, SellerName) values ('PL/9', 'ALFA', 'Alfa')",
                     "insert into dbo.ApiDocumentElements (DocumentId, Code, InvoiceQuantity) values (1, 'CHLEB', 3)");
                 int[] wiersze = new int[2];
                 decimal chleb = -1;
@@ -209,8 +204,8 @@ namespace optimaEdi.Tests
                     f => { if (f is ZmianyKompletacjiForm) return false; f.Close(); return true; },   // "Zamieniono: 1 surowców"
                     f => { f.Close(); return true; });
 
-                Assert.Equal(5L, Convert.ToInt64(Wartosc("select PdS_TwrId from CDN.ProdSkladniki where PdS_PdRId = 1 and PdS_Ilosc = 0.5")));
-                Assert.Equal(3L, Convert.ToInt64(Wartosc("select PdS_TwrId from CDN.ProdSkladniki where PdS_PdRId = 2 and PdS_Ilosc = 2")));
+                Assert.Equal(5L, Convert.ToInt64(Sql("select PdS_TwrId from CDN.ProdSkladniki where PdS_PdRId = 1 and PdS_Ilosc = 0.5")));
+                Assert.Equal(3L, Convert.ToInt64(Sql("select PdS_TwrId from CDN.ProdSkladniki where PdS_PdRId = 2 and PdS_Ilosc = 2")));
             }
         }
 
@@ -222,8 +217,8 @@ namespace optimaEdi.Tests
                 var form = new ZmianyKompletacjiForm();
                 Assert.Equal(1, form.UsunTowary(2, 4));
                 Assert.Equal(0, form.UsunTowary(2, 4));
-                Assert.Equal(3L, Convert.ToInt64(Wartosc("select COUNT(*) from CDN.ProdSkladniki")));
-                Assert.Equal(1L, Convert.ToInt64(Wartosc("select COUNT(*) from CDN.ProdSkladniki where PdS_TwrId = 4 and PdS_PdRId = 1")));
+                Assert.Equal(3L, Convert.ToInt64(Sql("select COUNT(*) from CDN.ProdSkladniki")));
+                Assert.Equal(1L, Convert.ToInt64(Sql("select COUNT(*) from CDN.ProdSkladniki where PdS_TwrId = 4 and PdS_PdRId = 1")));
             }
         }
 

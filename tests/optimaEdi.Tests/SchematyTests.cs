@@ -3,6 +3,7 @@ using DokumentLibrary;
 using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -13,11 +14,6 @@ namespace optimaEdi.Tests
             + "'SELECT Id, ObiektTyp, DefId, ObiektId, Wartosc FROM dbo.ApiFeatures', 'ErpId = 0', 'UPDATE dbo.ApiFeatures SET ErpId = @ErpId, SyncInfo = @Numer WHERE Id = @Id');"
             + "INSERT INTO dbo.ApiFeatures (ObiektTyp, DefId, ObiektId, Wartosc) VALUES (3, 7, 21, 'zielony'), (4, 8, 5, 'duży')";
 
-        static object Sql(string sql)
-        {
-            if (Erp.conn == null || Erp.conn.State != System.Data.ConnectionState.Open) Program.ERP.PolaczSql();
-            using (var cmd = new SqlCommand(sql, Erp.conn)) return cmd.ExecuteScalar();
-        }
 
         [Fact]
         public void SchematCechZLiniiPolecenZapisujeWartosciWBazieErp()

@@ -8,6 +8,7 @@ using DokumentLibraryCore;
 using Microsoft.Data.SqlClient;
 using Xunit;
 using Ustawienia = optimaEdi.Properties.Settings;
+using static optimaEdi.Tests.ErpZastepczy;
 
 namespace optimaEdi.Tests
 {
@@ -31,11 +32,6 @@ namespace optimaEdi.Tests
 
         public void Dispose() => erp.Dispose();
 
-        internal static void Sql(string sql)
-        {
-            Program.ERP.PolaczSql();
-            using (var c = new SqlCommand(sql, Erp.conn)) c.ExecuteNonQuery();
-        }
 
         /// <summary>Runs start on an STA thread; the first window of type T gets obsluga once shown and is then closed.</summary>
         internal static void WOknie<T>(Action start, Action<T> obsluga) where T : Form

@@ -22,8 +22,8 @@ namespace optimaEdi.Tests
                 konfig.Open();
                 c.ExecuteNonQuery();
             }
-            TowaryTests.Sql("INSERT INTO CDN.Producenci (Prd_Kod) VALUES ('ABB'), ('SIEMENS')");
-            TowaryTests.Sql("INSERT INTO dbo.UprawnieniaSerwisantow (UpS_OpId, UpS_ProdId, UpS_DataWaznosci, UpS_Numer) VALUES " +
+            ErpZastepczy.Sql("INSERT INTO CDN.Producenci (Prd_Kod) VALUES ('ABB'), ('SIEMENS')");
+            ErpZastepczy.Sql("INSERT INTO dbo.UprawnieniaSerwisantow (UpS_OpId, UpS_ProdId, UpS_DataWaznosci, UpS_Numer) VALUES " +
                 "(2, 1, '2026-12-31', 'U-1'), (3, 2, '2027-06-30', 'U-2')");
         }
 

@@ -22,12 +22,12 @@ namespace optimaEdi.Tests
             this.erp = erp;
             OptimaErp.Headless = true;
             Program.ERP.PolaczSql();
-            BazaTestowa.Sql("DELETE FROM dbo.ApiAttachments; DELETE FROM CDN.Zalaczniki; DELETE FROM dbo.ImportSchematy WHERE Isc_Id = 70");
+            ErpZastepczy.Sql("DELETE FROM dbo.ApiAttachments; DELETE FROM CDN.Zalaczniki; DELETE FROM dbo.ImportSchematy WHERE Isc_Id = 70");
         }
 
         static void Schemat(string parm1)
         {
-            BazaTestowa.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Parm1, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery) "
+            ErpZastepczy.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Parm1, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, Isc_ImpElemCond, Isc_PostQuery) "
                 + "VALUES (70, 'Załączniki', 7, @p0, 'SELECT Id, ParentId, Name FROM dbo.ApiAttachments WHERE ErpId = 0', "
                 + "'SELECT FileData FROM dbo.ApiAttachments WHERE Id = @Id', "
                 + "'INSERT INTO CDN.Zalaczniki (Zal_ObiektId, Zal_OpeId, Zal_Nazwa) VALUES (@TrVId, @OperatorId, @FileName); SELECT SCOPE_IDENTITY()', "
@@ -35,19 +35,19 @@ namespace optimaEdi.Tests
             dsSchematyImportu.Odswiez(null);
         }
 
-        static string Zapisane() => BazaTestowa.Wiersze("SELECT Zal_ObiektId, Zal_Nazwa, Zal_Plik FROM CDN.Zalaczniki ORDER BY Zal_ZalId");
+        static string Zapisane() => ErpZastepczy.Wiersze("SELECT Zal_ObiektId, Zal_Nazwa, Zal_Plik FROM CDN.Zalaczniki ORDER BY Zal_ZalId");
 
         [Fact]
         public void PlikiZBazyIntegracyjnejTrafiajaDoErpAPlikBezTresciJestPomijany()
         {
             Schemat("DB");
-            BazaTestowa.Sql("INSERT INTO dbo.ApiAttachments (Id, ParentId, Name, FileData) VALUES (1, 10, 'a.txt', @p0), (2, 11, 'b.txt', @p1), (3, 12, 'c.txt', NULL)",
+            ErpZastepczy.Sql("INSERT INTO dbo.ApiAttachments (Id, ParentId, Name, FileData) VALUES (1, 10, 'a.txt', @p0), (2, 11, 'b.txt', @p1), (3, 12, 'c.txt', NULL)",
                 Encoding.UTF8.GetBytes("AAA"), Encoding.UTF8.GetBytes("BBB"));
 
             Program.Main(new[] { "SCHEMAT", "70" });
 
             Assert.Equal("10|a.txt|AAA;11|b.txt|BBB;", Zapisane());
-            Assert.Equal("1|1;2|2;3|0;", BazaTestowa.Wiersze("SELECT Id, ErpId FROM dbo.ApiAttachments ORDER BY Id"));
+            Assert.Equal("1|1;2|2;3|0;", ErpZastepczy.Wiersze("SELECT Id, ErpId FROM dbo.ApiAttachments ORDER BY Id"));
         }
 
         [Fact]
@@ -66,46 +66,18 @@ namespace optimaEdi.Tests
             using (var portal = new PortalZastepczy(pliki, port, "klucz1"))
             {
                 Properties.Settings.Default.PortalUrl = portal.Adres;
-                BazaTestowa.Sql("INSERT INTO dbo.ApiAttachments (Id, ParentId, Name) VALUES (5, 20, 'x'), (6, 21, 'y')");
+                ErpZastepczy.Sql("INSERT INTO dbo.ApiAttachments (Id, ParentId, Name) VALUES (5, 20, 'x'), (6, 21, 'y')");
                 Schemat("AP:zly");
                 Program.Main(new[] { "SCHEMAT", "70" });
                 Assert.Equal("", Zapisane());
 
-                BazaTestowa.Sql("DELETE FROM dbo.ImportSchematy WHERE Isc_Id = 70");
+                ErpZastepczy.Sql("DELETE FROM dbo.ImportSchematy WHERE Isc_Id = 70");
                 Schemat("AP:klucz1");
                 Program.Main(new[] { "SCHEMAT", "70" });
                 Properties.Settings.Default.PortalUrl = adres;
             }
 
             Assert.Equal("20|faktura 5.pdf|PDF5;21|paragon.jpg|JPG6;", Zapisane());
-        }
-    }
-
-    /// <summary>Zapytania testów do bazy ERP zastępnika (Erp.conn), parametry @p0, @p1, ...</summary>
-    static class BazaTestowa
-    {
-        public static object Sql(string sql, params object[] p)
-        {
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            {
-                for (int i = 0; i < p.Length; i++) cmd.Parameters.AddWithValue("@p" + i, p[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        /// <summary>Wiersze wyniku: kolumny rozdzielone '|', każdy wiersz zakończony ';'.</summary>
-        public static string Wiersze(string sql)
-        {
-            var wynik = new StringBuilder();
-            using (var cmd = new SqlCommand(sql, Erp.conn))
-            using (var r = cmd.ExecuteReader())
-                while (r.Read())
-                {
-                    for (int i = 0; i < r.FieldCount; i++)
-                        wynik.Append(i > 0 ? "|" : "").Append(r[i] is byte[] b ? Encoding.UTF8.GetString(b) : Convert.ToString(r[i], CultureInfo.InvariantCulture));
-                    wynik.Append(';');
-                }
-            return wynik.ToString();
         }
     }
 }
