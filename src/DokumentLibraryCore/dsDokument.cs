@@ -134,10 +134,14 @@ namespace DokumentLibraryCore
                 czytaj(Erp.conn, schemat.Isc_PostQuery, "@Id", Id, "@ErpId", Id, "@Numer", fileName, "@Status", 0, "@Blad", "");
         }
 
-        /// <summary>Import dokumentów schematu z bazy integracyjnej (Erp.uruchomSchemat).</summary>
-        public void importujZodleglejBazy(dsSchematyImportu.ImportSchematRow schemat, bool loguj, bool zapiszWynik, DokumentLibrary.dokForm dokForm, DokumentLibrary.ImportZdalnyForm importForm)
+        /// <summary>
+        /// Import dokumentów schematu z bazy integracyjnej (Erp.uruchomSchemat), wynik każdego wiersza zapisany w źródle.
+        /// pokazListe: wiersze do wyboru w importForm; pokazDokument: dokument w dokForm przed zapisem (oba poza trybem bez okien).
+        /// </summary>
+        public void importujZodleglejBazy(dsSchematyImportu.ImportSchematRow schemat, bool pokazListe, bool pokazDokument, DokumentLibrary.dokForm dokForm, DokumentLibrary.ImportZdalnyForm importForm)
         {
-            Erp.ERP.uruchomSchemat(schemat, dokForm, importForm, false, false, loguj, zapiszWynik);
+            bool okna = !optimaEdi.OptimaErp.Headless;
+            Erp.ERP.uruchomSchemat(schemat, dokForm, importForm, pokazListe && okna, pokazDokument && okna, true, true);
         }
 
         /// <summary>

@@ -189,7 +189,9 @@ namespace optimaEdi.Tests
                 Dane(4, "", "UPDATE dbo.ApiDocuments SET ErpNumberString = 'po imporcie'");
                 Dokument("FV/6", "5250001009", "Abc", "5901234123457");
                 OperacjeStarter.SzybkiImportPlanow();
+                OperacjeStarter.SzybkiImportPlanow();
                 Assert.Equal(1, Int("SELECT COUNT(*) FROM CDN.TraNag"));
+                Assert.Equal(Int("SELECT TrN_TrNId FROM CDN.TraNag"), Int("SELECT ErpId FROM dbo.ApiDocuments"));
                 Assert.Equal("po imporcie", Sql("SELECT ErpNumberString FROM dbo.ApiDocuments"));
             }
         }

@@ -58,6 +58,30 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
+        public void ZamowieniaZOdleglejBazyImportowaneRazPrzyKazdymUruchomieniu()
+        {
+            using (Start())
+            {
+                Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj, Isc_Domyslny, Isc_ImpNagQuery, Isc_ImpNagCond, Isc_ImpElemQuery, " +
+                    "Isc_ImpElemCond, Isc_PostQuery, Isc_ImpTyp, Isc_ImpMag) VALUES (1, 'Zwroty', 1, 3, 'SELECT * FROM dbo.ApiDocuments', 'ErpId = 0', " +
+                    "'SELECT * FROM dbo.ApiDocumentElements', 'DocumentId = @Id', 'UPDATE dbo.ApiDocuments SET ErpId = @ErpId, ErpNumberString = @Numer " +
+                    "WHERE Id = @Id', 308, 1)");
+                dsSchematyImportu.Odswiez(null);
+                Sql("INSERT INTO CDN.Kontrahenci (Knt_Kod, Knt_NIP) VALUES ('ABC', '5250001009')");
+                Sql("INSERT INTO CDN.Towary (Twr_Kod, Twr_Nazwa) VALUES ('T1', 'Towar 1')");
+                Sql("INSERT INTO dbo.ApiDocuments (InvoiceNumber, SellerTaxID) VALUES ('ZW/1', '5250001009')");
+                Sql("INSERT INTO dbo.ApiDocumentElements (DocumentId, Code, InvoiceQuantity) VALUES (1, 'T1', 2)");
+                int fs = Dok(302, 1, 1, 5);
+                OperacjeStarter.pobierzIrealizujZamowienieKorekta();
+                OperacjeStarter.pobierzIrealizujZamowienieKorekta();
+
+                Assert.Equal(1, Int("SELECT COUNT(*) FROM CDN.TraNag WHERE TrN_TypDokumentu = 308"));
+                Assert.Equal("1:-2", Korekta(fs));
+                Assert.Equal(0, Int("SELECT COUNT(*) FROM dbo.ApiDocuments WHERE ErpId = 0 OR ErpNumberString IS NULL"));
+            }
+        }
+
+        [Fact]
         public void ZamowieniePoIdZatwierdzaKorekteLubZostawiaWBuforze()
         {
             using (Start())
