@@ -101,10 +101,11 @@ namespace optimaEdi
         private void UprawnieniaForm_Load(object sender, EventArgs e)
         {
             // The three tables are filled here, after the bindings from InitializeComponent exist,
-            // so the grid and combo boxes show the loaded rows.
-            dsUprawnienia1.CzytajUprawnienia();
+            // so the grid and combo boxes show the loaded rows. The combo lists come first, so
+            // filling them changes no permission row.
             dsUprawnienia1.CzytajOperatorow();
             dsUprawnienia1.CzytajProducentow();
+            dsUprawnienia1.CzytajUprawnienia();
         }
 
         public static void UruchomUprawnienia(string Konfiguracja)

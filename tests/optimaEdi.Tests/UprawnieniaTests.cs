@@ -39,9 +39,11 @@ namespace optimaEdi.Tests
         [Fact]
         public void OknoListujeZmieniaDodajeIUsuwaUprawnienia()
         {
-            string lista = null;
+            string lista = null, poOtwarciu = null;
             TowaryTests.WOknie<UprawnieniaForm>(OperacjeStarter.UprawnieniaSerwisowe, f =>
             {
+                TowaryTests.Kliknij(f, "bZapisz");
+                poOtwarciu = Uprawnienia();
                 var siatka = (DataGridView)f.Controls.Find("dataGridView1", true)[0];
                 lista = string.Join(" ", siatka.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                     .Select(r => r.Cells[3].Value + "/" + r.Cells[5].Value));
@@ -55,6 +57,7 @@ namespace optimaEdi.Tests
                 TowaryTests.Kliknij(f, "bUsun");
             });
 
+            Assert.Equal("1,2,1,U-1 2,3,2,U-2", poOtwarciu);
             Assert.Equal("JKOW/ABB ANOW/SIEMENS", lista);
             Assert.Equal("2,3,2,U-2B 3,3,1,U-3", Uprawnienia());
         }
