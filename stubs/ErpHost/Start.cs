@@ -2,6 +2,7 @@
 //   ErpHost.exe --make-db                  creates the stand-in databases in $OPTIMAEDI_DB anew
 //   ErpHost.exe [KONFIG|DEKRETY|SCHEMAT ids [param]]   stand-in Login, OptimaErp.initLib(login), Program.Main(args)
 //   ErpHost.exe --call <Method> [args...]  stand-in Login, OptimaErp.initLib(login), OperacjeStarter.<Method>(args)
+//                                          (an instance method on a new OperacjeStarter, as the ERP calls it)
 //   --headless before these sets OptimaErp.Headless (errors to the log, no MessageBox waiting for a click)
 using System;
 using System.Globalization;
@@ -42,7 +43,7 @@ namespace ErpHost
             }
         }
 
-        /// <summary>Calls the public static OperacjeStarter method with the arguments converted to its parameter types.</summary>
+        /// <summary>Calls the public OperacjeStarter method (static, or on a new OperacjeStarter) with the arguments converted to its parameter types.</summary>
         public static int Wywolaj(string[] args)
         {
             if (args.Length == 0)
@@ -51,14 +52,15 @@ namespace ErpHost
                 return 2;
             }
             var argumenty = args.Skip(1).ToArray();
-            var metody = typeof(OperacjeStarter).GetMethods(BindingFlags.Public | BindingFlags.Static)
+            var wszystkie = typeof(OperacjeStarter).GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+            var metody = wszystkie
                 .Where(m => m.Name.Equals(args[0], StringComparison.OrdinalIgnoreCase)).ToList();
             var metoda = metody.FirstOrDefault(m => m.GetParameters().Length >= argumenty.Length
                 && m.GetParameters().Skip(argumenty.Length).All(p => p.HasDefaultValue));
             if (metoda == null)
             {
                 Console.Error.WriteLine("Brak metody OperacjeStarter." + args[0] + " dla " + argumenty.Length + " argumentów. Są:");
-                foreach (var m in (metody.Count > 0 ? metody : typeof(OperacjeStarter).GetMethods(BindingFlags.Public | BindingFlags.Static).ToList()))
+                foreach (var m in (metody.Count > 0 ? metody : wszystkie.ToList()))
                     Console.Error.WriteLine("  " + m.Name + "(" + string.Join(", ", m.GetParameters().Select(p => p.ParameterType.Name + " " + p.Name)) + ")");
                 return 2;
             }
@@ -79,7 +81,7 @@ namespace ErpHost
             object wynik;
             try
             {
-                wynik = metoda.Invoke(null, wartosci);
+                wynik = metoda.Invoke(metoda.IsStatic ? null : new OperacjeStarter(), wartosci);
             }
             catch (TargetInvocationException ex)
             {

@@ -147,7 +147,8 @@ namespace optimaEdi.Tests
                     "insert into dbo.ApiDocumentElements (DocumentId, Code, InvoiceQuantity) values (1, 'CHLEB', 3)");
                 int[] wiersze = new int[2];
                 decimal chleb = -1;
-                Steruj(OperacjeStarter.Planuj, f =>
+                // Okno otwiera metoda obiektu OperacjeStarter, wołana przez ERP (ErpHost --call).
+                Steruj(() => Assert.Equal(0, ErpHost.Host.Wywolaj(new[] { "UruchomPlanowanie" })), f =>
                 {
                     var lista = Kontrolka<DataGridView>(f, "dataGridView1");
                     Kontrolka<ComboBox>(f, "cbOdb").SelectedIndex = 2;   // ZETA
