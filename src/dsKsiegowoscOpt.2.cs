@@ -48,7 +48,7 @@ namespace optimaEdi
                 
                 objNag.Podmiot = objKnt;
 
-                objNag.Rejestr = row.VaN_Rejestr;
+                objNag.Rejestr = row.VaN_Rejestr.Trim() != "" ? row.VaN_Rejestr : DefaultRejestrVAT;
 
                 Console.WriteLine("Rejestr ustawiony");
 
@@ -175,6 +175,9 @@ namespace optimaEdi
             catch(Exception e)
             {
                 LogAdd("Wystąpił błąd podczas dodawania rejestru " + e);
+                // The half-built entry is discarded with its session; the next entry starts from a new one.
+                Sesja?.Dispose();
+                this.Sesja = Program.ERP.Login?.CreateSession();
             }
         }
     }

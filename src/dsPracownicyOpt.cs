@@ -293,9 +293,9 @@ namespace optimaEdi
             dynamic Wyplaty = Sesja.CreateObject("CDNWyplaty.Wyplaty", null);
             try
             {
-                // The payroll is looked up by PracId only, so a row identified only by code finds
-                // no payroll here; a lookup failure leaves listaPlac null.
-                listaPlac = Wyplaty["WPL_PraId=" + pr.PracId.ToString() + " and WPL_Miesiac=" + pr.Miesiac.ToString() +
+                // The payroll is looked up by the employee found (by code or id); a lookup failure
+                // leaves listaPlac null.
+                listaPlac = Wyplaty["WPL_PraId=" + (placownik != null ? placownik.ID.ToString() : pr.PracId.ToString()) + " and WPL_Miesiac=" + pr.Miesiac.ToString() +
             " and WPL_Rok=" + pr.Rok.ToString()];
             }
             catch (Exception)

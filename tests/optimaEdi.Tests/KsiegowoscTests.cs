@@ -88,14 +88,16 @@ namespace optimaEdi.Tests
             using (Baza())
             {
                 Sql("insert into CDN.Kontrahenci (Knt_Kod, Knt_NIP, Knt_Nieaktywny) values ('ABC', '5260001246', 0)");
+                // Zapis z błędnym miesiącem deklaracji nie zostaje w sesji; pusty rejestr = rejestr domyślny schematu (Isc_Parm1).
                 Sql("insert into dbo.ApiRejestryVatNag (VaN_Rejestr, VaN_Dokument, VaN_IdentKsieg, VaN_KntNip, VaN_DeklRokMies, VaN_DataWys, VaN_DataZap, VaN_DataOpe) "
-                    + "values ('ZAKUP', 'FV/1', 'FV/1', '5260001246', 202601, @p0, @p0, @p0)", new DateTime(2026, 1, 10));
-                Sql("insert into dbo.ApiRejestryVatElem (VaT_VaNID, VaT_Stawka, VaT_Netto, VaT_VAT) values (1, 23, 100, 23), (1, 8, 50, 4)");
+                    + "values ('ZAKUP', 'FV/0', 'FV/0', '5260001246', 202613, @p0, @p0, @p0), ('', 'FV/1', 'FV/1', '5260001246', 202601, @p0, @p0, @p0)", new DateTime(2026, 1, 10));
+                Sql("insert into dbo.ApiRejestryVatElem (VaT_VaNID, VaT_Stawka, VaT_Netto, VaT_VAT) values (2, 23, 100, 23), (2, 8, 50, 4)");
 
                 OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.RejestryVat);
                 OperacjeStarter.ImpotujKsiegowosc(dsKsiegowosc.RodzajImportu.RejestryVat);
 
-                Assert.Equal(1, Ile("select count(*) from CDN.VatNag v join CDN.Kontrahenci k on k.Knt_KntId = v.VaN_PodID where k.Knt_Kod = 'ABC' and v.VaN_Dokument = 'FV/1'"));
+                Assert.Equal(1, Ile("select count(*) from CDN.VatNag"));
+                Assert.Equal(1, Ile("select count(*) from CDN.VatNag v join CDN.Kontrahenci k on k.Knt_KntId = v.VaN_PodID where k.Knt_Kod = 'ABC' and v.VaN_Dokument = 'FV/1' and v.VaN_Rejestr = 'ZAKUP'"));
                 Assert.Equal(2, Ile("select count(*) from CDN.VatTab"));
             }
         }
