@@ -117,6 +117,7 @@ namespace ErpHost
     /// <summary>An element of CDN.DokumentyHaMag (CDN.TraElem).</summary>
     public class ElementHaMag : ObiektErp
     {
+        public object ID => Pobierz();
         public object Stawka { get => Pobierz(); set => Ustaw(value); }
         public object MagID { get => Pobierz(); set => Ustaw(value); }
 
