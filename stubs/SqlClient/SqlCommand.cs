@@ -1,10 +1,8 @@
 // Stand-in for SQL Server over SQLite (not the real Microsoft.Data.SqlClient): a command. Its T-SQL text is rewritten
-// to SQLite (TSql.cs) and run statement by statement (Wsad.cs); a single plain statement is handed to SQLite directly.
+// to SQLite (TSql.cs) and run statement by statement (Wsad.cs); the reader reads the result sets collected.
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using Mono.Data.Sqlite;
 
 namespace Microsoft.Data.SqlClient
 {
@@ -12,13 +10,9 @@ namespace Microsoft.Data.SqlClient
     {
         private string tekst = "";
         private SqlConnection polaczenie;
-        private SqlTransaction transakcja;
         private readonly SqlParameterCollection parametry = new SqlParameterCollection();
 
-        public SqlCommand() { }
-        public SqlCommand(string cmdText) { CommandText = cmdText; }
-        public SqlCommand(string cmdText, SqlConnection connection) : this(cmdText) { polaczenie = connection; }
-        public SqlCommand(string cmdText, SqlConnection connection, SqlTransaction transaction) : this(cmdText, connection) { transakcja = transaction; }
+        public SqlCommand(string cmdText, SqlConnection connection) { CommandText = cmdText; polaczenie = connection; }
 
         public override string CommandText { get => tekst; set => tekst = value ?? ""; }
         public override int CommandTimeout { get; set; } = 30;
@@ -28,61 +22,39 @@ namespace Microsoft.Data.SqlClient
 
         public new SqlConnection Connection { get => polaczenie; set => polaczenie = value; }
         protected override DbConnection DbConnection { get => polaczenie; set => polaczenie = (SqlConnection)value; }
-
-        public new SqlTransaction Transaction { get => transakcja; set => transakcja = value; }
-        protected override DbTransaction DbTransaction { get => transakcja; set => transakcja = (SqlTransaction)value; }
+        protected override DbTransaction DbTransaction { get => null; set { } }
 
         public new SqlParameterCollection Parameters => parametry;
         protected override DbParameterCollection DbParameterCollection => parametry;
 
-        public new SqlParameter CreateParameter() { return new SqlParameter(); }
-        protected override DbParameter CreateDbParameter() { return CreateParameter(); }
+        protected override DbParameter CreateDbParameter() { return new SqlParameter(); }
         public override void Cancel() { }
         public override void Prepare() { }
 
-        public override int ExecuteNonQuery()
-        {
-            using (SqliteCommand c = Uruchom(out Wykonanie w)) return c != null ? c.ExecuteNonQuery() : w.Zmienione;
-        }
+        public override int ExecuteNonQuery() { return Uruchom().Zmienione; }
 
         public override object ExecuteScalar()
         {
             using (SqlDataReader r = ExecuteReader()) return r.Read() ? r.GetValue(0) : null;
         }
 
-        public new SqlDataReader ExecuteReader() { return ExecuteReader(CommandBehavior.Default); }
+        public new SqlDataReader ExecuteReader() { return Uruchom().Czytnik(null); }
 
-        public new SqlDataReader ExecuteReader(CommandBehavior behavior)
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            SqliteCommand c = Uruchom(out Wykonanie w);
-            SqlConnection doZamkniecia = (behavior & CommandBehavior.CloseConnection) != 0 ? polaczenie : null;
-            return c != null ? new SqlDataReader(c.ExecuteReader(), true, doZamkniecia, -1) : w.Czytnik(doZamkniecia);
+            return Uruchom().Czytnik((behavior & CommandBehavior.CloseConnection) != 0 ? polaczenie : null);
         }
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return ExecuteReader(behavior); }
-
-        // Runs the command. One plain statement is not run here but returned as an SQLite command, which the caller
-        // runs (and streams); otherwise null, and w holds the result sets and the count of changed rows.
-        private SqliteCommand Uruchom(out Wykonanie w)
+        // Runs the command with its parameters bound as variables; the result holds the result sets and the count of
+        // changed rows.
+        private Wykonanie Uruchom()
         {
             if (polaczenie == null) throw new InvalidOperationException("ExecuteReader: Connection property has not been initialized.");
-            w = new Wykonanie(polaczenie.Wewnetrzne, transakcja?.Wewnetrzna);
-            var argumenty = new List<KeyValuePair<string, object>>();
-            foreach (SqlParameter p in parametry)
-            {
-                argumenty.Add(new KeyValuePair<string, object>("@" + SqlParameterCollection.Nazwa(p.ParameterName), p.WartoscSqlite()));
-                w.Ustaw(argumenty[argumenty.Count - 1].Key, argumenty[argumenty.Count - 1].Value, null);
-            }
-            if (CommandType == CommandType.StoredProcedure)
-            {
-                w.Procedura(tekst, argumenty);
-                return null;
-            }
+            var w = new Wykonanie(polaczenie.Wewnetrzne);
+            foreach (SqlParameter p in parametry) w.Ustaw("@" + SqlParameterCollection.Nazwa(p.ParameterName), p.WartoscSqlite(), null);
             Maska maska = Maska.Zrob(tekst);
-            List<Instr> lista = Parser.Parsuj(maska.Tekst);
-            if (lista.Count == 1 && lista[0].Rodzaj == "sql" && !TSql.PrzypisanieWSelect(lista[0].Tekst)) return w.Polecenie(maska, lista[0].Tekst);
-            w.Wykonaj(maska, lista);
-            return null;
+            w.Wykonaj(maska, Parser.Parsuj(maska.Tekst));
+            return w;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server over SQLite (not the real Microsoft.Data.SqlClient): a connection. "Initial Catalog=X" (or
 // "Database=X") opens the SQLite file X.db in StandInDatabase.Folder; Data Source, User Id, Password, Integrated
-// Security, TrustServerCertificate and the other keys are accepted and ignored.
+// Security, TrustServerCertificate and the other keys are accepted and ignored. No transactions.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -15,8 +15,6 @@ namespace Microsoft.Data.SqlClient
         private string katalog = "master";
         private string zrodlo = "";
         private SqliteConnection wew;
-
-        public SqlConnection() { }
 
         public SqlConnection(string connectionString) { ConnectionString = connectionString; }
 
@@ -55,20 +53,9 @@ namespace Microsoft.Data.SqlClient
             wew = null;
         }
 
-        public override void ChangeDatabase(string database)
-        {
-            bool otwarte = wew != null;
-            Close();
-            katalog = database;
-            if (otwarte) Open();
-        }
-
-        public new SqlTransaction BeginTransaction() { return BeginTransaction(IsolationLevel.Unspecified); }
-        public new SqlTransaction BeginTransaction(IsolationLevel iso) { return new SqlTransaction(this, Wewnetrzne.BeginTransaction()); }
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return BeginTransaction(isolationLevel); }
-
-        public new SqlCommand CreateCommand() { return new SqlCommand(null, this); }
-        protected override DbCommand CreateDbCommand() { return CreateCommand(); }
+        public override void ChangeDatabase(string database) { throw new NotSupportedException("The SQL Server stand-in does not change databases."); }
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { throw new NotSupportedException("The SQL Server stand-in has no transactions."); }
+        protected override DbCommand CreateDbCommand() { return new SqlCommand(null, this); }
 
         protected override void Dispose(bool disposing) { if (disposing) Close(); base.Dispose(disposing); }
 
@@ -80,21 +67,5 @@ namespace Microsoft.Data.SqlClient
             object v;
             return b.TryGetValue(klucz, out v) && !string.IsNullOrWhiteSpace(v as string) ? ((string)v).Trim() : null;
         }
-    }
-
-    public sealed class SqlTransaction : DbTransaction
-    {
-        private readonly SqlConnection polaczenie;
-        internal readonly SqliteTransaction Wewnetrzna;
-
-        internal SqlTransaction(SqlConnection polaczenie, SqliteTransaction wew) { (this.polaczenie, Wewnetrzna) = (polaczenie, wew); }
-
-        public new SqlConnection Connection => polaczenie;
-        protected override DbConnection DbConnection => polaczenie;
-        public override IsolationLevel IsolationLevel => IsolationLevel.Serializable;
-        public override void Commit() { Wewnetrzna.Commit(); }
-        public override void Rollback() { Wewnetrzna.Rollback(); }
-
-        protected override void Dispose(bool disposing) { if (disposing) Wewnetrzna.Dispose(); base.Dispose(disposing); }
     }
 }

@@ -10,9 +10,7 @@ namespace Microsoft.Data.SqlClient
     public sealed class SqlParameter : DbParameter
     {
         private string nazwa = "";
-        private object wartosc;
-        private SqlDbType typ = SqlDbType.NVarChar;
-        private bool typUstawiony;
+        private SqlDbType? typ;
 
         public SqlParameter() { }
 
@@ -25,7 +23,7 @@ namespace Microsoft.Data.SqlClient
         public SqlParameter(string parameterName, SqlDbType dbType)
         {
             ParameterName = parameterName;
-            SqlDbType = dbType;
+            typ = dbType;
         }
 
         public SqlParameter(string parameterName, SqlDbType dbType, int size) : this(parameterName, dbType)
@@ -33,36 +31,10 @@ namespace Microsoft.Data.SqlClient
             Size = size;
         }
 
-        public SqlParameter(string parameterName, SqlDbType dbType, int size, string sourceColumn) : this(parameterName, dbType, size)
-        {
-            SourceColumn = sourceColumn;
-        }
-
         public override string ParameterName { get => nazwa; set => nazwa = value ?? ""; }
-        public override object Value { get => wartosc; set => wartosc = value; }
-
-        public SqlDbType SqlDbType
-        {
-            get { return typUstawiony ? typ : TypZWartosci(wartosc); }
-            set { typ = value; typUstawiony = true; }
-        }
-
-        // SqlDbType <-> DbType; the first pair that matches wins.
-        private static readonly (SqlDbType, DbType)[] Pary =
-        {
-            (SqlDbType.Int, DbType.Int32), (SqlDbType.BigInt, DbType.Int64), (SqlDbType.SmallInt, DbType.Int16), (SqlDbType.TinyInt, DbType.Byte),
-            (SqlDbType.Bit, DbType.Boolean), (SqlDbType.Decimal, DbType.Decimal), (SqlDbType.Money, DbType.Currency), (SqlDbType.Float, DbType.Double),
-            (SqlDbType.Real, DbType.Single), (SqlDbType.DateTime, DbType.DateTime), (SqlDbType.DateTime2, DbType.DateTime2), (SqlDbType.Date, DbType.Date),
-            (SqlDbType.UniqueIdentifier, DbType.Guid), (SqlDbType.VarBinary, DbType.Binary), (SqlDbType.VarChar, DbType.AnsiString), (SqlDbType.NVarChar, DbType.String),
-        };
-
-        public override DbType DbType
-        {
-            get { foreach (var x in Pary) if (x.Item1 == SqlDbType) return x.Item2; return DbType.String; }
-            set { foreach (var x in Pary) if (x.Item2 == value) { SqlDbType = x.Item1; return; } SqlDbType = SqlDbType.NVarChar; }
-        }
-
-        public override void ResetDbType() { typUstawiony = false; }
+        public override object Value { get; set; }
+        public override DbType DbType { get; set; }
+        public override void ResetDbType() { }
         public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
         public override bool IsNullable { get; set; }
         public override int Size { get; set; }
@@ -70,24 +42,10 @@ namespace Microsoft.Data.SqlClient
         public override bool SourceColumnNullMapping { get; set; }
         public override DataRowVersion SourceVersion { get; set; } = DataRowVersion.Current;
 
-        public override string ToString() { return ParameterName; }
-
-        // The value as bound to SQLite; an explicitly set SqlDbType converts it the way SQL Server would.
+        // The value as bound to SQLite; a SqlDbType given converts it the way SQL Server would.
         internal object WartoscSqlite()
         {
-            return typUstawiony ? Wartosci.Zrzutuj(wartosc, typ.ToString()) : Wartosci.DoSqlite(wartosc);
-        }
-
-        private static SqlDbType TypZWartosci(object v)
-        {
-            if (v is int) return SqlDbType.Int;
-            if (v is long) return SqlDbType.BigInt;
-            if (v is bool) return SqlDbType.Bit;
-            if (v is decimal) return SqlDbType.Decimal;
-            if (v is double) return SqlDbType.Float;
-            if (v is DateTime) return SqlDbType.DateTime;
-            if (v is byte[]) return SqlDbType.VarBinary;
-            return v is Guid ? SqlDbType.UniqueIdentifier : SqlDbType.NVarChar;
+            return typ != null ? Wartosci.Zrzutuj(Value, typ.ToString()) : Wartosci.DoSqlite(Value);
         }
     }
 

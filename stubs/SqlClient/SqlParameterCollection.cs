@@ -13,9 +13,6 @@ namespace Microsoft.Data.SqlClient
 
         internal SqlParameterCollection() { }
 
-        public new SqlParameter this[int index] { get => lista[index]; set => lista[index] = value; }
-        public new SqlParameter this[string parameterName] { get => (SqlParameter)GetParameter(parameterName); set => SetParameter(parameterName, value); }
-
         public SqlParameter Add(SqlParameter value)
         {
             lista.Add(value ?? throw new ArgumentNullException(nameof(value)));
@@ -24,7 +21,6 @@ namespace Microsoft.Data.SqlClient
 
         public SqlParameter Add(string parameterName, SqlDbType sqlDbType) { return Add(new SqlParameter(parameterName, sqlDbType)); }
         public SqlParameter Add(string parameterName, SqlDbType sqlDbType, int size) { return Add(new SqlParameter(parameterName, sqlDbType, size)); }
-        public SqlParameter Add(string parameterName, SqlDbType sqlDbType, int size, string sourceColumn) { return Add(new SqlParameter(parameterName, sqlDbType, size, sourceColumn)); }
         public SqlParameter AddWithValue(string parameterName, object value) { return Add(new SqlParameter(parameterName, value)); }
 
         public override int Add(object value)
@@ -33,7 +29,6 @@ namespace Microsoft.Data.SqlClient
             return lista.Count - 1;
         }
 
-        public void AddRange(SqlParameter[] values) { foreach (var p in values) Add(p); }
         public override void AddRange(Array values) { foreach (object p in values) Add((SqlParameter)p); }
         public override void Clear() { lista.Clear(); }
         public override bool Contains(object value) { return lista.Contains(value as SqlParameter); }

@@ -84,42 +84,26 @@ namespace Microsoft.Data.SqlClient
         private const string PelnaData = "strftime('%Y-%m-%d %H:%M:%f',";
 
         private static readonly Regex Schemat = new Regex(@"(?:\[(?:cdn|dbo)\]|\b(?:cdn|dbo)\b)\s*\.\s*(?=[\[\w])", O);
-        private static readonly Regex NoLock = new Regex(@"(?:\bWITH\s*)?\(\s*NOLOCK\s*\)", O);
         private static readonly Regex DeleteBezFrom = new Regex(@"^(\s*)DELETE\s+(?!FROM\b)", O);
         private static readonly Regex Top = new Regex(@"\bSELECT(\s+DISTINCT)?\s+TOP\s*(?:\(\s*(\d+|@\w+)\s*\)|(\d+|@\w+))(\s+PERCENT)?", O);
         private static readonly Regex Tozsamosc = new Regex(@"@@IDENTITY\b|\bSCOPE_IDENTITY\s*\(\s*\)", O);
         private static readonly Regex LiczbaWierszy = new Regex(@"@@ROWCOUNT\b", O);
         private static readonly Regex DomyslnaData = new Regex(@"\bDEFAULT\s+(?:GETDATE\s*\(\s*\)|CURRENT_TIMESTAMP)", O);
         private static readonly Regex DataTeraz = new Regex(@"\b(?:GETDATE|SYSDATETIME)\s*\(\s*\)|\bCURRENT_TIMESTAMP\b", O);
-        private static readonly Regex Funkcja = new Regex(@"\b(ISNULL|LEN|YEAR|MONTH|DAY|CONCAT|DATEADD|DATEDIFF|CONVERT|CAST)\s*\(", O);
+        private static readonly Regex Funkcja = new Regex(@"\b(ISNULL|YEAR|DATEADD|DATEDIFF)\s*\(", O);
         private static readonly Regex Plus = new Regex(@"(?<=[\uE000-\uF8FF]\s*)\+|\+(?=\s*[\uE000-\uF8FF])");
         private static readonly Regex Max = new Regex(@"\(\s*max\s*\)", O);
         private static readonly Regex Ddl = new Regex(@"^\s*(?:CREATE|ALTER)\b", O);
-        private static readonly Regex TypWNawiasach = new Regex(@"\[((?:big|small|tiny)?int|bit|decimal|numeric|(?:small)?money|float|real|date|(?:small)?datetime2?|n?(?:var)?char|n?text|(?:var)?binary|image|uniqueidentifier)\]", O);
-        private static readonly Regex Identity = new Regex(@"\b(?:BIG|SMALL|TINY)?INT(?:EGER)?\s+(?:NOT\s+NULL\s+)?IDENTITY(?:\s*\(\s*\d+\s*,\s*\d+\s*\))?(?:\s+NOT\s+NULL)?(?:\s+(?:CONSTRAINT\s+\S+\s+)?PRIMARY\s+KEY(?:\s+(?:NON)?CLUSTERED)?)?", O);
-        private static readonly Regex KluczTabeli = new Regex(@",\s*(?:CONSTRAINT\s+\S+\s+)?PRIMARY\s+KEY\s*(?:(?:NON)?CLUSTERED\s*)?\([^)]*\)", O);
-        private static readonly Regex Klastrowy = new Regex(@"\b(?:NON)?CLUSTERED\b", O);
-        private static readonly Regex NaPrimary = new Regex(@"\)\s*ON\s*\[?PRIMARY\]?(?:\s*TEXTIMAGE_ON\s*\[?PRIMARY\]?)?", O);
-        private static readonly Regex ZmienWidok = new Regex(@"^\s*(?:CREATE\s+OR\s+ALTER|ALTER)\s+VIEW\s+(\S+)", O);
-        private static readonly Regex Przypisanie = new Regex(@"^\s*SELECT\s+@\w+\s*=", O);
-
-        internal static bool PrzypisanieWSelect(string m) { return Przypisanie.IsMatch(m); }
+        private static readonly Regex Identity = new Regex(@"\bINT\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)\s+PRIMARY\s+KEY", O);
 
         // Rewrites one masked T-SQL statement into SQLite.
         internal static string Przepisz(string m)
         {
             m = Schemat.Replace(m, "");
-            m = NoLock.Replace(m, "");
             m = Max.Replace(m, "");
             if (Ddl.IsMatch(m))
             {
-                m = ZmienWidok.Replace(m, "DROP VIEW IF EXISTS $1; CREATE VIEW $1");
-                m = TypWNawiasach.Replace(m, "$1");
-                string przed = m;
                 m = Identity.Replace(m, "INTEGER PRIMARY KEY AUTOINCREMENT");
-                if (m != przed) m = KluczTabeli.Replace(m, "");
-                m = Klastrowy.Replace(m, "");
-                m = NaPrimary.Replace(m, ")");
                 m = DomyslnaData.Replace(m, "DEFAULT (GETDATE())");
             }
             m = DeleteBezFrom.Replace(m, "$1DELETE FROM ");
@@ -184,33 +168,12 @@ namespace Microsoft.Data.SqlClient
             switch (nazwa)
             {
                 case "ISNULL": return "IFNULL(" + wnetrze + ")";
-                case "LEN": return "LENGTH(RTRIM(" + wnetrze + "))";
                 case "YEAR": return "CAST(strftime('%Y'," + wnetrze + ") AS INTEGER)";
-                case "MONTH": return "CAST(strftime('%m'," + wnetrze + ") AS INTEGER)";
-                case "DAY": return "CAST(strftime('%d'," + wnetrze + ") AS INTEGER)";
-                case "CONCAT": return "(" + string.Join("||", a.ConvertAll(x => "IFNULL(" + x + ",'')")) + ")";
                 case "DATEADD": return DateAdd(a[0].Trim().ToLowerInvariant(), a[1], a[2]);
-                case "DATEDIFF": return DateDiff(a[0].Trim().ToLowerInvariant(), a[1], a[2]);
-                case "CONVERT":
-                    {
-                        string typ = a[0].Trim();
-                        Match z = Regex.Match(typ, @"^N?(?:VAR)?CHAR\s*\(\s*(\d+)\s*\)$", O);
-                        return NaDate(typ, a[1]) ?? (z.Success ? "SUBSTR(CAST(" + a[1] + " AS TEXT),1," + z.Groups[1].Value + ")" : "CAST(" + a[1] + " AS " + typ + ")");
-                    }
-                default: // CAST: only a cast to a date type changes
-                    {
-                        Match z = Regex.Match(wnetrze, @"^(.*)\bAS\s+(\w+(?:\s*\([^)]*\))?)\s*$", O | RegexOptions.Singleline);
-                        return (z.Success ? NaDate(z.Groups[2].Value, z.Groups[1].Value) : null) ?? "CAST(" + wnetrze + ")";
-                    }
+                default: // DATEDIFF: days only
+                    if (a[0].Trim().ToLowerInvariant() != "day") throw new NotSupportedException("DATEDIFF(" + a[0].Trim() + ", ...) is not supported by the SQL Server stand-in.");
+                    return "CAST(ROUND(julianday(strftime('%Y-%m-%d'," + a[2] + "))-julianday(strftime('%Y-%m-%d'," + a[1] + "))) AS INTEGER)";
             }
-        }
-
-        private static string NaDate(string typ, string x)
-        {
-            string t = Regex.Replace(typ, @"\s*\(.*$", "").Trim().ToUpperInvariant();
-            if (t == "DATE") return "strftime('%Y-%m-%d 00:00:00.000'," + x + ")";
-            if (t == "DATETIME" || t == "DATETIME2" || t == "SMALLDATETIME") return PelnaData + x + ")";
-            return null;
         }
 
         // DATEADD's part -> the multiple and the unit of an SQLite date modifier.
@@ -228,23 +191,6 @@ namespace Microsoft.Data.SqlClient
             if (!Jednostki.TryGetValue(czesc, out j)) throw new NotSupportedException("DATEADD(" + czesc + ", ...) is not supported by the SQL Server stand-in.");
             string[] mj = j.Split(' ');
             return PelnaData + d + ",(CAST((" + n + ") AS INTEGER)*" + mj[0] + ")||' " + mj[1] + "')";
-        }
-
-        private static string DateDiff(string czesc, string a, string b)
-        {
-            Func<string, string, string> rok = (f, x) => "CAST(strftime('" + f + "'," + x + ") AS INTEGER)";
-            Func<string, int, string> granica = (f, razy) =>
-                "CAST(ROUND((julianday(strftime('" + f + "'," + b + "))-julianday(strftime('" + f + "'," + a + ")))*" + razy + ") AS INTEGER)";
-            switch (czesc)
-            {
-                case "year": case "yy": case "yyyy": return "(" + rok("%Y", b) + "-" + rok("%Y", a) + ")";
-                case "month": case "mm": case "m": return "((" + rok("%Y", b) + "-" + rok("%Y", a) + ")*12+" + rok("%m", b) + "-" + rok("%m", a) + ")";
-                case "day": case "dd": case "d": case "dayofyear": case "dy": return granica("%Y-%m-%d", 1);
-                case "hour": case "hh": return granica("%Y-%m-%d %H:00:00", 24);
-                case "minute": case "mi": case "n": return granica("%Y-%m-%d %H:%M:00", 1440);
-                case "second": case "ss": case "s": return "(" + rok("%s", b) + "-" + rok("%s", a) + ")";
-                default: throw new NotSupportedException("DATEDIFF(" + czesc + ", ...) is not supported by the SQL Server stand-in.");
-            }
         }
     }
 }

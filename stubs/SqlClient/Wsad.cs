@@ -1,7 +1,7 @@
 // Stand-in for SQL Server over SQLite: a T-SQL batch split into statements (with or without ';'), and its run on
 // SQLite. Procedures: CREATE PROCEDURE stores name, parameters and body in the table __procedures of the same .db file;
-// EXEC binds the arguments and runs the body. Of T-SQL's control flow only DECLARE, SET @x = ..., SELECT @x = ...,
-// IF/ELSE, BEGIN/END and RETURN are understood; every result set is collected and read in order.
+// EXEC binds the arguments and runs the body. Of T-SQL's control flow only IF/ELSE and BEGIN/END are understood; every
+// result set is collected (its column types from all its rows) and read in order.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +12,7 @@ using Mono.Data.Sqlite;
 
 namespace Microsoft.Data.SqlClient
 {
-    // One statement; Rodzaj: sql, if, blok, declare, set, exec, return, proc (CREATE PROCEDURE), dropproc, nic.
+    // One statement; Rodzaj: sql, if, blok, exec, proc (CREATE PROCEDURE), nic.
     internal sealed class Instr
     {
         internal string Rodzaj;
@@ -76,18 +76,15 @@ namespace Microsoft.Data.SqlClient
                 return warunek;
             }
             int s = p;
-            int o = S(p + 1) == "OR" && S(p + 2) == "ALTER" ? p + 3 : p + 1;
-            if ((k == "CREATE" || k == "ALTER") && (S(o) == "PROC" || S(o) == "PROCEDURE"))
+            if (k == "CREATE" && (S(p + 1) == "PROC" || S(p + 1) == "PROCEDURE"))
             {
                 p = t.Count;
                 return new Instr { Rodzaj = "proc", Tekst = m.Substring(t[s].Groups[1].Index) };
             }
             string tekst = Od(s, Konsumuj(false));
             string rodzaj = "sql";
-            if (k == "DECLARE" || k == "RETURN") rodzaj = k.ToLowerInvariant();
-            else if (k == "SET") rodzaj = S(s + 1).StartsWith("@") ? "set" : "nic";
-            else if (k == "EXEC" || k == "EXECUTE") rodzaj = "exec";
-            else if (k == "DROP" && (S(s + 1) == "PROC" || S(s + 1) == "PROCEDURE")) rodzaj = "dropproc";
+            if (k == "EXEC" || k == "EXECUTE") rodzaj = "exec";
+            else if (k == "SET" && !S(s + 1).StartsWith("@")) rodzaj = "nic";
             else if (k == "BEGIN" || k == "COMMIT" || k == "ROLLBACK" || k == "PRINT" || k == "USE") rodzaj = "nic";
             return new Instr { Rodzaj = rodzaj, Tekst = tekst };
         }
@@ -131,10 +128,9 @@ namespace Microsoft.Data.SqlClient
                     return !((pierwszy == "WITH" || pierwszy == "INSERT") && !select && !values);
                 case "SET": return poprzedni != "DELETE" && poprzedni != "UPDATE" && !(pierwszy == "UPDATE" && !set);
                 case "INSERT": case "UPDATE": case "DELETE": return poprzedni != "ON";
-                case "IF": return poprzedni != "TABLE" && poprzedni != "VIEW" && poprzedni != "INDEX" && poprzedni != "PROCEDURE" && poprzedni != "PROC";
+                case "IF": return poprzedni != "TABLE" && poprzedni != "VIEW" && poprzedni != "INDEX";
                 case "DROP": return pierwszy != "ALTER";
-                case "ALTER": return poprzedni != "OR";
-                case "DECLARE": case "BEGIN": case "EXEC": case "EXECUTE": case "RETURN": case "PRINT": case "CREATE":
+                case "ALTER": case "BEGIN": case "EXEC": case "EXECUTE": case "PRINT": case "CREATE":
                 case "TRUNCATE": case "MERGE": case "WHILE": case "COMMIT": case "ROLLBACK": case "USE":
                     return true;
                 default: return false;
@@ -145,48 +141,47 @@ namespace Microsoft.Data.SqlClient
     internal sealed class Wykonanie
     {
         private static readonly Regex Zmienna = new Regex(@"(?<![\w@])@\w+");
-        private static readonly Regex Procedura1 = new Regex(@"^\s*(?:CREATE|ALTER)\s+(?:OR\s+ALTER\s+)?PROC(?:EDURE)?\s+((?:\[[^\]]+\]|[\w#]+)(?:\s*\.\s*(?:\[[^\]]+\]|[\w#]+))*)(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        private static readonly Regex Wywolanie = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:@\w+\s*=\s*)?((?:\[[^\]]+\]|[\w#]+)(?:\s*\.\s*(?:\[[^\]]+\]|[\w#]+))*)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex DataIso = new Regex(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}(\.\d{1,3})?$");
+        private static readonly Regex Procedura1 = new Regex(@"^\s*CREATE\s+PROC(?:EDURE)?\s+((?:\[[^\]]+\]|[\w#]+)(?:\s*\.\s*(?:\[[^\]]+\]|[\w#]+))*)(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex Wywolanie = new Regex(@"^\s*EXEC(?:UTE)?\s+((?:\[[^\]]+\]|[\w#]+)(?:\s*\.\s*(?:\[[^\]]+\]|[\w#]+))*)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Deklaracja = new Regex(@"^\s*(@\w+)\s+(?:AS\s+)?(.+?)(?:\s*=\s*(.+?))?(?:\s+(?:OUTPUT|OUT|READONLY))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Nazwany = new Regex(@"^\s*(@\w+)\s*=\s*(.+?)\s*$", RegexOptions.Singleline);
+        private static readonly Type[] Liczby = { typeof(int), typeof(long), typeof(double), typeof(decimal) };
 
         private const string TabelaProcedur = "CREATE TABLE IF NOT EXISTS __procedures (name TEXT PRIMARY KEY, params TEXT, body TEXT)";
         private readonly SqliteConnection pol;
-        private readonly SqliteTransaction tr;
         private readonly Dictionary<string, object> zmienne = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, string> typy = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<DataTable> wyniki;
         private readonly Wykonanie glowne;
         private int zmienione = -1;
-        private bool koniec;
 
-        internal Wykonanie(SqliteConnection pol, SqliteTransaction tr) : this(pol, tr, null) { }
+        internal Wykonanie(SqliteConnection pol) : this(pol, null) { }
 
-        private Wykonanie(SqliteConnection pol, SqliteTransaction tr, Wykonanie glowne)
+        private Wykonanie(SqliteConnection pol, Wykonanie glowne)
         {
-            (this.pol, this.tr, this.glowne, wyniki) = (pol, tr, glowne ?? this, glowne?.wyniki ?? new List<DataTable>());
+            (this.pol, this.glowne, wyniki) = (pol, glowne ?? this, glowne?.wyniki ?? new List<DataTable>());
             zmienne["@__rowcount"] = 0L;
         }
 
         internal int Zmienione => zmienione;
 
+        // A variable as bound to SQLite; typ: its declared T-SQL type, null for a value as it is.
         internal void Ustaw(string nazwa, object wartosc, string typ)
         {
-            if (typ != null) typy[nazwa] = typ;
-            zmienne[nazwa] = typy.TryGetValue(nazwa, out typ) ? Wartosci.Zrzutuj(wartosc, typ) : Wartosci.DoSqlite(wartosc);
+            zmienne[nazwa] = typ != null ? Wartosci.Zrzutuj(wartosc, typ) : Wartosci.DoSqlite(wartosc);
         }
 
         internal SqlDataReader Czytnik(SqlConnection doZamkniecia)
         {
             DataTable[] tabele = wyniki.Count > 0 ? wyniki.ToArray() : new[] { new DataTable() };
-            return new SqlDataReader(new DataTableReader(tabele), false, doZamkniecia, zmienione);
+            return new SqlDataReader(new DataTableReader(tabele), doZamkniecia, zmienione);
         }
 
         // One masked statement rewritten to SQLite, with the variables it names bound.
-        internal SqliteCommand Polecenie(Maska maska, string m)
+        private SqliteCommand Polecenie(Maska maska, string m)
         {
             string przepisany = TSql.Przepisz(m);
-            var c = new SqliteCommand(maska.Odkryj(przepisany), pol, tr);
+            var c = new SqliteCommand(maska.Odkryj(przepisany), pol);
             var dodane = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (Match z in Zmienna.Matches(przepisany))
             {
@@ -200,7 +195,7 @@ namespace Microsoft.Data.SqlClient
 
         internal void Wykonaj(Maska maska, List<Instr> lista)
         {
-            foreach (Instr i in lista) if (!koniec) Jedna(maska, i);
+            foreach (Instr i in lista) Jedna(maska, i);
         }
 
         private void Jedna(Maska maska, Instr i)
@@ -213,37 +208,20 @@ namespace Microsoft.Data.SqlClient
                     if (Convert.ToInt64(Skalar(maska, "CASE WHEN " + i.Tekst + " THEN 1 ELSE 0 END"), CultureInfo.InvariantCulture) == 1) Jedna(maska, i.Tak);
                     else Jedna(maska, i.Nie);
                     break;
-                case "declare":
-                    foreach (string d in TSql.Podziel(i.Tekst.Trim().Substring(7), ','))
-                    {
-                        Match z = Deklaracja.Match(d);
-                        if (!z.Success) throw new NotSupportedException("DECLARE " + maska.Odkryj(d) + " is not supported by the SQL Server stand-in.");
-                        Ustaw(z.Groups[1].Value, z.Groups[3].Success ? Skalar(maska, z.Groups[3].Value) : null, z.Groups[2].Value);
-                    }
-                    break;
-                case "set":
-                    Match s = Nazwany.Match(i.Tekst.Trim().Substring(3));
-                    Ustaw(s.Groups[1].Value, Skalar(maska, s.Groups[2].Value), null);
-                    break;
-                case "return": koniec = true; break;
                 case "exec": Exec(maska, i.Tekst); break;
                 case "proc": Zapisz(maska.Odkryj(i.Tekst)); break;
-                case "dropproc":
-                    Sqlite(TabelaProcedur + "; DELETE FROM __procedures WHERE name = @n", Nazwa(Regex.Replace(i.Tekst, @"^\s*DROP\s+PROC(?:EDURE)?\s+(?:IF\s+EXISTS\s+)?", "", RegexOptions.IgnoreCase)));
-                    break;
                 case "nic": break;
-                default:
-                    if (TSql.PrzypisanieWSelect(i.Tekst)) PrzypiszZSelect(maska, i.Tekst);
-                    else Sql(maska, i.Tekst);
-                    break;
+                default: Sql(maska, i.Tekst); break;
             }
         }
 
+        // Runs one statement: its result sets are collected; a statement without one (INSERT, UPDATE, ...) counts its rows.
         private void Sql(Maska maska, string m)
         {
             long wierszy = 0;
+            bool zbior = false;
             using (SqliteCommand c = Polecenie(maska, m))
-            using (var r = new SqlDataReader(c.ExecuteReader(), true, null, -1))
+            using (SqliteDataReader r = c.ExecuteReader())
             {
                 do
                 {
@@ -251,31 +229,16 @@ namespace Microsoft.Data.SqlClient
                     DataTable tabela = Tabela(r);
                     wyniki.Add(tabela);
                     wierszy = tabela.Rows.Count;
+                    zbior = true;
                 } while (r.NextResult());
                 r.Close();
-                if (r.RecordsAffected > 0)
+                if (!zbior && r.RecordsAffected >= 0)
                 {
                     glowne.zmienione = Math.Max(glowne.zmienione, 0) + r.RecordsAffected;
                     wierszy = r.RecordsAffected;
                 }
             }
             zmienne["@__rowcount"] = wierszy;
-        }
-
-        // SELECT @a = x, @b = y FROM ...: runs SELECT x, y FROM ... and takes the values of its first row.
-        private void PrzypiszZSelect(Maska maska, string m)
-        {
-            string reszta = Regex.Replace(m, @"^\s*SELECT\s+", "", RegexOptions.IgnoreCase);
-            Match from = Regex.Match(reszta, @"\bFROM\b", RegexOptions.IgnoreCase);
-            while (from.Success && reszta.Substring(0, from.Index).Count(c => c == '(') != reszta.Substring(0, from.Index).Count(c => c == ')')) from = from.NextMatch();
-            string lista = from.Success ? reszta.Substring(0, from.Index) : reszta;
-            List<Match> przypisania = TSql.Podziel(lista, ',').ConvertAll(e => Nazwany.Match(e));
-            using (SqliteCommand c = Polecenie(maska, "SELECT " + string.Join(", ", przypisania.Select(z => z.Groups[2].Value)) + " " + (from.Success ? reszta.Substring(from.Index) : "")))
-            using (SqliteDataReader r = c.ExecuteReader())
-            {
-                if (!r.Read()) return;
-                for (int k = 0; k < przypisania.Count; k++) Ustaw(przypisania[k].Groups[1].Value, r.GetValue(k), null);
-            }
         }
 
         private object Skalar(Maska maska, string wyrazenie)
@@ -301,7 +264,7 @@ namespace Microsoft.Data.SqlClient
         }
 
         // Runs a stored procedure; an argument with a null key is positional.
-        internal void Procedura(string nazwa, List<KeyValuePair<string, object>> argumenty)
+        private void Procedura(string nazwa, List<KeyValuePair<string, object>> argumenty)
         {
             string parametry = null, cialo = null;
             if (Sqlite("SELECT name FROM sqlite_master WHERE type = 'table' AND name = '__procedures'").Rows.Count > 0)
@@ -310,7 +273,7 @@ namespace Microsoft.Data.SqlClient
                 if (t.Rows.Count > 0) { parametry = (string)t.Rows[0][0]; cialo = (string)t.Rows[0][1]; }
             }
             if (cialo == null) throw new InvalidOperationException("Could not find stored procedure '" + nazwa + "'.");
-            var w = new Wykonanie(pol, tr, glowne);
+            var w = new Wykonanie(pol, glowne);
             Maska maskaP = Maska.Zrob(parametry);
             string lista = maskaP.Tekst.Trim();
             if (lista.StartsWith("(") && lista.EndsWith(")")) lista = lista.Substring(1, lista.Length - 2);
@@ -340,37 +303,65 @@ namespace Microsoft.Data.SqlClient
         // The stand-in's own SQL (no rewrite); values bind to @n, @p, @b in order.
         private DataTable Sqlite(string sql, params string[] wartosci)
         {
-            using (var c = new SqliteCommand(sql, pol, tr))
+            using (var c = new SqliteCommand(sql, pol))
             {
                 for (int i = 0; i < wartosci.Length; i++) c.Parameters.Add(new SqliteParameter(new[] { "@n", "@p", "@b" }[i], wartosci[i]));
-                using (var r = new SqlDataReader(c.ExecuteReader(), true, null, -1)) return Tabela(r);
+                using (SqliteDataReader r = c.ExecuteReader()) return Tabela(r);
             }
         }
 
         // [CDN].[Name] / CDN.Name / Name -> name, the key in __procedures.
         private static string Nazwa(string nazwa) => nazwa.Split('.').Last().Trim().Trim('[', ']', '"', ';', ' ').ToLowerInvariant();
 
-        // Reads the current result set; a column's type is that of its values (object when they differ).
-        private static DataTable Tabela(SqlDataReader r)
+        // Reads the current result set as SQL Server gives it. A column's type is that of its values: int and long,
+        // double and decimal among them widen to decimal (SQLite keeps a whole DECIMAL value as an integer, and an
+        // expression has no declared type); other mixed values give object.
+        private static DataTable Tabela(SqliteDataReader r)
         {
             var tabela = new DataTable();
             var wiersze = new List<object[]>();
-            for (object[] w = new object[r.FieldCount]; r.Read(); w = new object[r.FieldCount])
+            while (r.Read())
             {
-                r.GetValues(w);
+                var w = new object[r.FieldCount];
+                for (int k = 0; k < w.Length; k++) w[k] = Wartosc(r, k);
                 wiersze.Add(w);
             }
             for (int k = 0; k < r.FieldCount; k++)
             {
                 Type typ = null;
                 foreach (object[] w in wiersze)
-                    if (!(w[k] is DBNull)) typ = typ == null || typ == w[k].GetType() ? w[k].GetType() : typeof(object);
+                {
+                    if (w[k] is DBNull) continue;
+                    Type t = w[k].GetType();
+                    typ = typ == null || typ == t ? t : Array.IndexOf(Liczby, typ) >= 0 && Array.IndexOf(Liczby, t) >= 0 ? typeof(decimal) : typeof(object);
+                }
                 string nazwa = r.GetName(k);
                 if (string.IsNullOrEmpty(nazwa) || tabela.Columns.Contains(nazwa)) nazwa = "Column" + (k + 1);
-                tabela.Columns.Add(nazwa, typ ?? r.GetFieldType(k));
+                Type pusty = r.GetFieldType(k) ?? typeof(object);
+                tabela.Columns.Add(nazwa, typ ?? (pusty == typeof(long) && JestInt(r, k) ? typeof(int) : pusty));
             }
             foreach (object[] w in wiersze) tabela.Rows.Add(w);
             return tabela;
+        }
+
+        // SQLite's value typed by the column's declared T-SQL type (DATETIME/DATE -> DateTime, DECIMAL/NUMERIC/MONEY ->
+        // decimal, BIT -> bool); a 64-bit integer of an INT/INTEGER column or of an expression becomes int, and an
+        // expression's date text a DateTime, as on SQL Server.
+        private static object Wartosc(SqliteDataReader r, int k)
+        {
+            object v;
+            try { v = r.GetValue(k); }
+            catch (FormatException) { v = r.GetString(k); } // e.g. a DATETIME column holding text that is no date
+            if (v is long l && l >= int.MinValue && l <= int.MaxValue && JestInt(r, k)) return (int)l;
+            if (v is string s && DataIso.IsMatch(s) && string.IsNullOrEmpty(r.GetDataTypeName(k)))
+                return DateTime.ParseExact(s, new[] { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.FFF" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+            return v;
+        }
+
+        private static bool JestInt(SqliteDataReader r, int k)
+        {
+            string t = r.GetDataTypeName(k) ?? "";
+            return t.Length == 0 || t.StartsWith("INT", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -26,8 +26,8 @@ namespace optimaEdi.Tests
             Ustawienia.Default.WagaKatalog = katalog;
             Sql("INSERT INTO CDN.Towary (Twr_Kod, Twr_Nazwa, Twr_EAN, Twr_JM, Twr_TwGGIDNumer, Twr_TwCNumer) VALUES " +
                 "('A1', 'Jabłka', '5901', 'kg', 5, 2), ('B1', 'Banany', '5902', 'KG', 5, 2), ('C1', 'Cukier', '5903', 'szt', 5, 2), ('D1', 'Inna', '', 'kg', 7, 1)");
-            Sql("INSERT INTO CDN.TwrCeny (TwC_TwrId, TwC_TwCNumer, TwC_Wartosc) VALUES (1, 1, 2.5), (1, 2, 4.99), (2, 2, 6.5), (3, 2, 3), (4, 1, 9)");
-            Sql("INSERT INTO CDN.TwrIlosci (TwI_TwrId, TwI_MagId, TwI_Ilosc) VALUES (1, 1, 10), (1, 2, 5), (3, 1, 7)");
+            Sql("INSERT INTO CDN.TwrCeny (TwC_TwrId, TwC_TwCNumer, TwC_Wartosc) VALUES (1, 1, 4), (1, 2, 4.99), (2, 1, 32.9), (2, 2, 6.5), (3, 1, 39.99), (3, 2, 3), (4, 1, 9)");
+            Sql("INSERT INTO CDN.TwrIlosci (TwI_TwrId, TwI_MagId, TwI_Ilosc) VALUES (1, 1, 10), (1, 2, 5), (2, 1, 3.5), (3, 1, 7)");
         }
 
         public void Dispose() => erp.Dispose();
@@ -67,8 +67,8 @@ namespace optimaEdi.Tests
 
             string[] pliki = Directory.GetFiles(katalog, "Towary_*.txt").OrderBy(p => p).ToArray();
             Assert.Equal(2, pliki.Length);
-            Assert.Equal(new[] { "A1;5901;Jabłka;kg;2.50;10", "B1;5902;Banany;KG;0.00;0" }, File.ReadAllLines(pliki[0]));
-            Assert.Equal(new[] { "C1;5903;Cukier;szt;0.00;7" }, File.ReadAllLines(pliki[1]));
+            Assert.Equal(new[] { "A1;5901;Jabłka;kg;4.00;10", "B1;5902;Banany;KG;32.90;3.5" }, File.ReadAllLines(pliki[0]));
+            Assert.Equal(new[] { "C1;5903;Cukier;szt;39.99;7" }, File.ReadAllLines(pliki[1]));
         }
 
         [Fact]
