@@ -5,6 +5,8 @@ using ErpHost;
 using Microsoft.Data.SqlClient;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace optimaEdi.Tests
 {
     /// <summary>

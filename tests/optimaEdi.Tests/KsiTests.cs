@@ -89,7 +89,7 @@ namespace optimaEdi.Tests
 
                 Program.Main(new[] { "SCHEMAT", "41" });
 
-                var numery = new[] { 1, 2, 3 }.Select(id => (string)Sql("select SyncInfo from dbo.ApiCashOperations where Id = " + id)).ToArray();
+                var numery = new[] { 1, 2, 3 }.Select(id => (string)Sql("select SyncInfo from dbo.ApiCashOperations where Id = @p0", id)).ToArray();
                 Assert.Equal(new[] { "KP", "KW", "KP" }, numery.Select(n => n.Split('/')[0]).ToArray());
                 Assert.Equal(1, Liczba("select BZp_BRpID from CDN.BnkZapisy where BZp_NumerObcy = 'W/1' and BZp_PodmiotID = 1"));
                 Assert.Equal(2, Liczba("select count(*) from CDN.BnkRaporty"));

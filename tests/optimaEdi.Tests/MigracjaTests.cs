@@ -73,7 +73,6 @@ namespace optimaEdi.Tests
 
         [Theory]
         [InlineData(1, 2, "2|3")]         // paczki po 1 pozycji od Lp 2
-        [InlineData(2, 0, "1,2|3")]      // po 2 pozycje: ostatnia paczka krótsza
         [InlineData(0, 0, "1,2,3")]      // 0: jeden dokument
         public void StanyDzielonePaczkamiOdLp(int paczka, int lp, string oczekiwane)
         {

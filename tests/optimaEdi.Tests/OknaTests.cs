@@ -38,9 +38,9 @@ namespace optimaEdi.Tests
                 okno.ShowDialog();
             }
 
-            string kopia = File.ReadAllText(Path.Combine(katalog, Path.GetFileName(Program.getConfigPath())));
-            Assert.Contains("key=\"PlanDniWstecz\" value=\"14\"", kopia);
-            Ustawienia.Default.Reload();
+            Ustawienia.Default.PlanDniWstecz = 20;
+            Ustawienia.Default.Save();
+            Program.restoreConfig();   // pierwsze uruchomienie: kopia z katalogu wraca
             Assert.Equal(14, Ustawienia.Default.PlanDniWstecz);
             Ustawienia.Default.ConfigDirectory = "";
             Ustawienia.Default.PlanDniWstecz = 30;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -78,35 +77,6 @@ namespace optimaEdi.Tests
 
         static T Kontrolka<T>(Form f, string nazwa) where T : Control => (T)f.Controls.Find(nazwa, true).Single();
 
-        static decimal Dzien(dsPlanowanie plan, string towar, int dni)
-            => (decimal)(((Hashtable)plan.Towary[towar])?[DateTime.Today.AddDays(dni).ToShortDateString()] ?? 0m);
-
-        [Fact]
-        public void PlanSumujeDniPozycjiPrzechodzacychFiltry()
-        {
-            using (Baza())
-            {
-                var plan = new dsPlanowanie();
-                plan.getNagFromDataBase(Erp.conn, DateTime.Today.AddDays(-1));
-
-                Assert.Equal(new[] { dsPlanowanie.Wszystkie, "ALFA", "ZETA" }, plan.Kontrahenci.Select(k => k.Kod));
-                Assert.Equal(new[] { dsPlanowanie.Wszystkie, "MG", "PR" }, plan.Magazyny.Select(k => k.Kod));
-                Assert.Equal(new[] { dsPlanowanie.Wszystkie, "CUKIERNIA", "PIEKARNIA" }, plan.GrupaProd.Select(k => k.Grupa));
-                Assert.Equal(new[] { 14m, 0m, 1m, 5m, 7m }, new[] { Dzien(plan, "Chleb", 0), Dzien(plan, "Chleb", 1), Dzien(plan, "Chleb", 2), Dzien(plan, "Bułka", 0), Dzien(plan, "Bułka", 1) });
-                Assert.Equal(DateTime.Today, plan.pierwszyDzien);
-                Assert.Equal(DateTime.Today.AddDays(2), plan.ostatniDzien);
-
-                plan.agregujInfo(2, dsPlanowanie.Wszystkie, 0, dsPlanowanie.Wszystkie);
-                Assert.Equal(new[] { 4m, 0m, 7m }, new[] { Dzien(plan, "Chleb", 0), Dzien(plan, "Bułka", 0), Dzien(plan, "Bułka", 1) });
-                plan.agregujInfo(0, "HURT", 2, "PIEKARNIA");
-                Assert.Equal(new[] { 10m, 1m }, new[] { Dzien(plan, "Chleb", 0), Dzien(plan, "Chleb", 2) });
-                Assert.Null(plan.Towary["Bułka"]);
-                plan.agregujInfo(0, "DETAL", 3, dsPlanowanie.Wszystkie);
-                Assert.Equal(1, plan.Towary.Count);
-                Assert.Equal(DateTime.Today, plan.ostatniDzien);
-            }
-        }
-
         [Fact]
         public void PlanujPokazujeMacierzIFiltrujeListePoOdbiorcach()
         {
@@ -114,10 +84,16 @@ namespace optimaEdi.Tests
             {
                 int[] wiersze = new int[3];
                 decimal chleb = -1;
+                string grupy = null;
                 Steruj(OperacjeStarter.Planuj, f =>
                 {
                     var lista = Kontrolka<DataGridView>(f, "dataGridView1");
                     var macierz = (WysylkiDGV)Kontrolka<DataGridView>(f, "wysylkiDGV1");
+                    Kontrolka<ComboBox>(f, "cbGrupa").SelectedIndex = 2;      // HURT
+                    Kontrolka<ComboBox>(f, "cbGrupProd").SelectedIndex = 2;   // PIEKARNIA: sam Chleb ZETY
+                    grupy = macierz.Rows.Count + ":" + macierz.getCell(DateTime.Today.ToShortDateString(), "Chleb").Value + ":" + lista.Rows.Count;
+                    Kontrolka<ComboBox>(f, "cbGrupa").SelectedIndex = 0;
+                    Kontrolka<ComboBox>(f, "cbGrupProd").SelectedIndex = 0;
                     var odb = Kontrolka<ComboBox>(f, "cbOdb");
                     odb.SelectedIndex = 2;   // ZETA (id 1)
                     odb.SelectedIndex = 1;   // ALFA (id 2): indeks równy poprzedniemu id
@@ -132,6 +108,7 @@ namespace optimaEdi.Tests
                     f.Close();
                     return true;
                 });
+                Assert.Equal("1:10:2", grupy);
                 Assert.Equal(new[] { 2, 1, 0 }, wiersze);
                 Assert.Equal(4m, chleb);
                 Assert.Equal("plan", Sql("select TrN_Opis from CDN.TraNag where TrN_TrNId = 1"));

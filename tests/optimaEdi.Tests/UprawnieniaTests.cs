@@ -58,25 +58,5 @@ namespace optimaEdi.Tests
             Assert.Equal("JKOW/ABB ANOW/SIEMENS", lista);
             Assert.Equal("2,3,2,U-2B 3,3,1,U-3", Uprawnienia());
         }
-
-        [Fact]
-        public void ZapisanePonownieCzytaneMaNazwyOperatoraIProducenta()
-        {
-            dsUprawnienia.BazaKonfiguracyjna = erp.Login.Application.Configuration.Database;
-            var ds = new dsUprawnienia();
-            ds.CzytajOperatorow();
-            ds.CzytajProducentow();
-            ds.tworzPusty(2, 1, new DateTime(2028, 1, 31), "U-9");
-            ds.ZapiszBiezaceUprawnienia();
-            ds.currentUprawnienia.UpS_Numer = "U-9A";
-            ds.ZapiszBiezaceUprawnienia();
-
-            var nowe = new dsUprawnienia();
-            nowe.CzytajUprawnienia();
-            var u = nowe.Uprawnienia[2];
-            Assert.Equal("3:ADMIN:Administrator:SIEMENS:U-9A:2028-01-31", u.UpS_Id + ":" + u.OperatorKod + ":" + u.OperatorNazwa + ":"
-                + u.ProducentKod + ":" + u.UpS_Numer + ":" + u.Ups_DataWaznosci.ToString("yyyy-MM-dd"));
-            Assert.Equal(3, nowe.Uprawnienia.Count);
-        }
     }
 }

@@ -47,6 +47,7 @@ namespace optimaEdi.Tests
             Program.Main(new[] { "SCHEMAT", "70" });
 
             Assert.Equal("10|a.txt|AAA;11|b.txt|BBB;", Zapisane());
+            Assert.Equal("1;1;", ErpZastepczy.Wiersze("SELECT Zal_OpeId FROM CDN.Zalaczniki"));   // operator zalogowany w ERP
             Assert.Equal("1|1;2|2;3|0;", ErpZastepczy.Wiersze("SELECT Id, ErpId FROM dbo.ApiAttachments ORDER BY Id"));
         }
 
