@@ -22,6 +22,7 @@ namespace optimaEdi.Tests
         public TowaryTests()
         {
             katalog = Path.Combine(erp.Katalog, "urzadzenie");
+            Ustawienia.Default.FirstRun = false;
             Ustawienia.Default.KolektorKatalog = katalog;
             Ustawienia.Default.WagaKatalog = katalog;
             Sql("INSERT INTO CDN.Towary (Twr_Kod, Twr_Nazwa, Twr_EAN, Twr_JM, Twr_TwGGIDNumer, Twr_TwCNumer) VALUES " +
