@@ -28,9 +28,12 @@ public partial class BledyForm : Form
 	/// </summary>
 	public static void pokazBledy(ArrayList list)
 	{
-		new BledyForm
+		using (BledyForm form = new BledyForm
 		{
 			bledne = list
-		}.ShowDialog();
+		})
+		{
+			form.ShowDialog();
+		}
 	}
 }

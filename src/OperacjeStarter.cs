@@ -52,7 +52,7 @@ namespace optimaEdi
 
         public void UruchomPlanowanie()
         {
-            // Exceptions from login or planning are swallowed, but the finally block always logs
+            // Exceptions from login or planning are reported, and the finally block always logs
             // out.
             try
             {
@@ -60,9 +60,9 @@ namespace optimaEdi
                 Program.ERP.LogIn();
                 OperacjeStarter.Planuj();
             }
-            catch
+            catch (Exception ex)
             {
-
+                OptimaErp.BladOperacji("Planowanie nie powiodło się: " + ex.Message, ex);
             }
             finally
             {
@@ -463,7 +463,8 @@ namespace optimaEdi
         {
             Program.checkConfig();
             Program.ERP.PolaczSql();
-            dsSchematyImportu.ImportSchematRow schemat = dsSchematyImportu.getSchematDomyslny();
+            // Zero keeps the default documents schema.
+            dsSchematyImportu.ImportSchematRow schemat = schematId != 0 ? dsSchematyImportu.getSchemat(schematId) : dsSchematyImportu.getSchematDomyslny();
             dsDokumentOpt imp = new dsDokumentOpt();
             imp.importujZodleglejBazy(schemat, true, true, new dokForm(), new ImportZdalnyForm());
 
@@ -594,14 +595,7 @@ namespace optimaEdi
                 {
                     Console.WriteLine("Błąd: " + e.Message);
                 }
-                if (e.InnerException != null)
-                {
-                    Console.WriteLine("Błąd: " + e.InnerException.Message);
-                }
-                else
-                {
-                    Console.WriteLine("Błąd: " + e.Message);
-                }
+                OptimaErp.BladOperacji("Import EDI nie powiódł się: " + (e.InnerException ?? e).Message, e);
             }
         }
 

@@ -12,6 +12,9 @@ namespace optimaEdi
     public static class OptimaServerEngine
     {
         private static readonly object _gate = new object();
+        // Held for a whole run and by Logout: the result list Erp.ERP.ResultsList and the session are shared by all
+        // requests, so one request runs at a time and no logout ends a session mid-run.
+        private static readonly object _uruchomienie = new object();
         private static bool _loggedIn = false;
         public static bool IsLoggedIn { get { return _loggedIn; } }
 
@@ -32,7 +35,7 @@ namespace optimaEdi
                 // throws still counts as done.
                 _ostatnieOdswiezenie = DateTime.UtcNow;
             }
-            // Runs outside the lock, so a slow refresh does not block login or logout.
+            // Runs outside _gate, so a slow refresh does not block login.
             dsSchematyImportu.Odswiez(null);
         }
 
@@ -130,6 +133,7 @@ namespace optimaEdi
         public static DokumentLibraryCore.ResultLine RunSchema(SchemaInfo info, Boolean logoutAfter)
         {
             if (info == null) throw new System.ArgumentNullException("info");
+            lock (_uruchomienie)
             try
             {
                 EnsureLogin();
@@ -160,6 +164,7 @@ namespace optimaEdi
         /// <summary>Wykonuje schematy o podanych id i zwraca listę wyników.</summary>
         public static DokumentLibraryCore.SchemaResultList RunSchemas(string ids, bool logoutAfter)
         {
+            lock (_uruchomienie)
             try
             {
                 EnsureLogin();
@@ -181,6 +186,7 @@ namespace optimaEdi
         /// </summary>
         public static DokumentLibraryCore.SchemaResultList RunSchemaById(int schemaId, string parms, bool logoutAfter)
         {
+            lock (_uruchomienie)
             try
             {
                 EnsureLogin();
@@ -201,6 +207,7 @@ namespace optimaEdi
 
         public static void Logout()
         {
+            lock (_uruchomienie)
             lock (_gate)
             {
                 if (!_loggedIn) return;

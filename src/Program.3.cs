@@ -95,6 +95,8 @@ namespace optimaEdi
                 {
                     Console.WriteLine("Błąd COMException: " + comEx.Message + " zrzut:" + comEx);
                 }
+                Log.LogAdd("Błąd COMException: " + (comEx.InnerException ?? comEx).Message, 4);
+                Environment.ExitCode = 1;
 
             }
             catch (Exception ex)
@@ -107,6 +109,8 @@ namespace optimaEdi
                 {
                     Console.WriteLine("Błąd start : " + ex.Message + " zrzut:" + ex);
                 }
+                Log.LogAdd("Błąd start: " + (ex.InnerException ?? ex).Message, 4);
+                Environment.ExitCode = 1;
             }
             finally
             {

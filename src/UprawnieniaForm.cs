@@ -134,6 +134,7 @@ namespace optimaEdi
                 dsUprawnienia1.ZapiszBiezaceUprawnienia();
             }catch(Exception tx)
             {
+                OptimaErp.BladOperacji("Nie zapisano nowego uprawnienia: " + tx.Message, tx);
             }
         }
 

@@ -122,6 +122,8 @@ namespace optimaEdi
         /// </summary>
         private void dataGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            // Column header cells are formatted with row index -1 and have no row to style.
+            if (e.RowIndex < 0) return;
             DataGridViewRow row = dataGridView1.Rows[e.RowIndex];
             try
             {

@@ -76,7 +76,8 @@ namespace optimaEdi
                 colName = SelectedCells[0].OwningColumn.Name;
             }
             CleanUp();
-            // Plan is dereferenced here, so the null check further down cannot protect it.
+            // Without a plan the grid stays empty.
+            if (Plan == null) { obliczenia = false; return; }
             DateTime start = Plan.pierwszyDzien;
             DateTime end = Plan.ostatniDzien;
             // The column range always reaches today, even when the plan ends earlier.
@@ -104,9 +105,10 @@ namespace optimaEdi
                 {
                     DataGridViewRow row = this.Rows[this.Rows.Add()];
                     row.Height = 35;
-                    // Commas are replaced in the displayed name only; indeksyWierszy keeps the
-                    // original name as key.
+                    // Commas are replaced in the displayed name only; indeksyWierszy and the row's
+                    // Tag keep the original name.
                     row.HeaderCell.Value = twrNazwa.Replace(",", ".");
+                    row.Tag = twrNazwa;
                     indeksyWierszy.Add(twrNazwa, row.Index);
                 }
                 foreach (String twrNazwa in Plan.Towary.Keys)
@@ -163,15 +165,12 @@ namespace optimaEdi
         }
 
         /// <summary>
-        /// Builds a DataTable filter for the cell's item and day; the header text is cut at '|' to
-        /// drop any appended sum, and single quotes are doubled.
+        /// Builds a DataTable filter for the cell's item and day; the item is the original name
+        /// kept in the row's Tag, and single quotes are doubled.
         /// </summary>
         public String getCellFiltr(DataGridViewCell cell)
         {
-            String towar = (String)this.Rows[cell.RowIndex].HeaderCell.Value;
-            // Because names were altered with Replace when the header was set, an item whose name
-            // contained a comma yields a name that differs from the original.
-            towar = towar.Split('|')[0];
+            String towar = (String)this.Rows[cell.RowIndex].Tag;
             String dzien = this.Columns[cell.ColumnIndex].Name;
             return "( TwrNazwa = '" + towar.Replace("'", "''") + "' AND Data = '" + dzien + "')";
         }

@@ -178,12 +178,12 @@ namespace optimaEdi
             command.Parameters.AddWithValue("@TwrId", TwrId);
             try
             {
-                // Any SQL error is swallowed and counts as 0 changed lines, so the total shown to
-                // the user also counts 0 for a product that failed.
+                // An SQL error is reported and counts as 0 changed lines in the total.
                 affected = command.ExecuteNonQuery();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                OptimaErp.BladOperacji("Nie zamieniono składnika w recepturach produktu " + ProductId + ": " + ex.Message, ex);
             }
             return affected;
         }
@@ -201,8 +201,9 @@ namespace optimaEdi
             {
                 affected = command.ExecuteNonQuery();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                OptimaErp.BladOperacji("Nie usunięto składnika z receptur produktu " + ProductId + ": " + ex.Message, ex);
             }
             return affected;
         }

@@ -34,7 +34,8 @@ namespace ErpHost
                 OptimaErp.initLib(new Login());
                 if (args.Length > 0 && args[0] == "--call") return Wywolaj(args.Skip(1).ToArray());
                 Program.Main(args);
-                return 0;
+                // As the program's own exe: Main is void, so the exit code is what it set in Environment.ExitCode.
+                return Environment.ExitCode;
             }
             catch (Exception ex)
             {

@@ -83,6 +83,18 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
+        public void ImportZOdleglejBazyBierzeWskazanySchemat()
+        {
+            using (new ErpZastepczy())
+            {
+                Dane(0);   // schemat 1 nie jest domyślny
+                Dokument("FV/5", "5250001009", "Abc", "5901234123457");
+                OperacjeStarter.UruchomImportZOdleglejBazy(1);
+                Assert.Equal("FV/5", Sql("SELECT TrN_NumerObcy FROM CDN.TraNag JOIN dbo.ApiDocuments ON ErpId = TrN_TrNId"));
+            }
+        }
+
+        [Fact]
         public void DokumentCzekaNaZlecenieSerwisoweBezErpId()
         {
             using (new ErpZastepczy())

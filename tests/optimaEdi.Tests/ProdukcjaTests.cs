@@ -116,6 +116,32 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
+        public void KomorkaTowaruZPrzecinkiemFiltrujeListeAMacierzBezPlanuJestPusta()
+        {
+            using (Baza())
+            {
+                Wykonaj("insert into CDN.Towary (Twr_Kod, Twr_Nazwa, Twr_JM) values ('ROGAL', 'Rogal, maślany', 'szt')");
+                Dokument(308, 2, 2, dzis, 6, 3);
+                int wiersze = -1;
+                Steruj(OperacjeStarter.Planuj, f =>
+                {
+                    var macierz = (WysylkiDGV)Kontrolka<DataGridView>(f, "wysylkiDGV1");
+                    macierz.ClearSelection();
+                    macierz.getCell(DateTime.Today.ToShortDateString(), "Rogal, maślany").Selected = true;
+                    Kontrolka<Button>(f, "bPokazWszystkie").PerformClick();
+                    wiersze = Kontrolka<DataGridView>(f, "dataGridView1").Rows.Count;
+                    f.Close();
+                    return true;
+                });
+                Assert.Equal(1, wiersze);
+
+                var bezPlanu = new WysylkiDGV();
+                bezPlanu.FillUp();
+                Assert.False(bezPlanu.Obliczenia);
+            }
+        }
+
+        [Fact]
         public void ImportPlanowDopisujePlanIWczytujeOknoOdNowa()
         {
             using (Baza())
@@ -197,6 +223,15 @@ namespace optimaEdi.Tests
                 Assert.Equal(0, form.UsunTowary(2, 4));
                 Assert.Equal(3L, Convert.ToInt64(Sql("select COUNT(*) from CDN.ProdSkladniki")));
                 Assert.Equal(1L, Convert.ToInt64(Sql("select COUNT(*) from CDN.ProdSkladniki where PdS_TwrId = 4 and PdS_PdRId = 1")));
+
+                Erp.conn.Close();   // polecenie na bazie nie wykonuje się: błąd zgłoszony, nie liczony jako 0
+                OptimaErp.Headless = true;
+                try
+                {
+                    Assert.StartsWith("Nie zamieniono", Assert.Throws<InvalidOperationException>(() => form.ZamienTowary(1, 3, 5)).Message);
+                    Assert.StartsWith("Nie usunięto", Assert.Throws<InvalidOperationException>(() => form.UsunTowary(1, 4)).Message);
+                }
+                finally { OptimaErp.Headless = false; }
             }
         }
 

@@ -61,5 +61,18 @@ namespace optimaEdi.Tests
             Assert.Equal("JKOW/ABB ANOW/SIEMENS", lista);
             Assert.Equal("2,3,2,U-2B 3,3,1,U-3", Uprawnienia());
         }
+
+        [Fact]
+        public void NowyBezProducentaZglaszaBlad()
+        {
+            ErpZastepczy.Sql("DELETE FROM CDN.Producenci");
+            OptimaErp.Headless = true;
+            try
+            {
+                var ex = Assert.Throws<Exception>(() => TowaryTests.WOknie<UprawnieniaForm>(OperacjeStarter.UprawnieniaSerwisowe, f => TowaryTests.Kliknij(f, "bNowy")));
+                Assert.IsType<InvalidOperationException>(ex.InnerException);
+            }
+            finally { OptimaErp.Headless = false; }
+        }
     }
 }
