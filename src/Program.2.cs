@@ -49,14 +49,10 @@ namespace optimaEdi
 
 
                 int Raport_Istniej = 0;
-                // If the connection cannot be opened, the lookup is skipped and a new report is
-                // always created for the day.
+                // If the connection cannot be opened, the operation fails rather than skip the lookup
+                // and create a second report for the day.
                 if (Erp.conn.State != ConnectionState.Open)
-                    try
-                    {
-                        Erp.conn.Open();
-                    }
-                    catch { }
+                    Erp.conn.Open();
                 if (Erp.conn.State == ConnectionState.Open)
                 {
                     // A report matches when it opened on or before the date and is still open, or
@@ -75,16 +71,14 @@ namespace optimaEdi
                     command.Parameters.Add(par);
                     par = new SqlParameter("@Symbol", row.CashRegistryCode);
                     command.Parameters.Add(par);
-                    try
+                    // When there is no row, ExecuteScalar returns null and Raport_Istniej stays 0,
+                    // which means "create a report"; a failing lookup fails the operation.
+                    String findeRaport = command.ExecuteScalar()?.ToString();
+                    if (findeRaport != null)
                     {
-                        // When there is no row, ExecuteScalar returns null and ToString throws.
-                        // The empty catch leaves Raport_Istniej at 0, which means "create a
-                        // report".
-                        String findeRaport = command.ExecuteScalar().ToString();
                         Raport_Istniej = Int32.Parse(findeRaport);
                         Console.WriteLine("Znalazłem Raport  " + findeRaport);
                     }
-                    catch (Exception) { }
                 }
                 dynamic comOptimaRaport = null;
                 // A new report opens and closes on the operation's own date, so it covers exactly

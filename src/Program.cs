@@ -39,9 +39,8 @@ namespace optimaEdi
                 // Zero means one batch holding every entry, which also switches off the per-batch
                 // login and logout below.
                 if (porcja == 0) { porcja = VatNag.Count; }
-                // Dereferences schemat without a check, so a null schemat throws before any entry
-                // is saved.
-                DefaultRejestrVAT = schemat.Isc_Parm1;
+                // Without a schema the default register set before stays.
+                if (schemat != null) DefaultRejestrVAT = schemat.Isc_Parm1;
                 // Batch index a covers entries a*porcja to (a+1)*porcja-1; e.g. 25 entries with
                 // porcja 10 give batches 0-9, 10-19 and 20-24.
                 for (int a = 0; a * porcja < VatNag.Count; a++)
@@ -132,7 +131,7 @@ namespace optimaEdi
 
                 cmd.ExecuteNonQuery();
             }
-            catch (Exception e) { }
+            catch (Exception e) { Log.LogAdd("Błąd podczas wykonywania " + querry + " " + e); }
         }
         public void dodajKregiKosztow4ki(string nrKonta, int OkresObrach)
         {
@@ -153,7 +152,7 @@ namespace optimaEdi
 
                 cmd.ExecuteNonQuery();
             }
-            catch (Exception e) { }
+            catch (Exception e) { Log.LogAdd("Błąd podczas wykonywania " + querry + " " + e); }
         }
         public void dodajGrupyKosztow4ki(string nrKonta, int OkresObrach)
         {
@@ -173,7 +172,7 @@ namespace optimaEdi
 
                 cmd.ExecuteNonQuery();
             }
-            catch (Exception e) { }
+            catch (Exception e) { Log.LogAdd("Błąd podczas wykonywania " + querry + " " + e); }
         }
         public void dodajKategorieLista(int typ, int nadrzedna = 0, bool poziomnizej = false)
         {

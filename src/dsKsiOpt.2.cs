@@ -39,11 +39,10 @@ namespace optimaEdi
                 Console.WriteLine("Typ ustawiony");
                 if (Erp.conn.State != ConnectionState.Open)
                 {
-                    try { Erp.conn.Open(); }
-                    catch { }
+                    Erp.conn.Open();
                 }
-                // If the connection cannot be opened, the duplicate check is skipped and the entry
-                // is still saved. A failing query only logs and also continues.
+                // If the connection cannot be opened or the query fails, the entry fails rather than
+                // skip the duplicate check.
                 if (Erp.conn.State == ConnectionState.Open)
                 {
                     string szukajDuplikatu = @" select count(*) from CDN.VatNag where VaN_PodID = @PodID and VaN_Dokument = @Dokument";
@@ -74,6 +73,7 @@ namespace optimaEdi
                     catch (Exception m)
                     {
                         Console.WriteLine("Szukam Duplikatów.Ex " + m);
+                        throw;
                     }
                 }
                 rejestr.Podmiot = getKnt;

@@ -102,11 +102,8 @@ namespace optimaEdi
                             // Payment method is looked up by its exact name "przelew".
                             dynamic fpl = mayPayTypes[ "FPl_Nazwa = '" + KntFormaPlat + "'"];
                             knt.FormaPlatnosci = fpl;
-                            try
-                            {
-                                Sesja.Save();
-                            }
-                            catch (Exception f) { }
+                            // A failed save fails the entry; the partner is not used unsaved.
+                            Sesja.Save();
                         }
                     }
                     Log.LogAdd("Kontrahent dodany " + row.VaN_KntNazwa1, 0);

@@ -36,11 +36,11 @@ namespace optimaEdi
                 string filterExpression = " 1= 1 ";
                 if (rodzaj != "")
                 {
-                    filterExpression = " DeN_Kategoria = '" + rodzaj + "'";
+                    filterExpression = " DeN_Kategoria = '" + literalFiltra(rodzaj) + "'";
                 }
                 if (rejestr != "")
                 {
-                    filterExpression = " DeN_Dziennik = '" + rejestr + "'";
+                    filterExpression = " DeN_Dziennik = '" + literalFiltra(rejestr) + "'";
                 }
                 
                 // Both bounds of the date range are inclusive.
@@ -70,6 +70,12 @@ namespace optimaEdi
                                 dsKsiegowosc.bledy.Add(dekNagRow.DeN_DeNId);
                                 dsKsiegowosc.bledyNumery.Add(dekNagRow.DeN_Dokument + " - " + dekNagRow.DeN_IdentKsieg);
                             }
+                            // In a batch a failed entry takes the session with it, and so the entries
+                            // added since the last save: their log rows are withdrawn, to be sent again.
+                            if (!sesjaPoKazdymZapisije && num2 == 0)
+                            {
+                                wycofajLogaOd(impSesja, num);
+                            }
                             // num3 starts at 1, so after the first entry it is 2; with paczka = 10
                             // the first batch save happens after nine entries.
                             num3++;
@@ -85,10 +91,12 @@ namespace optimaEdi
                                     // num2.
                                     num = num2;
                                 }
-                                catch(Exception)
+                                catch(Exception ex)
                                 {
-                                    Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (num + 1).ToString() + " do " + num2.ToString(), 0, "", 0);
+                                    Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (num + 1).ToString() + " do " + num2.ToString() + " " + ex, 0, "", 0);
                                     new Microsoft.Data.SqlClient.SqlCommand("delete [dbo].[ImpElem] where [ImE_ImpId] = " + impSesja.ToString() + " and ImE_Id >" + num.ToString() + " and  ImE_Id<=" + num2.ToString(), DokumentLibraryCore.Erp.conn).ExecuteScalar();
+                                    // The withdrawn entries go with the failed session.
+                                    this.Sesja = Program.ERP.Login.CreateSession();
                                 }
 
                                 try
@@ -109,7 +117,32 @@ namespace optimaEdi
                         }
                     }
                 }
+                // A last batch that neither filled up nor reached the limit is saved when the rows run
+                // out; if that fails, its log rows are withdrawn.
+                if (!sesjaPoKazdymZapisije && num2 > num)
+                {
+                    try
+                    {
+                        this.Sesja.Save();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.LogAdd("Błąd zapisu sesji " + ex, 0, "", 0);
+                        wycofajLogaOd(impSesja, num);
+                    }
+                }
             }
+        }
+
+        // Withdraws the log rows of the entries sent in this import session after the row od (not saved in the ERP).
+        void wycofajLogaOd(int impSesja, int od)
+        {
+            Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (od + 1).ToString(), 0, "", 0);
+            var cmd = new Microsoft.Data.SqlClient.SqlCommand("delete [dbo].[ImpElem] where [ImE_ImpId] = @imp and ImE_Id > @od and ImE_Stan = @stan", DokumentLibraryCore.Erp.conn);
+            cmd.Parameters.AddWithValue("@imp", impSesja);
+            cmd.Parameters.AddWithValue("@od", od);
+            cmd.Parameters.AddWithValue("@stan", (int)StanImportu.Nowy);
+            cmd.ExecuteNonQuery();
         }
 
         public override void usunVatOptima(int Id)

@@ -201,24 +201,24 @@ namespace optimaEdi
 
 
             }
-            catch (OutOfMemoryException)
+            catch (OutOfMemoryException EX)
             {
-
-                
+                Log.LogAdd(EX.Message + "Błąd podczas dodawania dekretu " + row.DeN_IdentKsieg + " do optima ", 0, "", 0);
+                this.Sesja = Sesja = Program.ERP.Login.CreateSession();
             }
             catch (Exception EX)
             {
                 Log.LogAdd(EX.Message+ "Błąd podczas dodawania dekretu " + row.DeN_IdentKsieg+" do optima ", 0, "", 0);
 
                 
-                // A new session is opened after any failure, including ones that do not retry, so
-                // the failed session's pending changes are not reused here.
-                Sesja = Program.ERP.Login.CreateSession();
+                // A new session is opened after any failure, including ones that do not retry, and
+                // replaces the caller's one too, so the failed session's pending changes are not
+                // saved later (in a batch the caller withdraws their log rows).
+                this.Sesja = Sesja = Program.ERP.Login.CreateSession();
                 Log.LogAdd("Otwieram nową sesje Optima", 0, "", 0);
                 // The retry runs only for a settlement conflict and only once: the recursive call
                 // passes rozliczaj = false, so a second failure of the same kind just logs and
-                // returns. The fresh session replaces the one that failed, but the caller still
-                // holds its own reference.
+                // returns.
                 if (EX.Message.Contains("Dokument biorący udział w rozliczeniu został usunięty.") && rozliczaj)
                 {
 

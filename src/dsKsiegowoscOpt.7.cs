@@ -82,6 +82,7 @@ namespace optimaEdi
                     this.wycofajLoga(row);
                 }
             }
+            frm.Dispose();
 
             if (zmiana)
             {

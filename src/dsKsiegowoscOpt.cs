@@ -63,14 +63,17 @@ namespace optimaEdi
             }
 
             kategoriaNew.Odliczenia = 1;
-            // Save failures are swallowed, so the caller cannot tell whether the category was
-            // stored.
+            // A failed save is logged and its session dropped with the unsaved category, so the next
+            // category starts from a new session.
             try
             {
                 Sesja.Save();
             }
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                Log.LogAdd("Błąd podczas dodawania kategorii " + Kod + " " + e, 0, "", 0);
+                Sesja = null;
+            }
             
         }
     }

@@ -171,6 +171,42 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
+        public void PaczkaZBlednymDekretemWyslanaPonownieAOstatniaPaczkaZapisana()
+        {
+            using (Baza("10"))
+            {
+                Dekret("PK/1", "2026-01-05", "ZAK", 1m);
+                Dekret("PK/ZLY", "2026-01-06", "BRAK", 2m);
+                Dekret("PK/3", "2026-01-07", "ZAK", 3m);
+                var ks = new dsKsiegowoscOpt();
+
+                ks.importujDekrety();
+                ks.importujDekrety();
+
+                Assert.Equal("PK/1,PK/3", Sql("select group_concat(DeN_IdentKsieg) from CDN.DekretyNag"));
+                Assert.Equal(2, Ile("select count(*) from dbo.ImpElem"));
+            }
+        }
+
+        [Fact]
+        public void RejestryVatBezSchematuIKategoriaOdrzuconaNieZatrzymujaNastepnych()
+        {
+            using (Baza())
+            {
+                Sql("insert into dbo.ApiRejestryVatNag (VaN_Rejestr, VaN_Dokument, VaN_IdentKsieg, VaN_DataWys, VaN_DataZap, VaN_DataOpe) values ('ZAKUP', 'FV/1', 'FV/1', @p0, @p0, @p0)", new DateTime(2026, 1, 10));
+                var ks = new dsKsiegowoscOpt();
+                new SqlDataAdapter("select * from dbo.ApiRejestryVatNag", Erp.conn).Fill(ks.VatNag);
+                Sql("create unique index KatKod on CDN.Kategorie (Kat_KodSzczegol); insert into CDN.Kategorie (Kat_KodSzczegol) values ('401-1')");
+
+                ks.saveVatToOptima(1);
+                ks.dodajKategorieWgNumeru("401", 1, 1, false);
+
+                Assert.Equal(1, Ile("select count(*) from CDN.VatNag where VaN_Dokument = 'FV/1'"));
+                Assert.Equal(2, Ile("select count(*) from CDN.Kategorie where Kat_KodSzczegol in ('401', '401-2')"));
+            }
+        }
+
+        [Fact]
         public void KategorieZKontaZDwiemaAnalitykami()
         {
             using (Baza())
