@@ -34,7 +34,7 @@ public class dsAttachmentOpt : dsAttachment
 		{
 			array = GetFileFromDB(schemat.Isc_ImpNagCond, crow.Id);
 		}
-		else if (schemat.Isc_Parm1.StartsWith("AP:"))
+		else if (schemat.Isc_Parm1 != null && schemat.Isc_Parm1.StartsWith("AP:"))
 		{
 			// Only the text between the first and second colon is used as the key.
 			string apiKey = schemat.Isc_Parm1.Split(':')[1];

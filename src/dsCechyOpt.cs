@@ -43,8 +43,9 @@ public class dsCechyOpt : dsCechy
 			sqlCommand.ExecuteNonQuery();
 			return new dsSchematyImportu.ImportResoult(1, crow.Wartosc);
 		}
-		catch
+		catch (System.Exception ex)
 		{
+			Log.LogAdd("Błąd zapisu cechy " + crow.DefId + " obiektu " + crow.ObiektId + ": " + ex.Message, 4);
 			return null;
 		}
 	}

@@ -168,13 +168,14 @@ namespace optimaEdi
 					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: brak ID zlecenia — rezygnuje z wymuszenia numeru", 4);
 					return;
 				}
+				object obj2 = null;
 				try
 				{
 					// After the UPDATE the row is read back, because the written value is only
 					// trusted once the database returns it; ir.Numer then takes the full number
 					// stored in the database.
 					WykonajSql("UPDATE CDN.SrsZlecenia SET SrZ_NumerNr = " + num.ToString() + " WHERE SrZ_SrZId = " + num3.ToString());
-					object obj2 = RecordsetZeSql("SELECT SrZ_NumerNr, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE SrZ_SrZId = " + num3.ToString());
+					obj2 = RecordsetZeSql("SELECT SrZ_NumerNr, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE SrZ_SrZId = " + num3.ToString());
 					if (RecordsetGotowy(obj2))
 					{
 						num2 = LiczbaZPola(obj2, "SrZ_NumerNr");
@@ -196,6 +197,7 @@ namespace optimaEdi
 				}
 				catch (Exception ex2)
 				{
+					ZamknijRecordset(obj2);
 					while (ex2.InnerException != null)
 					{
 						ex2 = ex2.InnerException;

@@ -41,6 +41,9 @@ namespace optimaEdi
             catch (Exception e)
             {
                 Log.LogAdd("dsCrmTaskOpt: błąd dodawania zadania CRM: " + e.Message, 4, "");
+                // The session goes with the unsaved contact, so the next task's save does not store it.
+                try { _sesja?.Dispose(); } catch { }
+                _sesja = null;
             }
             // Null is returned when any step up to the save throws; the error is only logged.
             return res;

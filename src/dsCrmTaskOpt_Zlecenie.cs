@@ -277,7 +277,10 @@ namespace optimaEdi
                 {
                     MessageBox.Show(info + Environment.NewLine + Environment.NewLine + "Slad:" + Environment.NewLine + e.ToString(), "Import zlecenia serwisowego");
                 }
-                // Release retained COM objects after a failure
+                // Release retained COM objects after a failure; the session goes too, so the
+                // unsaved order in it is not saved by the next task's save.
+                try { _sesja?.Dispose(); } catch { }
+                _sesja = null;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }

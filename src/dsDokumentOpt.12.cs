@@ -108,7 +108,7 @@ namespace optimaEdi
             try
             {
                 Adres.KodPocztowy = a.KodPocztowy;
-                Adres.Miasto = a.Miasto;
+                Adres.Miasto = Utnij(a.Miasto, 40);
             }
             catch (Exception ex)
             {

@@ -84,8 +84,8 @@ namespace optimaEdi
 
 
                         }
-                        catch (Exception) {
-                        
+                        catch (Exception e) {
+                            DokumentLibraryCore.Log.LogAdd("Nie dodano opiekuna/uczestnika " + Contractor + " do zadania CRM: " + e.Message, 4);
                         }
                         ++i;
                     }
@@ -113,12 +113,14 @@ namespace optimaEdi
 
              //Zapisanie danych
             try { 
-                // If the save fails, the exception is swallowed and the returned result keeps its
-                // default Id and Numer.
+                // If the save fails, the result carries the error and keeps its default Id and Numer.
                 Session.Save();
                 ImportResoultRow.Id = Kontakt.ID;
                 ImportResoultRow.Numer = Kontakt.NumerPelny;
-           }  catch (Exception) {
+           }  catch (Exception e) {
+                ImportResoultRow.ErrStatus = 1;
+                ImportResoultRow.ErrMsg = "Nie zapisano zadania CRM: " + e.Message;
+                DokumentLibraryCore.Log.LogAdd(ImportResoultRow.ErrMsg, 4);
           }
 
 

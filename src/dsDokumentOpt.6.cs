@@ -82,11 +82,11 @@ namespace optimaEdi
         public static void importPlany()
         {
             DokumentLibraryCore.dsSchematyImportu.ImportSchematRow rPlany = DokumentLibraryCore.dsSchematyImportu.getSchematPlany();
-            (new dsDokumentOpt()).importujZodleglejBazy(rPlany, false, false, new DokumentLibrary.dokForm(), new DokumentLibrary.ImportZdalnyForm());
             Program.ERP.PolaczSql();
 
-            // The pre-query runs only after PolaczSql, on the ERP connection.
+            // The pre-query runs only after PolaczSql, on the ERP connection, before the import.
             DokumentLibraryCore.dsDokument.PreExecquteQuery(DokumentLibraryCore.Erp.conn, rPlany.Isc_PreQuery);
+            (new dsDokumentOpt()).importujZodleglejBazy(rPlany, false, false, new DokumentLibrary.dokForm(), new DokumentLibrary.ImportZdalnyForm());
         }
     }
 }

@@ -17,10 +17,9 @@ namespace optimaEdi
         {
             try
             {
-                // Null EAN or code makes Trim throw; the empty catch leaves the values as they
-                // are.
-                eRow.EAN = eRow.EAN.Trim();
-                eRow.Code = eRow.Code.Trim();
+                // A null EAN or code stays null; the other is still trimmed.
+                eRow.EAN = eRow.EAN?.Trim();
+                eRow.Code = eRow.Code?.Trim();
             }
             catch
             {

@@ -137,10 +137,10 @@ IF @@ROWCOUNT = 0
             int timeoutSek = int.TryParse(Ustawienie("Print.TimeoutSek", "180"), out int t) && t > 0 ? t : 180;
 
             var args = new StringBuilder();
-            args.Append($"--trn {erpId} --firma {Cytuj(Properties.Settings.Default.database)} --operator {Cytuj(Properties.Settings.Default.user)} --out {Cytuj(plik)} --optima-dir {Cytuj(optimaDir)} --procedura {Ustawienie("Print.Procedura", "TrNEdycjaFS")}");
-            if (wydruk != "") args.Append($" --wydruk {wydruk}");
+            args.Append($"--trn {erpId} --firma {Cytuj(Properties.Settings.Default.database)} --operator {Cytuj(Properties.Settings.Default.user)} --out {Cytuj(plik)} --optima-dir {Cytuj(optimaDir)} --procedura {Cytuj(Ustawienie("Print.Procedura", "TrNEdycjaFS"))}");
+            if (wydruk != "") args.Append($" --wydruk {Cytuj(wydruk)}");
             string moduly = Ustawienie("Print.Moduly", "");
-            if (moduly != "") args.Append($" --moduly {moduly}");
+            if (moduly != "") args.Append($" --moduly {Cytuj(moduly)}");
 
             var psi = new ProcessStartInfo(Path.Combine(katRoboczy, "Optima.PrintHelper.exe"), args.ToString())
             {
@@ -243,7 +243,7 @@ IF @@ROWCOUNT = 0
                 var k = new ProcessStartInfo("taskkill", $"/PID {pid} /T /F") { UseShellExecute = false, CreateNoWindow = true };
                 // Failures of taskkill are swallowed so that the timeout exception in the caller
                 // is the one reported.
-                System.Diagnostics.Process.Start(k)?.WaitForExit(10000);
+                using (var p = System.Diagnostics.Process.Start(k)) p?.WaitForExit(10000);
             }
             catch { }
         }
@@ -254,10 +254,11 @@ IF @@ROWCOUNT = 0
             return string.IsNullOrWhiteSpace(v) ? domyslna : v.Trim();
         }
         /// <summary>
-        /// Only double quotes are escaped; a trailing backslash in the value would still precede
-        /// the closing quote.
+        /// One argument of the command line, read back unchanged (Windows rules): a double quote is
+        /// escaped, and backslashes before it or before the closing quote are doubled.
         /// </summary>
-        private static string Cytuj(string s) => "\"" + (s ?? "").Replace("\"", "\\\"") + "\"";
+        private static string Cytuj(string s) => "\"" + System.Text.RegularExpressions.Regex.Replace(
+            System.Text.RegularExpressions.Regex.Replace(s ?? "", @"(\\*)""", @"$1$1\"""), @"(\\+)\z", "$1$1") + "\"";
         private static string Skroc(string s, int max) => s.Length > max ? s.Substring(0, max) + "..." : s;
 
         public override (int, string)? znajdzDokumentPoNumerzeObcym(string numerObcy, int typ)

@@ -37,7 +37,7 @@ namespace optimaEdi
         public static void DodajTestowyTowar()
         {
             dynamic Sesja = Program.ERP.Login.CreateSession();
-            DodanieTowaru(Sesja);
+            try { DodanieTowaru(Sesja); } finally { Sesja.Dispose(); }
         }
 
         public override DokumentLibraryCore.dsDokument getNewDoc()

@@ -104,6 +104,22 @@ namespace optimaEdi.Tests
         }
 
         [Fact]
+        public void NiezapisaneZlecenieNieZapisujeSieZNastepnymZadaniem()
+        {
+            Zadanie(11, "ERR");
+            Zadanie(12, "ERR");
+            var wiersze = new System.Data.DataTable();
+            using (var da = new SqlDataAdapter("SELECT * FROM dbo.ApiCrmTasks WHERE Id IN (11, 12) ORDER BY Id", Erp.conn)) da.Fill(wiersze);
+            var taski = new dsCrmTaskOpt();
+            Sql("ALTER TABLE CDN.SrsZlecenia RENAME TO SrsZleceniaBlokada");   // zapis zlecenia zadania 11 się nie uda
+            Assert.Equal(1, taski.importujWiersz(dsSchematyImportu.getSchemat(17), wiersze.Rows[0]).ErrStatus);
+            Sql("ALTER TABLE SrsZleceniaBlokada RENAME TO SrsZlecenia");
+
+            Assert.Equal(0, taski.importujWiersz(dsSchematyImportu.getSchemat(17), wiersze.Rows[1]).ErrStatus);
+            Assert.Equal(0, Int("SELECT COUNT(*) FROM CDN.SrsZlecenia WHERE SrZ_Opis LIKE '%#11]%'"));
+        }
+
+        [Fact]
         public void SynchronizacjaDokumentowZlecenZZaznaczenia()
         {
             Zadanie(4, "ZS");

@@ -186,9 +186,10 @@ namespace optimaEdi.Tests
         {
             using (new ErpZastepczy())
             {
-                Dane(4, "", "UPDATE dbo.ApiDocuments SET ErpNumberString = 'po imporcie'");
+                Dane(4, "", "UPDATE dbo.ApiDocuments SET ErpNumberString = 'po imporcie', InvoiceNumber = 'PLAN/6'");
                 Dokument("FV/6", "5250001009", "Abc", "5901234123457");
                 OperacjeStarter.SzybkiImportPlanow();
+                Assert.Equal("PLAN/6", Sql("SELECT TrN_NumerObcy FROM CDN.TraNag"));   // zapytanie wstępne przed importem
                 OperacjeStarter.SzybkiImportPlanow();
                 Assert.Equal(1, Int("SELECT COUNT(*) FROM CDN.TraNag"));
                 Assert.Equal(Int("SELECT TrN_TrNId FROM CDN.TraNag"), Int("SELECT ErpId FROM dbo.ApiDocuments"));

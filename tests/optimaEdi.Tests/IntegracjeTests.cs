@@ -98,6 +98,9 @@ namespace optimaEdi.Tests
                     Assert.Contains("(Dokument FS/7/2026) '", pdf);
                     Assert.Contains("(2. 2  ilosc 1  cena 5.00) '", pdf);
                     Assert.Throws<InvalidOperationException>(() => Erp.ERP.dokument.pobierzPlikDokumentu(999));
+                    Ustawienia.Default.optimaPath = System.IO.Path.Combine(erp.Katalog, "Optima\\");   // katalog z ukośnikiem na końcu
+                    System.IO.Directory.CreateDirectory(Ustawienia.Default.optimaPath);
+                    Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Erp.ERP.dokument.pobierzPlikDokumentu(Dok(302, "FS/8/2026"))));
                 }
                 finally { Ustawienia.Default.optimaPath = Ustawienia.Default.database = ""; }
             }
