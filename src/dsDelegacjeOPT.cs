@@ -28,12 +28,17 @@ namespace optimaEdi
             }
 
 
-            dynamic elDelegacji = Delegacje.AddNew(null);
             dynamic Pracownicy = Sesja.CreateObject("CDN.Pracownicy", null);
 
             // The employee code is embedded in a quoted filter, so single quotes are doubled to
             // keep the filter string well-formed.
             dynamic pracownik = Pracownicy["Pra_Kod = " + "'" + dlgRow.Kierowca.Replace("'", "''") + "'"];
+
+            // An unknown driver is an error before the trip is added, so no empty trip stays in the
+            // session to be saved with the next one.
+            if (pracownik == null)
+                return new ImportResoult { ErrStatus = 1, ErrMsg = "nie znaleziono pracownika " + dlgRow.Kierowca };
+            dynamic elDelegacji = Delegacje.AddNew(null);
 
             elDelegacji.PodmiotId = pracownik.ID;
             elDelegacji.PodmiotTyp = 3;
@@ -92,8 +97,8 @@ namespace optimaEdi
             elDelegacji.AktualizujDelegacje();
 
 
-            // A save failure is logged and swallowed, so the caller gets the same null result on
-            // success and on failure.
+            // A save failure is returned as an error; the unsaved trip is dropped with its session,
+            // so the next trip starts from a new one.
             try
             {
                 Sesja.Save();
@@ -101,14 +106,18 @@ namespace optimaEdi
             catch (Exception err)
             {
                 Log.LogAdd("Wystapił błąd podczas zapisu kontrahenta :" + err.Message);
+                Sesja.Dispose();
+                Sesja = null;
+                Delegacje = null;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
+                return new ImportResoult { ErrStatus = 1, ErrMsg = err.Message };
             }
 
 
 
 
-            return null;
+            return new ImportResoult(elDelegacji.ID, elDelegacji.NumerPelny);
 
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for SQL Server over SQLite: a T-SQL batch split into statements (with or without ';'), and its run on
 // SQLite. Procedures: CREATE PROCEDURE stores name, parameters and body in the table __procedures of the same .db file;
-// EXEC binds the arguments and runs the body. Of T-SQL's control flow only IF/ELSE and BEGIN/END are understood; every
-// result set is collected (its column types from all its rows) and read in order.
+// EXEC binds the arguments and runs the body. CREATE TRIGGER (the rest of the batch, in SQLite's syntax) runs as it is.
+// Of T-SQL's control flow only IF/ELSE and BEGIN/END are understood; every result set is collected (its column types
+// from all its rows) and read in order.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -80,6 +81,11 @@ namespace Microsoft.Data.SqlClient
             {
                 p = t.Count;
                 return new Instr { Rodzaj = "proc", Tekst = m.Substring(t[s].Groups[1].Index) };
+            }
+            if (k == "CREATE" && S(p + 1) == "TRIGGER")
+            {
+                p = t.Count;
+                return new Instr { Rodzaj = "sql", Tekst = m.Substring(t[s].Groups[1].Index) };
             }
             string tekst = Od(s, Konsumuj(false));
             string rodzaj = "sql";
