@@ -72,6 +72,8 @@ namespace optimaEdi
                         {
                             DokumentLibraryCore.Log.LogAdd("Wystapił błąd podczas zapisu kontrahenta :" + e.Message);
                             pr.Info = "BŁAD: " + e.Message;
+                            // The unsaved raise is taken back, so a later row's save does not store it.
+                            umowa.Brutto = foundSkladnik;
                             // Forces collection after a failed save so COM objects released by the
                             // ERP are finalized before the next row.
                             GC.Collect();
@@ -90,6 +92,7 @@ namespace optimaEdi
             ImportPracInfoForm frm = new ImportPracInfoForm();
             frm.dsPracownicy1.Pracownicy.Merge(base.Pracownicy);
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         #endregion
@@ -153,11 +156,14 @@ namespace optimaEdi
                                         // Appends to whatever Info the row already held instead of
                                         // replacing it.
                                         pr.Info = pr.Info + "BŁĄD:" + e.Message;
+                                        // The unsaved value is taken back, so a later row's save
+                                        // does not store it.
+                                        element.Wartosc = pr.WartoscPoprzenia;
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
                                     }
                                     // Read back after the save attempt, so after a failed save it
-                                    // still shows the value assigned in memory.
+                                    // shows the value still stored.
                                     pr.WartoscNowa = element.Wartosc;
                                     break;
                                 }
@@ -176,6 +182,7 @@ namespace optimaEdi
             ImportPracInfoForm frm = new ImportPracInfoForm();
             frm.dsPracownicy1.Pracownicy.Merge(base.Pracownicy);
             frm.ShowDialog();
+            frm.Dispose();
         }
         #endregion
         #region DokEprach
@@ -184,6 +191,7 @@ namespace optimaEdi
             ImportPracInfoForm frm = new ImportPracInfoForm();
             frm.dsPracownicy1.Pracownicy.Merge(base.Pracownicy);
             frm.ShowDialog();
+            frm.Dispose();
             return "OK";
         }
         #endregion
@@ -192,7 +200,9 @@ namespace optimaEdi
           DokumentLibraryCore.dsSchematyImportu.ImportSchematRow schemat)
         {
             DokumentLibraryCore.Erp.ERP.LogIn();
-            // A new session is created on every call, replacing any session already held in Sesja.
+            // A new session is created on every call; the one already held in Sesja is closed.
+            if (Sesja != null)
+                Sesja.Dispose();
             Sesja = Program.ERP.Login.CreateSession();
 
             DokumentLibraryCore.dsSchematyImportu.ImportResoult importResult = new DokumentLibraryCore.dsSchematyImportu.ImportResoult();
@@ -231,6 +241,8 @@ namespace optimaEdi
                     {
                         DokumentLibraryCore.Log.LogAdd("Wystapił błąd podczas zapisu kontrahenta :" + e.Message);
                         pr.Info = "BŁAD: " + e.Message;
+                        importResult.ErrStatus = 1;
+                        importResult.ErrMsg = pr.Info;
                         GC.Collect();
                         GC.WaitForPendingFinalizers();
                     }
@@ -261,6 +273,8 @@ namespace optimaEdi
         {
             int DodatekId = pr.ElementId;
             DokumentLibraryCore.Erp.ERP.LogIn();
+            if (Sesja != null)
+                Sesja.Dispose();
             Sesja = Program.ERP.Login.CreateSession();
 
             DokumentLibraryCore.dsSchematyImportu.ImportResoult importResult = new DokumentLibraryCore.dsSchematyImportu.ImportResoult();
@@ -328,6 +342,9 @@ namespace optimaEdi
                             {
                                 DokumentLibraryCore.Log.LogAdd("Wystapił błąd podczas zapisu kontrahenta :" + e.Message);
                                 pr.Info = pr.Info + "BŁĄD:" + e.Message;
+                                wyplata.Wartosc = pr.WartoscPoprzenia;
+                                importResult.ErrStatus = 1;
+                                importResult.ErrMsg = pr.Info;
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
                             }

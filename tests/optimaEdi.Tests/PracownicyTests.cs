@@ -76,23 +76,26 @@ namespace optimaEdi.Tests
         [Fact]
         public void SchematyPracownikowZapisujaUmowyIWyplatyNastepnegoMiesiacaAZerowaKwotePomijaja()
         {
-            ErpZastepczy.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_Brutto) VALUES (1, 'UZ/1', 3000)");
+            ErpZastepczy.Sql("INSERT INTO CDN.Umowy (UMW_PraId, UMW_NumerPelny, UMW_Brutto) VALUES (1, 'UZ/1', 3000), (2, 'UZ/2', 3000)");
+            // Zapis odrzucony przez ERP (kwoty 9999) to błąd wiersza, nie wynik OK.
+            ErpZastepczy.Sql("CREATE TRIGGER IF NOT EXISTS odmowaUmowy BEFORE UPDATE ON CDN.Umowy WHEN NEW.UMW_Brutto > 9000 BEGIN SELECT RAISE(ABORT, 'odmowa'); END");
+            ErpZastepczy.Sql("CREATE TRIGGER IF NOT EXISTS odmowaElementu BEFORE UPDATE ON CDN.WypElementy WHEN NEW.WPE_Wartosc = 9999 BEGIN SELECT RAISE(ABORT, 'odmowa'); END");
             ErpZastepczy.Sql("INSERT INTO CDN.Wyplaty (WPL_WplId, WPL_PraId, WPL_LplId, WPL_Miesiac, WPL_Rok) VALUES (1, 2, 5, 1, 2027), (2, 1, 5, 1, 2027)");
             ErpZastepczy.Sql("INSERT INTO CDN.WypElementy (WPE_WplId, WPE_Typ, WPE_Wartosc) VALUES (1, 7, 1), (2, 7, 1)");
             ErpZastepczy.Sql("INSERT INTO dbo.ImportSchematy (Isc_Id, Isc_Name, Isc_Rodzaj) VALUES (100, 'Umowy', 10), (110, 'Dodatki', 11)");
             dsSchematyImportu.Odswiez(null);
             Erp.ERP.ResultsList = null;
 
-            Program.Main(new[] { "SCHEMAT", "100", Plik("PracId;Kwota\n1;100\n") });
+            Program.Main(new[] { "SCHEMAT", "100", Plik("PracId;Kwota\n1;100\n2;9999\n") });
             OptimaErp.Headless = false;
-            string okno = ZamknijOknoWynikow(() => Program.Main(new[] { "SCHEMAT", "110", Plik("PracKod;PracId;Kwota;ElementId;Miesiac;Rok\n;2;80;7;12;2026\nK01;;60;7;12;2026\n;1;0;7;12;2026\n") }));
+            string okno = ZamknijOknoWynikow(() => Program.Main(new[] { "SCHEMAT", "110", Plik("PracKod;PracId;Kwota;ElementId;Miesiac;Rok\n;2;80;7;12;2026\nK01;;60;7;12;2026\nK01;;9999;7;12;2026\n;1;0;7;12;2026\n") }));
             OptimaErp.Headless = true;
 
-            Assert.Equal("3100;", ErpZastepczy.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy"));
+            Assert.Equal("3100;3000;", ErpZastepczy.Wiersze("SELECT UMW_Brutto FROM CDN.Umowy ORDER BY UMW_UmwId"));
             Assert.Equal("80;60;", ErpZastepczy.Wiersze("SELECT WPE_Wartosc FROM CDN.WypElementy ORDER BY WPE_WpeId"));
-            Assert.Equal("K02|1|80|OK;K01|1|60|OK;|0|0|Zerowa Kwota wypłaty", okno);
-            Assert.Equal(new[] { "OK 1 Zmieniono :UZ/1", "OK 1 OK", "OK 2 OK", "OK 0 Zerowa Kwota wypłaty" },
-                Erp.ERP.ResultsList.Results.Select(r => r.Resoult + " " + r.Info));
+            Assert.Equal("K02|1|80|OK;K01|1|60|OK;K01|60|60|BŁĄD;|0|0|Zerowa Kwota wypłaty", System.Text.RegularExpressions.Regex.Replace(okno, "BŁĄD:[^;]*", "BŁĄD"));
+            Assert.Equal(new[] { "OK 1 Zmieniono :UZ/1", "BŁĄD", "OK 1 OK", "OK 2 OK", "BŁĄD", "OK 0 Zerowa Kwota wypłaty" },
+                Erp.ERP.ResultsList.Results.Select(r => r.Error == 0 ? r.Resoult + " " + r.Info : r.Resoult));
         }
     }
 }
