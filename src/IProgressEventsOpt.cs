@@ -1,6 +1,6 @@
 namespace optimaEdi
 {
-    // Implemented by ProgressSinkOpt (Program.3.cs:273). Members below are the public methods
+    // Implemented by ProgressSinkOpt (Program.cs). Members below are the public methods
     // ProgressSinkOpt provides; an empty interface would also compile.
     public interface IProgressEventsOpt
     {
