@@ -1,5 +1,5 @@
 // Stand-in for the ERP host program (not the ERP itself): classes of the ProgIDs whose members the code reaches by
-// reflection (Type.InvokeMember in SetPropR/Prop, dsCrmTaskOpt.5.cs), as real properties over the object's values;
+// reflection (Type.InvokeMember in SetPropR/Prop, dsCrmTaskOpt.DokumentRw.cs), as real properties over the object's values;
 // corrections (OryginalID) and CDN.SerwisHaMag.AgregujDokumenty2.
 using Microsoft.Data.SqlClient;
 
