@@ -113,24 +113,24 @@ namespace optimaEdi
                     // Each order gets its own session, so a failure on one order is caught below
                     // and the loop continues with the next.
                     dynamic SesjaSync = Program.ERP.Login.CreateSession();
-                    dynamic srzAsync = SesjaSync.CreateObject("CDN.SrsZlecenia", null);
-                    dynamic zlecenieAsync = srzAsync["SrZ_SrZId=" + zlecNumer.ToString()];
+                    dynamic zlecenia = SesjaSync.CreateObject("CDN.SrsZlecenia", null);
+                    dynamic zlecenie = zlecenia["SrZ_SrZId=" + zlecNumer.ToString()];
                     // An order missing from the collection is reported and skipped, without
                     // aborting the batch.
-                    if (zlecenieAsync == null)
+                    if (zlecenie == null)
                     {
                         wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + ": NIE ZNALEZIONO");
                         continue;
                     }
-                    int kntIdAsync = 0;
-                    int ctiIdAsync = 0;
+                    int podmiotTyp = 0;
+                    int podmiotId = 0;
                     // If the subject type or id cannot be read, it stays 0 and is passed on as 0.
-                    try { kntIdAsync = (int)zlecenieAsync.PodmiotTyp; } catch { }
-                    try { ctiIdAsync = (int)zlecenieAsync.PodmiotId; } catch { }
-                    string numerZleceniaAsync = "";
-                    try { numerZleceniaAsync = (string)zlecenieAsync.NumerPelny; } catch { }
-                    wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + " " + numerZleceniaAsync + ":");
-                    wynik.Append(dsCrmTaskOpt.GenerujDokumentyMagazynowe(SesjaSync, zlecNumer, kntIdAsync, ctiIdAsync));
+                    try { podmiotTyp = (int)zlecenie.PodmiotTyp; } catch { }
+                    try { podmiotId = (int)zlecenie.PodmiotId; } catch { }
+                    string numerZlecenia = "";
+                    try { numerZlecenia = (string)zlecenie.NumerPelny; } catch { }
+                    wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + " " + numerZlecenia + ":");
+                    wynik.Append(dsCrmTaskOpt.GenerujDokumentyMagazynowe(SesjaSync, zlecNumer, podmiotTyp, podmiotId));
                 }
                 catch (Exception ex)
                 {
@@ -314,17 +314,17 @@ namespace optimaEdi
                                 zaimportowanych++;
                                 // A NULL or non-string number becomes an empty string and is then
                                 // left out of the list, though the row is still counted.
-                                string num = rdr["Numer"] as string ?? "";
+                                string numer = rdr["Numer"] as string ?? "";
                                 // Only a leading prefix is removed: with prefix "Optima: ",
                                 // "Optima: ZS/7" is listed as "ZS/7". The documents schema passes
                                 // no prefix, so its numbers are listed unchanged.
-                                if (!string.IsNullOrEmpty(stan.PrefiksNumeru) && num.StartsWith(stan.PrefiksNumeru))
+                                if (!string.IsNullOrEmpty(stan.PrefiksNumeru) && numer.StartsWith(stan.PrefiksNumeru))
                                 {
-                                    num = num.Substring(stan.PrefiksNumeru.Length);
+                                    numer = numer.Substring(stan.PrefiksNumeru.Length);
                                 }
-                                if (!string.IsNullOrWhiteSpace(num))
+                                if (!string.IsNullOrWhiteSpace(numer))
                                 {
-                                    numery.Add(num);
+                                    numery.Add(numer);
                                 }
                             }
                         }
