@@ -44,11 +44,11 @@ namespace optimaEdi
                 dynamic Pozycja = Rejestr.AddNew((object)null);
                 // The register code is put into a filter string, so single quotes are doubled. A
                 // null code becomes an empty symbol.
-                dynamic Numerator = Sesja.CreateObject("CDN.Rachunki", "BRa_Symbol = '" + (row.CashRegistryCode ?? "").Replace("'", "''") + "'");
-                Pozycja.Rachunek = Numerator;
+                dynamic Rachunek = Sesja.CreateObject("CDN.Rachunki", "BRa_Symbol = '" + (row.CashRegistryCode ?? "").Replace("'", "''") + "'");
+                Pozycja.Rachunek = Rachunek;
 
 
-                int Raport_Istniej = 0;
+                int RaportId = 0;
                 // If the connection cannot be opened, the operation fails rather than skip the lookup
                 // and create a second report for the day.
                 if (Erp.conn.State != ConnectionState.Open)
@@ -71,28 +71,28 @@ namespace optimaEdi
                     command.Parameters.Add(par);
                     par = new SqlParameter("@Symbol", row.CashRegistryCode);
                     command.Parameters.Add(par);
-                    // When there is no row, ExecuteScalar returns null and Raport_Istniej stays 0,
+                    // When there is no row, ExecuteScalar returns null and RaportId stays 0,
                     // which means "create a report"; a failing lookup fails the operation.
                     String findeRaport = command.ExecuteScalar()?.ToString();
                     if (findeRaport != null)
                     {
-                        Raport_Istniej = Int32.Parse(findeRaport);
+                        RaportId = Int32.Parse(findeRaport);
                         Console.WriteLine("Znalazłem Raport  " + findeRaport);
                     }
                 }
                 dynamic comOptimaRaport = null;
                 // A new report opens and closes on the operation's own date, so it covers exactly
                 // that day.
-                if (Raport_Istniej == 0)
+                if (RaportId == 0)
                 {
                     comOptimaRaport = RejestrRaport.AddNew((object)null);
-                    comOptimaRaport.Rachunek = Numerator;
+                    comOptimaRaport.Rachunek = Rachunek;
                     comOptimaRaport.DataOtw = row.Date;
                     comOptimaRaport.DataZam = row.Date;
                 }
                 else
                 {
-                    comOptimaRaport = Sesja.CreateObject("CDN.RaportyKB", "BRp_BRpID = " + Raport_Istniej);
+                    comOptimaRaport = Sesja.CreateObject("CDN.RaportyKB", "BRp_BRpID = " + RaportId);
                 }
                 Pozycja.RaportKB = comOptimaRaport;
                 dynamic definicjeDok = null;
