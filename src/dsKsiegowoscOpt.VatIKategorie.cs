@@ -123,8 +123,8 @@ namespace optimaEdi
             SqlCommand cmd = new SqlCommand(querry, DokumentLibraryCore.Erp.remoteConn);
             if (querry.Contains("@konto"))
             {
-                SqlParameter pLogin = new SqlParameter("@konto", nrKonta);
-                cmd.Parameters.Add(pLogin);
+                SqlParameter pKonto = new SqlParameter("@konto", nrKonta);
+                cmd.Parameters.Add(pKonto);
             }
             try
             {
@@ -144,8 +144,8 @@ namespace optimaEdi
             cmd.Parameters.Add(p_OO);
             if (querry.Contains("@konto"))
             {
-                SqlParameter pLogin = new SqlParameter("@konto", nrKonta);
-                cmd.Parameters.Add(pLogin);
+                SqlParameter pKonto = new SqlParameter("@konto", nrKonta);
+                cmd.Parameters.Add(pKonto);
             }
             try
             {
@@ -164,8 +164,8 @@ namespace optimaEdi
             cmd.Parameters.Add(p_OO);
             if (querry.Contains("@konto"))
             {
-                SqlParameter pLogin = new SqlParameter("@konto", nrKonta);
-                cmd.Parameters.Add(pLogin);
+                SqlParameter pKonto = new SqlParameter("@konto", nrKonta);
+                cmd.Parameters.Add(pKonto);
             }
             try
             {
