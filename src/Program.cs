@@ -65,8 +65,8 @@ namespace optimaEdi
                     // example "3,7" runs scheme 3 and then 7. With no args[1] the index access
                     // throws, and a non-numeric id makes int.Parse throw. Either exception lands
                     // in the catch below, which also stops the ids that remain.
-                    string[] tab = args[1].Trim().Split(',');
-                    foreach (string schId in tab)
+                    string[] idSchematow = args[1].Trim().Split(',');
+                    foreach (string schId in idSchematow)
                     {
                         int schemId = int.Parse(schId);
                         string parametr = "";
