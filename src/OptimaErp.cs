@@ -303,8 +303,7 @@ namespace optimaEdi
                 if (Login.OperatorParam != null)
                 {
                     optErp.Akronim = Login.OperatorParam.Akronim;
-                    dynamic nazwa = (dynamic)Login.OperatorParam;
-                    optErp.Nazwa = nazwa.Nazwisko;
+                    optErp.Nazwa = Login.OperatorParam.Nazwisko;
 
                 }
             }
