@@ -16,7 +16,7 @@ namespace optimaEdi
         /// <summary>
         /// Tryb pracy bez GUI (uruchomienie z linii poleceń, ścieżka SQL). Gdy true,
         /// błędy logowania/połączenia są rzucane jako wyjątki zamiast MessageBox.
-        /// Ustawiane przez Program dla trybu --run/--dry-run.
+        /// Ustawiane przez silnik serwera (OptimaServerEngine) albo przez wołającego przed uruchomieniem.
         /// </summary>
         public static bool Headless = false;
 
