@@ -106,7 +106,7 @@ namespace optimaEdi
 
             StringBuilder wynik = new StringBuilder();
             wynik.AppendLine("Generowanie dokumentow dla " + zlecIds.Count.ToString() + " zlecen:");
-            foreach (int zlecNumer in zlecIds)
+            foreach (int zlecenieId in zlecIds)
             {
                 try
                 {
@@ -114,12 +114,12 @@ namespace optimaEdi
                     // and the loop continues with the next.
                     dynamic SesjaSync = Program.ERP.Login.CreateSession();
                     dynamic zlecenia = SesjaSync.CreateObject("CDN.SrsZlecenia", null);
-                    dynamic zlecenie = zlecenia["SrZ_SrZId=" + zlecNumer.ToString()];
+                    dynamic zlecenie = zlecenia["SrZ_SrZId=" + zlecenieId.ToString()];
                     // An order missing from the collection is reported and skipped, without
                     // aborting the batch.
                     if (zlecenie == null)
                     {
-                        wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + ": NIE ZNALEZIONO");
+                        wynik.AppendLine("Zlecenie " + zlecenieId.ToString() + ": NIE ZNALEZIONO");
                         continue;
                     }
                     int podmiotTyp = 0;
@@ -129,16 +129,16 @@ namespace optimaEdi
                     try { podmiotId = (int)zlecenie.PodmiotId; } catch { }
                     string numerZlecenia = "";
                     try { numerZlecenia = (string)zlecenie.NumerPelny; } catch { }
-                    wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + " " + numerZlecenia + ":");
-                    wynik.Append(dsCrmTaskOpt.GenerujDokumentyMagazynowe(SesjaSync, zlecNumer, podmiotTyp, podmiotId));
+                    wynik.AppendLine("Zlecenie " + zlecenieId.ToString() + " " + numerZlecenia + ":");
+                    wynik.Append(dsCrmTaskOpt.GenerujDokumentyMagazynowe(SesjaSync, zlecenieId, podmiotTyp, podmiotId));
                 }
                 catch (Exception ex)
                 {
                     // The innermost exception is reported, since the outer ones are usually
                     // wrappers from the dynamic COM calls.
                     while (ex.InnerException != null) { ex = ex.InnerException; }
-                    Log.LogAdd("SynchronizujDokumentyZlecen: zlecenie " + zlecNumer.ToString() + " — " + ex.Message, 4);
-                    wynik.AppendLine("Zlecenie " + zlecNumer.ToString() + ": BLAD — " + ex.Message);
+                    Log.LogAdd("SynchronizujDokumentyZlecen: zlecenie " + zlecenieId.ToString() + " — " + ex.Message, 4);
+                    wynik.AppendLine("Zlecenie " + zlecenieId.ToString() + ": BLAD — " + ex.Message);
                 }
             }
 
