@@ -296,18 +296,18 @@ namespace optimaEdi
 
         public override Erp.OperatorErp getOperator()
         {
-            var optErp = new OperatorErp();
+            var operatorErp = new OperatorErp();
             if (Login != null)
             {
-                optErp.Id = Login.OperatorID;
+                operatorErp.Id = Login.OperatorID;
                 if (Login.OperatorParam != null)
                 {
-                    optErp.Akronim = Login.OperatorParam.Akronim;
-                    optErp.Nazwa = Login.OperatorParam.Nazwisko;
+                    operatorErp.Akronim = Login.OperatorParam.Akronim;
+                    operatorErp.Nazwa = Login.OperatorParam.Nazwisko;
 
                 }
             }
-            return optErp;
+            return operatorErp;
         }
     }
 }
