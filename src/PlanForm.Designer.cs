@@ -186,7 +186,7 @@ namespace optimaEdi
             this.cbGrupProd.Size = new System.Drawing.Size(151, 21);
             this.cbGrupProd.TabIndex = 13;
             this.cbGrupProd.ValueMember = "Grupa";
-            this.cbGrupProd.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged_1);
+            this.cbGrupProd.SelectedIndexChanged += new System.EventHandler(this.cbGrupProd_SelectedIndexChanged);
             // 
             // grupaProdBindingSource
             // 
@@ -316,7 +316,7 @@ namespace optimaEdi
             this.cbOdb.Size = new System.Drawing.Size(151, 21);
             this.cbOdb.TabIndex = 1;
             this.cbOdb.ValueMember = "Id";
-            this.cbOdb.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.cbOdb.SelectedIndexChanged += new System.EventHandler(this.cbOdb_SelectedIndexChanged);
             // 
             // kontrahenciBindingSource
             // 

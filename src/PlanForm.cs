@@ -194,7 +194,7 @@ namespace optimaEdi
             MessageBox.Show(pozycjePlanuBindingSource.Filter);
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, global::System.EventArgs e)
+        private void cbOdb_SelectedIndexChanged(object sender, global::System.EventArgs e)
         {
             // Index 0 is the "all" entry. It reloads data but adds no KntId clause.
             if (!this.refresh && this.cbOdb.SelectedIndex >= 0 && this.dsPlanowanie1.KntId != (int)this.cbOdb.SelectedValue)
@@ -316,7 +316,7 @@ namespace optimaEdi
 
         }
 
-        private void comboBox1_SelectedIndexChanged_1(object sender, EventArgs e)
+        private void cbGrupProd_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (!this.refresh && this.cbGrupProd.SelectedValue != null && this.cbGrupProd.SelectedIndex >= 0 && this.dsPlanowanie1.GrpProd != this.cbGrupProd.SelectedValue)
             {
