@@ -51,17 +51,17 @@ namespace optimaEdi
             // The old cell clause must go first: usunFiltr finds it by its exact text, so once
             // CurrFiltrCell is rebuilt the old clause could no longer be found.
             usunFiltr(this.CurrFiltrCell, this.pozycjePlanuBindingSource);   // Filtr na Macierzy
-            bool flag = true;
+            bool pierwszy = true;
             this.CurrFiltrCell = string.Empty;
             foreach (DataGridViewCell dataGridViewCell in this.wysylkiDGV1.SelectedCells)
             {
-                if (!flag)
+                if (!pierwszy)
                 {
                     this.CurrFiltrCell += " OR ";
                 }
                 else
                 {
-                    flag = false;
+                    pierwszy = false;
                 }
                 this.CurrFiltrCell += this.wysylkiDGV1.getCellFiltr(dataGridViewCell);
             }
@@ -98,27 +98,27 @@ namespace optimaEdi
         {
             if (!string.IsNullOrEmpty(filtr))
             {
-                string text = bs.Filter;
-                if (!string.IsNullOrEmpty(text))
+                string wyrazenie = bs.Filter;
+                if (!string.IsNullOrEmpty(wyrazenie))
                 {
                     // A clause found after the start was appended, so it goes with its leading "
                     // AND ". For example, "(A) AND (B)" minus "(B)" gives "(A)".
-                    if (text.IndexOf(filtr) > 0)
+                    if (wyrazenie.IndexOf(filtr) > 0)
                     {
-                        text = text.Replace(" AND " + filtr, string.Empty);
+                        wyrazenie = wyrazenie.Replace(" AND " + filtr, string.Empty);
                     }
-                    else if (text.Length > filtr.Length)
+                    else if (wyrazenie.Length > filtr.Length)
                     {
-                        text = text.Replace(filtr + " AND ", string.Empty);
+                        wyrazenie = wyrazenie.Replace(filtr + " AND ", string.Empty);
                     }
                     else
                     {
-                        text = string.Empty;
+                        wyrazenie = string.Empty;
                     }
                 }
                 try
                 {
-                    bs.Filter = text;
+                    bs.Filter = wyrazenie;
                 }
                 catch (global::System.Data.InvalidExpressionException ex)
                 {
@@ -128,7 +128,7 @@ namespace optimaEdi
                     }
                     catch
                     {
-                        throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + text, ex);
+                        throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + wyrazenie, ex);
                     }
                 }
             }
@@ -142,18 +142,18 @@ namespace optimaEdi
         {
             if (!string.IsNullOrEmpty(filtr))
             {
-                string text = bs.Filter;
-                if (string.IsNullOrEmpty(text))
+                string wyrazenie = bs.Filter;
+                if (string.IsNullOrEmpty(wyrazenie))
                 {
-                    text += filtr;
+                    wyrazenie += filtr;
                 }
                 else
                 {
-                    text = text + " AND " + filtr;
+                    wyrazenie = wyrazenie + " AND " + filtr;
                 }
                 try
                 {
-                    bs.Filter = text;
+                    bs.Filter = wyrazenie;
                 }
                 catch (global::System.Data.InvalidExpressionException ex)
                 {
@@ -162,9 +162,9 @@ namespace optimaEdi
                         bs.Filter = string.Empty;
                     }
                     catch {
-                        throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + text, ex);
+                        throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + wyrazenie, ex);
                     }
-                    throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + text, ex);
+                    throw new global::System.NotSupportedException("Niepoprawne Wyrazenie w filtrze: " + wyrazenie, ex);
                 }
             }
         }
