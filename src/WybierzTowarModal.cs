@@ -79,22 +79,22 @@ namespace optimaEdi
         /// </summary>
         public void refreshFilter()
         {
-            String temp = "";
+            String warunek = "";
             if (cbNiezerowe.Checked)
             {
-                temp = "(StanPR <>0 OR StanMG<>0)";
+                warunek = "(StanPR <>0 OR StanMG<>0)";
             }
             String filtr = textBox1.Text;
             if (!String.IsNullOrEmpty(filtr))
             {
-                if (temp != "")
-                    temp += " AND ";
+                if (warunek != "")
+                    warunek += " AND ";
                 String wzorzec = escapeLike(filtr);
                 // Code matches as a prefix and name anywhere: typing "AB" gives "TwrKod Like 'AB%'
                 // OR TwrNazwa Like '%AB%'".
-                temp += "(TwrKod Like '" + wzorzec + "%' OR TwrNazwa Like '%" + wzorzec + "%')";
+                warunek += "(TwrKod Like '" + wzorzec + "%' OR TwrNazwa Like '%" + wzorzec + "%')";
             }
-            towaryBindingSource.Filter = temp;
+            towaryBindingSource.Filter = warunek;
         }
 
         /// <summary>
