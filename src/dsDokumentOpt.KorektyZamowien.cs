@@ -94,7 +94,7 @@ namespace optimaEdi {
                                 dsDokument.KorektaZamowieniaRow[] zamowieniaDlaTowaru = (dsDokument.KorektaZamowieniaRow[])KorektaZamowienia.Select("TrE_DoKorekty<>0 and TrE_TwrId=" + rk.TrE_TwrId.ToString());
                                 if (zamowieniaDlaTowaru.Length > 0 && rk.TrE_DoKorekty != 0)
                                 {
-                                    double il = Math.Min(zamowieniaDlaTowaru[0].TrE_DoKorekty, (double)-(rk.TrE_DoKorekty));
+                                    double il = Math.Min(zamowieniaDlaTowaru[0].TrE_DoKorekty, -(rk.TrE_DoKorekty));
                                     rk.TrE_IloscKorektaProp = il;
                                     //w foreachu automatycznie ustawiam proposed corektę
                                     DokumentLibraryCore.Log.LogAdd("Można skorygować element:" + rk.TrE_Lp.ToString() + " twrid: " + rk.TrE_TwrId.ToString() + " koreta o " + il.ToString(), 0);

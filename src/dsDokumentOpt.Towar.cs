@@ -26,13 +26,13 @@ namespace optimaEdi
             }
 
             dynamic Towar = null;
-            dynamic TwrGRemote = Sesja.CreateObject("CDN.Towary", (object)null);
+            dynamic TwrGRemote = Sesja.CreateObject("CDN.Towary", null);
             //wyszukanie po Id - priorytet
             if (eRow.OptimaId != 0)
             {
                 try
                 {
-                    Towar = ((dynamic)TwrGRemote)["Twr_TwrId= " + eRow.OptimaId];
+                    Towar = TwrGRemote["Twr_TwrId= " + eRow.OptimaId];
                 }
                 catch (Exception ex)
                 { }
@@ -49,7 +49,7 @@ namespace optimaEdi
                     string eanSql = eRow.EAN.Replace("'", "''");
                     // One EAN matches the main EAN, the product code or any extra EAN stored in
                     // TwrEan.
-                    Towar = ((dynamic)TwrGRemote)["Twr_EAN= '" + eanSql + "' OR Twr_Kod = '" + eanSql + "' OR EXISTS ( select * from [CDN].[TwrEan] where TwE_TwrId = Twr_TwrId and TwE_EAN = '" + eanSql + "' )"];
+                    Towar = TwrGRemote["Twr_EAN= '" + eanSql + "' OR Twr_Kod = '" + eanSql + "' OR EXISTS ( select * from [CDN].[TwrEan] where TwE_TwrId = Twr_TwrId and TwE_EAN = '" + eanSql + "' )"];
                 }
                 catch (Exception ex)
                 { }
@@ -62,7 +62,7 @@ namespace optimaEdi
                 try
                 {
                     string kodSql = eRow.Code.Replace("'", "''");
-                    Towar = ((dynamic)TwrGRemote)["Twr_Kod= '" + kodSql + "' OR Twr_KodDostawcy= '" + kodSql + "'"];
+                    Towar = TwrGRemote["Twr_Kod= '" + kodSql + "' OR Twr_KodDostawcy= '" + kodSql + "'"];
                 }
                 catch (Exception ex)
                 { }
@@ -71,7 +71,7 @@ namespace optimaEdi
             if (Towar == null)
             {
                 //dodaje towar
-                Towar = ((dynamic)TwrGRemote).AddNew(null);
+                Towar = TwrGRemote.AddNew(null);
                 Towar.Nazwa = eRow.Name;
                 if (knt != null)
                     Towar.Dostawca = knt;
@@ -137,8 +137,8 @@ namespace optimaEdi
             if (Towar != null)
             {
                 //zapamietuje id towaru
-                eRow.OptimaId = ((int)((dynamic)Towar).ID);
-                eRow.OptimaKod = ((string)((dynamic)Towar).Kod);
+                eRow.OptimaId = (int)Towar.ID;
+                eRow.OptimaKod = (string)Towar.Kod;
 
             }
             return Towar;
