@@ -53,12 +53,9 @@ public class dsAttachmentOpt : dsAttachment
 		if (array != null && array.Length != 0)
 		{
 			SqlCommand sqlCommand = new SqlCommand(schemat.Isc_ImpElemQuery, Erp.conn);
-			SqlParameter sqlParameter = new SqlParameter("@TrVId", crow.ParentId);
-			sqlCommand.Parameters.Add(sqlParameter);
-			SqlParameter sqlParameter2 = new SqlParameter("@OperatorId", Erp.ERP.getOperator().Id);
-			sqlCommand.Parameters.Add(sqlParameter2);
-			SqlParameter sqlParameter3 = new SqlParameter("@FileName", crow.Name);
-			sqlCommand.Parameters.Add(sqlParameter3);
+			sqlCommand.Parameters.Add(new SqlParameter("@TrVId", crow.ParentId));
+			sqlCommand.Parameters.Add(new SqlParameter("@OperatorId", Erp.ERP.getOperator().Id));
+			sqlCommand.Parameters.Add(new SqlParameter("@FileName", crow.Name));
 			// This log line is only a readable copy; the command itself runs with parameters, and
 			// the operator shows as zero here.
 			Log.LogAdd("Attachment DB|Procedura " + schemat.Isc_ImpElemQuery.Replace("@TrVId", crow.ParentId.ToString()).Replace("@OperatorId", "0").Replace("@FileName", "'" + crow.Name + "'"));
@@ -70,10 +67,8 @@ public class dsAttachmentOpt : dsAttachment
 				if (num != 0)
 				{
 					SqlCommand sqlCommand2 = new SqlCommand(schemat.Isc_ImpElemCond, Erp.conn);
-					SqlParameter sqlParameter4 = new SqlParameter("@Id", num);
-					sqlCommand2.Parameters.Add(sqlParameter4);
-					SqlParameter sqlParameter5 = new SqlParameter("@File", array);
-					sqlCommand2.Parameters.Add(sqlParameter5);
+					sqlCommand2.Parameters.Add(new SqlParameter("@Id", num));
+					sqlCommand2.Parameters.Add(new SqlParameter("@File", array));
 					sqlCommand2.ExecuteNonQuery();
 					// The file bytes are written by a second command keyed by that id, so both
 					// configured queries must agree on it.
