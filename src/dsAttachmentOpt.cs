@@ -27,12 +27,12 @@ public class dsAttachmentOpt : dsAttachment
 	{
 		Log.LogAdd("Import Attachment DB " + crow.Name + " Id:" + crow.Id);
 		Erp.PolaczRemoteSql(schemat);
-		byte[] array = null;
+		byte[] plik = null;
 		// The key after "AP:" is masked so it never reaches the log.
 		Log.LogAdd("Import Isc_Parm1" + ((schemat.Isc_Parm1 != null && schemat.Isc_Parm1.StartsWith("AP:")) ? "AP:***" : schemat.Isc_Parm1));
 		if (schemat.Isc_Parm1 == "DB")
 		{
-			array = GetFileFromDB(schemat.Isc_ImpNagCond, crow.Id);
+			plik = GetFileFromDB(schemat.Isc_ImpNagCond, crow.Id);
 		}
 		else if (schemat.Isc_Parm1 != null && schemat.Isc_Parm1.StartsWith("AP:"))
 		{
@@ -41,7 +41,7 @@ public class dsAttachmentOpt : dsAttachment
 			FileInfoStruct fileFromAM = GetFileFromAM(crow.Id, apiKey);
 			if (fileFromAM != null)
 			{
-				array = fileFromAM.file;
+				plik = fileFromAM.file;
 				// The portal's file name replaces the row's name and is what the insert receives.
 				crow.Name = fileFromAM.fileName;
 			}
@@ -50,7 +50,7 @@ public class dsAttachmentOpt : dsAttachment
 				Log.LogAdd("Nie udało się pobrać załącznika z portalu");
 			}
 		}
-		if (array != null && array.Length != 0)
+		if (plik != null && plik.Length != 0)
 		{
 			SqlCommand sqlCommand = new SqlCommand(schemat.Isc_ImpElemQuery, Erp.conn);
 			sqlCommand.Parameters.Add(new SqlParameter("@TrVId", crow.ParentId));
@@ -63,18 +63,18 @@ public class dsAttachmentOpt : dsAttachment
 			{
 				// The insert command must return the new record id as its first column; zero means
 				// nothing was created and the file is not written.
-				int num = int.Parse(sqlCommand.ExecuteScalar().ToString());
-				if (num != 0)
+				int zalacznikId = int.Parse(sqlCommand.ExecuteScalar().ToString());
+				if (zalacznikId != 0)
 				{
-					SqlCommand sqlCommand2 = new SqlCommand(schemat.Isc_ImpElemCond, Erp.conn);
-					sqlCommand2.Parameters.Add(new SqlParameter("@Id", num));
-					sqlCommand2.Parameters.Add(new SqlParameter("@File", array));
-					sqlCommand2.ExecuteNonQuery();
+					SqlCommand sqlCommandPlik = new SqlCommand(schemat.Isc_ImpElemCond, Erp.conn);
+					sqlCommandPlik.Parameters.Add(new SqlParameter("@Id", zalacznikId));
+					sqlCommandPlik.Parameters.Add(new SqlParameter("@File", plik));
+					sqlCommandPlik.ExecuteNonQuery();
 					// The file bytes are written by a second command keyed by that id, so both
 					// configured queries must agree on it.
-					return new dsSchematyImportu.ImportResoult(num, "Zal");
+					return new dsSchematyImportu.ImportResoult(zalacznikId, "Zal");
 				}
-				Log.LogAdd("Import Attachment OK " + crow.Name + " id " + num);
+				Log.LogAdd("Import Attachment OK " + crow.Name + " id " + zalacznikId);
 			}
 			catch (Exception ex)
 			{
@@ -104,8 +104,8 @@ public class dsAttachmentOpt : dsAttachment
 				if (!string.IsNullOrEmpty(url))
 				{
 					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-					string text = WyciagnijNazwePliku(url);
-					if (string.IsNullOrEmpty(text))
+					string nazwaPliku = WyciagnijNazwePliku(url);
+					if (string.IsNullOrEmpty(nazwaPliku))
 					{
 						Log.LogAdd("Nie udało się znaleźć nazwy pliku w URL.");
 						return null;
@@ -115,7 +115,7 @@ public class dsAttachmentOpt : dsAttachment
 					fileInfo = new FileInfoStruct
 					{
 						file = byteArrayAsync,
-						fileName = text
+						fileName = nazwaPliku
 					};
 				}
 				else

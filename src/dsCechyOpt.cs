@@ -31,12 +31,12 @@ public class dsCechyOpt : dsCechy
 		{
 			return null;
 		}
-		SqlParameter sqlParameter = new SqlParameter("@DefAtr", SqlDbType.Int);
-		sqlParameter.Value = crow.DefId;
-		sqlCommand.Parameters.Add(sqlParameter);
-		SqlParameter sqlParameter2 = new SqlParameter("@ObId", SqlDbType.Int);
-		sqlParameter2.Value = crow.ObiektId;
-		sqlCommand.Parameters.Add(sqlParameter2);
+		SqlParameter defAtr = new SqlParameter("@DefAtr", SqlDbType.Int);
+		defAtr.Value = crow.DefId;
+		sqlCommand.Parameters.Add(defAtr);
+		SqlParameter obId = new SqlParameter("@ObId", SqlDbType.Int);
+		obId.Value = crow.ObiektId;
+		sqlCommand.Parameters.Add(obId);
 		sqlCommand.Parameters.Add(new SqlParameter("@Wartosc", crow.Wartosc));
 		try
 		{
