@@ -90,15 +90,15 @@ namespace optimaEdi
                 Knt.Nazwa2 = Utnij(a.Nazwa, 50);
 
             // Adres kontrahenta (sub-obiekt Adres)
-            (string c, string d, string nzLok) = AdresParser.RozbijUlice(a.Ulica);
+            (string ulica, string nrDomu, string nrLokalu) = AdresParser.RozbijUlice(a.Ulica);
             dynamic Adres = Knt.Adres;
             // Each address group has its own try, so a failure setting the street still lets
             // postal code, city and country be set.
             try
             {
-                Adres.Ulica = c;
-                Adres.NrDomu = d;
-                Adres.NrLokalu = nzLok;
+                Adres.Ulica = ulica;
+                Adres.NrDomu = nrDomu;
+                Adres.NrLokalu = nrLokalu;
             }
             catch (Exception ex)
             {

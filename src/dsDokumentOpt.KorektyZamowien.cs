@@ -14,7 +14,7 @@ namespace optimaEdi {
                 Program.ERP.LogIn();
             }
 
-            dynamic a = Program.ERP.Login.CreateSession();
+            dynamic sesja = Program.ERP.Login.CreateSession();
 
             
             KorektaZamowienia.Clear();
@@ -72,17 +72,17 @@ namespace optimaEdi {
                     foreach (dsDokument.FakturyRow f in Faktury)
                     {
                         FsDoKorekty.Clear();
-                        Microsoft.Data.SqlClient.SqlDataAdapter daCD = new Microsoft.Data.SqlClient.SqlDataAdapter(getFakturaPozycjeDoKorekty + " and TrE_TrNId = " + f.TrN_TrNId.ToString(), conn);
+                        Microsoft.Data.SqlClient.SqlDataAdapter daPozycje = new Microsoft.Data.SqlClient.SqlDataAdapter(getFakturaPozycjeDoKorekty + " and TrE_TrNId = " + f.TrN_TrNId.ToString(), conn);
                         try
                         {
-                            daCD.Fill(FsDoKorekty);
+                            daPozycje.Fill(FsDoKorekty);
                         }
                         catch (Exception e)
                         {
 
                             System.Windows.Forms.MessageBox.Show("Błąd podczas pobierania danych elementyDoKorekty " + e);
                             DokumentLibraryCore.Log.LogAdd("Błąd podczas pobierania danych elementyDoKorekty " + e, 2);
-                            DokumentLibraryCore.Log.LogAdd("Query elementyDoKorekty " + daCD.SelectCommand.CommandText, 3);
+                            DokumentLibraryCore.Log.LogAdd("Query elementyDoKorekty " + daPozycje.SelectCommand.CommandText, 3);
                         }
 
                         DokumentLibraryCore.Log.LogAdd("Sprawdzamy czy można skorygować fakutre " + f.TrN_NumerPelny + ". Ilość elementów: " + FsDoKorekty.Count.ToString(), 0);
@@ -118,7 +118,7 @@ namespace optimaEdi {
                         dynamic id = null;
                         try
                         {
-                            dynamic dokumenty = a.CreateObject("CDN.DokumentyHaMag", null);
+                            dynamic dokumenty = sesja.CreateObject("CDN.DokumentyHaMag", null);
                             id = dokumenty.AddNew(null);
                             id.Rodzaj = 302 * 1000 + 1;
                             id.TypDokumentu = 302;
@@ -130,7 +130,7 @@ namespace optimaEdi {
                                 id.Bufor = 1;
                             id.KategoriaOpis = "Wygenerowany dla :" + KorektaZamowienia[0].TrN_NumerPelny;
 
-                            List<int> inWartoscAdd = new List<int>();
+                            List<int> korygowaneLp = new List<int>();
                             //create insert string
                             string insertKorektyZamowien = " INSERT INTO [CDN].[KorektyZamowien]  " +
                                 "([Kzm_TrNId],[Kzm_TrEId],[Kzm_KorId],[Kzm_KorEId],[Kzm_Ilosc]) VALUES ";
@@ -175,19 +175,19 @@ namespace optimaEdi {
                                         insertKorektyZamowien += "( " + zamowieniaDlaTowaru[0].TrN_TrNId.ToString() + ", " + zamowieniaDlaTowaru[0].TrE_TrEId.ToString() + ", FakturaID , " +
                                             "(select TrE_TrEId from CDN.TraElem where TrE_TrNId= FakturaID and TrE_Lp =" + id.Elementy[index].Lp +
                                                 ") " + "," + korekta.ToString().Replace(",", ".") + ")";
-                                        inWartoscAdd.Add(id.Elementy[index].Lp);
+                                        korygowaneLp.Add(id.Elementy[index].Lp);
                                     }
                                 }
                             }
 
-                            if (inWartoscAdd.Count > 0)
+                            if (korygowaneLp.Count > 0)
                             {
                                 //usuwam pozycje, które nie były korygowane
                                 DokumentLibraryCore.Log.LogAdd("Usuwam pozycje nie korygowane", 0);
                                 for (dynamic index = id.Elementy.Count - 1; index >= 0; index--)
                                 {
                                     dynamic element = id.Elementy[index];
-                                    if (!inWartoscAdd.Contains(element.Lp))
+                                    if (!korygowaneLp.Contains(element.Lp))
                                     {
                                         id.Elementy.Delete("TrE_Lp=" + element.Lp);
                                     }
@@ -195,18 +195,18 @@ namespace optimaEdi {
 
                                 //save
                                 DokumentLibraryCore.Log.LogAdd("Zapisuje dokument", 0);
-                                a.Save();
+                                sesja.Save();
                                 KorektaZamowienia.AcceptChanges();
                                 insertKorektyZamowien = insertKorektyZamowien.Replace("FakturaID", id.ID.ToString());
 
                                 if (conn.State != System.Data.ConnectionState.Open)
                                     conn.Open();
 
-                                Microsoft.Data.SqlClient.SqlCommand sqlCmd18 = new Microsoft.Data.SqlClient.SqlCommand(insertKorektyZamowien, conn);
+                                Microsoft.Data.SqlClient.SqlCommand sqlCmd = new Microsoft.Data.SqlClient.SqlCommand(insertKorektyZamowien, conn);
                                 try
                                 {
                                     DokumentLibraryCore.Log.LogAdd("Dodanie do bazy informacji o dokonanych korektach", 0);
-                                    sqlCmd18.ExecuteScalar();
+                                    sqlCmd.ExecuteScalar();
 
                                 }
                                 catch (Exception e)
@@ -227,16 +227,16 @@ namespace optimaEdi {
                             {
                                 DokumentLibraryCore.Log.LogAdd("Żadna z pozycji dokumentu nie była korygowana", 0);
                                 id = null;
-                                a = null;
-                                a = Program.ERP.Login.CreateSession();
+                                sesja = null;
+                                sesja = Program.ERP.Login.CreateSession();
                             }
                         }
                         catch (Exception e)
                         {
                             DokumentLibraryCore.Log.LogAdd("Błąd podczas tworzenia korekty. Tworzę nową sesje " + e,0);
                             KorektaZamowienia.RejectChanges(); // ilości do korekty sprzed niezapisanej korekty
-                            a = null;
-                            a = Program.ERP.Login.CreateSession();
+                            sesja = null;
+                            sesja = Program.ERP.Login.CreateSession();
                         }
 
 

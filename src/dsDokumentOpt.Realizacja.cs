@@ -58,10 +58,10 @@ namespace optimaEdi
                 var mapa = MapaPozycjiZeZrodla(zrodloTrNId, id);
                 // ToDictionary throws on a duplicate TrEId; that lands in the catch below as a
                 // failed adjustment.
-                var er = realizacja.ToDictionary(x => x.TrEId);
+                var realizacjaPoTrEId = realizacja.ToDictionary(x => x.TrEId);
                 dynamic api = Program.ERP.Login.CreateSession();
-                dynamic rd = api.CreateObject("CDN.DokumentyHaMag", null);
-                dynamic dok = rd.Item("TrN_TrNID=" + id);
+                dynamic dokumenty = api.CreateObject("CDN.DokumentyHaMag", null);
+                dynamic dok = dokumenty.Item("TrN_TrNID=" + id);
                 r.Numer = (string)dok.NumerPelny;
                 var drop = new List<int>();
                 bool zmiana = false;
@@ -71,7 +71,7 @@ namespace optimaEdi
                     dynamic e = dok.Elementy[i];
                     int lp = Convert.ToInt32(e.Lp);
                     if (mapa.TryGetValue(lp, out int trEIdZrodla)
-                        && er.TryGetValue(trEIdZrodla, out DokumentLibraryCore.Easyship.EasyshipRealizacja real)
+                        && realizacjaPoTrEId.TryGetValue(trEIdZrodla, out DokumentLibraryCore.Easyship.EasyshipRealizacja real)
                         && real.IloscZrealizowana < real.IloscZamowiona)
                     {
                         // Zero or negative picked quantity drops the line rather than scaling it

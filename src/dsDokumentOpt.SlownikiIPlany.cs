@@ -12,10 +12,10 @@ namespace optimaEdi
             {
                 if (SellerStreetAndNumber.Length > 0)
                 {
-                    int z = SellerStreetAndNumber.IndexOf('/');
-                    if (z == -1)
+                    int poczatekLokalu = SellerStreetAndNumber.IndexOf('/');
+                    if (poczatekLokalu == -1)
                     {
-                        z = SellerStreetAndNumber.Length;
+                        poczatekLokalu = SellerStreetAndNumber.Length;
                     }
 
                     // The house number starts at the first digit. With no digit, i is -1 and
@@ -25,7 +25,7 @@ namespace optimaEdi
                     // The flat number is everything from the first '/' onward, slash included, or
                     // empty when there is none. Example: "Long 12/3" gives NrLokalu "/3", NrDomu
                     // "12" and Ulica "Long".
-                    Adres.NrLokalu = SellerStreetAndNumber.Substring(z).Trim();
+                    Adres.NrLokalu = SellerStreetAndNumber.Substring(poczatekLokalu).Trim();
                     Adres.NrDomu = SellerStreetAndNumber.Substring(i, SellerStreetAndNumber.Length - i - Adres.NrLokalu.Length).Trim();
                     Adres.Ulica = SellerStreetAndNumber.Substring(0, i).Trim();
                 }
