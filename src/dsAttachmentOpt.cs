@@ -111,10 +111,10 @@ public class dsAttachmentOpt : dsAttachment
 						return null;
 					}
 					Log.LogAdd("Pobierz Zalacznik z linku" + url);
-					byte[] byteArrayAsync = httpClient.GetByteArrayAsync(url).Result;
+					byte[] zawartosc = httpClient.GetByteArrayAsync(url).Result;
 					fileInfo = new FileInfoStruct
 					{
-						file = byteArrayAsync,
+						file = zawartosc,
 						fileName = nazwaPliku
 					};
 				}

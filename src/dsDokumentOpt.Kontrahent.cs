@@ -162,7 +162,7 @@ namespace optimaEdi
                             Knt.RachunekNr = SellerAccountNumber;
 
 
-                            String rachunekTrim = (System.String)(Knt.NazwaPelna);
+                            String nazwaPelna = (System.String)(Knt.NazwaPelna);
 
 
                             // The payment method is looked up by name; new suppliers always get

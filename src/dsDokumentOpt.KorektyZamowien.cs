@@ -115,35 +115,35 @@ namespace optimaEdi {
                         }
 
                         DokumentLibraryCore.Log.LogAdd("Tworze Korektę do TrNId:" + f.TrN_NumerPelny, 0);
-                        dynamic id = null;
+                        dynamic korektaDok = null;
                         try
                         {
                             dynamic dokumenty = sesja.CreateObject("CDN.DokumentyHaMag", null);
-                            id = dokumenty.AddNew(null);
-                            id.Rodzaj = 302 * 1000 + 1;
-                            id.TypDokumentu = 302;
-                            id.Korekta = 1;
-                            id.OryginalID = f.TrN_TrNId;
+                            korektaDok = dokumenty.AddNew(null);
+                            korektaDok.Rodzaj = 302 * 1000 + 1;
+                            korektaDok.TypDokumentu = 302;
+                            korektaDok.Korekta = 1;
+                            korektaDok.OryginalID = f.TrN_TrNId;
                             if (zatwierdz)
-                                id.Bufor = 0;
+                                korektaDok.Bufor = 0;
                             else
-                                id.Bufor = 1;
-                            id.KategoriaOpis = "Wygenerowany dla :" + KorektaZamowienia[0].TrN_NumerPelny;
+                                korektaDok.Bufor = 1;
+                            korektaDok.KategoriaOpis = "Wygenerowany dla :" + KorektaZamowienia[0].TrN_NumerPelny;
 
                             List<int> korygowaneLp = new List<int>();
                             //create insert string
                             string insertKorektyZamowien = " INSERT INTO [CDN].[KorektyZamowien]  " +
                                 "([Kzm_TrNId],[Kzm_TrEId],[Kzm_KorId],[Kzm_KorEId],[Kzm_Ilosc]) VALUES ";
                             bool first = true;
-                            for (int index = 0; index < id.Elementy.Count; index++)
+                            for (int index = 0; index < korektaDok.Elementy.Count; index++)
                             {
                                 
 
-                                dsDokument.KorektaZamowieniaRow[] zamowieniaDlaTowaru = (dsDokument.KorektaZamowieniaRow[])KorektaZamowienia.Select("TrE_DoKorekty<>0 and TrE_TwrId=" + id.Elementy[index].TowarID);
+                                dsDokument.KorektaZamowieniaRow[] zamowieniaDlaTowaru = (dsDokument.KorektaZamowieniaRow[])KorektaZamowienia.Select("TrE_DoKorekty<>0 and TrE_TwrId=" + korektaDok.Elementy[index].TowarID);
                                 dsDokument.FsDoKorektyRow fs = null;
                                 try
                                 {
-                                    fs = (dsDokument.FsDoKorektyRow)FsDoKorekty.Select("TrE_Lp=" + id.Elementy[index].Lp)[0];
+                                    fs = (dsDokument.FsDoKorektyRow)FsDoKorekty.Select("TrE_Lp=" + korektaDok.Elementy[index].Lp)[0];
                                 }
                                 catch { }
                                 if (fs != null)
@@ -154,11 +154,11 @@ namespace optimaEdi {
 
                                 if (zamowieniaDlaTowaru.Length > 0)
                                 {
-                                    if (id.Elementy[index].Ilosc < 0)
+                                    if (korektaDok.Elementy[index].Ilosc < 0)
                                     {
-                                        double korekta = Math.Min(zamowieniaDlaTowaru[0].TrE_DoKorekty, -(id.Elementy[index].Ilosc));
-                                        id.Elementy[index].Ilosc = -korekta;
-                                        DokumentLibraryCore.Log.LogAdd("Koryguje element:" + id.Elementy[index].Lp + " twr: " + id.Elementy[index].TowarKod + " koreta o " + korekta);
+                                        double korekta = Math.Min(zamowieniaDlaTowaru[0].TrE_DoKorekty, -(korektaDok.Elementy[index].Ilosc));
+                                        korektaDok.Elementy[index].Ilosc = -korekta;
+                                        DokumentLibraryCore.Log.LogAdd("Koryguje element:" + korektaDok.Elementy[index].Lp + " twr: " + korektaDok.Elementy[index].TowarKod + " koreta o " + korekta);
                                         zamowieniaDlaTowaru[0].TrE_DoKorekty -= korekta;
                                         //create insert string
                                         
@@ -173,9 +173,9 @@ namespace optimaEdi {
                                         }
 
                                         insertKorektyZamowien += "( " + zamowieniaDlaTowaru[0].TrN_TrNId.ToString() + ", " + zamowieniaDlaTowaru[0].TrE_TrEId.ToString() + ", FakturaID , " +
-                                            "(select TrE_TrEId from CDN.TraElem where TrE_TrNId= FakturaID and TrE_Lp =" + id.Elementy[index].Lp +
+                                            "(select TrE_TrEId from CDN.TraElem where TrE_TrNId= FakturaID and TrE_Lp =" + korektaDok.Elementy[index].Lp +
                                                 ") " + "," + korekta.ToString().Replace(",", ".") + ")";
-                                        korygowaneLp.Add(id.Elementy[index].Lp);
+                                        korygowaneLp.Add(korektaDok.Elementy[index].Lp);
                                     }
                                 }
                             }
@@ -184,12 +184,12 @@ namespace optimaEdi {
                             {
                                 //usuwam pozycje, które nie były korygowane
                                 DokumentLibraryCore.Log.LogAdd("Usuwam pozycje nie korygowane", 0);
-                                for (dynamic index = id.Elementy.Count - 1; index >= 0; index--)
+                                for (dynamic index = korektaDok.Elementy.Count - 1; index >= 0; index--)
                                 {
-                                    dynamic element = id.Elementy[index];
+                                    dynamic element = korektaDok.Elementy[index];
                                     if (!korygowaneLp.Contains(element.Lp))
                                     {
-                                        id.Elementy.Delete("TrE_Lp=" + element.Lp);
+                                        korektaDok.Elementy.Delete("TrE_Lp=" + element.Lp);
                                     }
                                 }
 
@@ -197,7 +197,7 @@ namespace optimaEdi {
                                 DokumentLibraryCore.Log.LogAdd("Zapisuje dokument", 0);
                                 sesja.Save();
                                 KorektaZamowienia.AcceptChanges();
-                                insertKorektyZamowien = insertKorektyZamowien.Replace("FakturaID", id.ID.ToString());
+                                insertKorektyZamowien = insertKorektyZamowien.Replace("FakturaID", korektaDok.ID.ToString());
 
                                 if (conn.State != System.Data.ConnectionState.Open)
                                     conn.Open();
@@ -226,7 +226,7 @@ namespace optimaEdi {
                             else
                             {
                                 DokumentLibraryCore.Log.LogAdd("Żadna z pozycji dokumentu nie była korygowana", 0);
-                                id = null;
+                                korektaDok = null;
                                 sesja = null;
                                 sesja = Program.ERP.Login.CreateSession();
                             }

@@ -26,13 +26,13 @@ namespace optimaEdi
             }
 
             dynamic Towar = null;
-            dynamic TwrGRemote = Sesja.CreateObject("CDN.Towary", null);
+            dynamic Towary = Sesja.CreateObject("CDN.Towary", null);
             //wyszukanie po Id - priorytet
             if (eRow.OptimaId != 0)
             {
                 try
                 {
-                    Towar = TwrGRemote["Twr_TwrId= " + eRow.OptimaId];
+                    Towar = Towary["Twr_TwrId= " + eRow.OptimaId];
                 }
                 catch (Exception ex)
                 { }
@@ -49,7 +49,7 @@ namespace optimaEdi
                     string eanSql = eRow.EAN.Replace("'", "''");
                     // One EAN matches the main EAN, the product code or any extra EAN stored in
                     // TwrEan.
-                    Towar = TwrGRemote["Twr_EAN= '" + eanSql + "' OR Twr_Kod = '" + eanSql + "' OR EXISTS ( select * from [CDN].[TwrEan] where TwE_TwrId = Twr_TwrId and TwE_EAN = '" + eanSql + "' )"];
+                    Towar = Towary["Twr_EAN= '" + eanSql + "' OR Twr_Kod = '" + eanSql + "' OR EXISTS ( select * from [CDN].[TwrEan] where TwE_TwrId = Twr_TwrId and TwE_EAN = '" + eanSql + "' )"];
                 }
                 catch (Exception ex)
                 { }
@@ -62,7 +62,7 @@ namespace optimaEdi
                 try
                 {
                     string kodSql = eRow.Code.Replace("'", "''");
-                    Towar = TwrGRemote["Twr_Kod= '" + kodSql + "' OR Twr_KodDostawcy= '" + kodSql + "'"];
+                    Towar = Towary["Twr_Kod= '" + kodSql + "' OR Twr_KodDostawcy= '" + kodSql + "'"];
                 }
                 catch (Exception ex)
                 { }
@@ -71,7 +71,7 @@ namespace optimaEdi
             if (Towar == null)
             {
                 //dodaje towar
-                Towar = TwrGRemote.AddNew(null);
+                Towar = Towary.AddNew(null);
                 Towar.Nazwa = eRow.Name;
                 if (knt != null)
                     Towar.Dostawca = knt;

@@ -40,10 +40,10 @@ namespace optimaEdi
                 var Kontakt = KontaktyMngr.AddNew(null);
 
                     // === Tworzenie obiektu CDN.Kontrahenci
-                dynamic ObiektKrm = Session.CreateObject("CDN.Kontrahenci", null);
+                dynamic Kontrahenci = Session.CreateObject("CDN.Kontrahenci", null);
 
                 // === Wymagane pola nagłowka
-                var PodmiotCrm = ObiektKrm["Knt_KntId= 1"];
+                var PodmiotCrm = Kontrahenci["Knt_KntId= 1"];
 
 
                 // === Pola nagłówka dokumentu

@@ -113,7 +113,7 @@ namespace optimaEdi
             }
         }
 
-        private static void PrzypiszMagazynZrodlowy(dynamic Faktura, dynamic magazyn, int typDokumentu)
+        private static void PrzypiszMagazynZrodlowy(dynamic Dok, dynamic magazyn, int typDokumentu)
         {
             if (magazyn == null) return;
             // For RW documents the id property is tried first; on any other type, a zero id or a
@@ -124,7 +124,7 @@ namespace optimaEdi
                 try { id = Convert.ToInt32(magazyn.ID); } catch { }
                 if (id != 0)
                 {
-                    string err = SetPropR(Faktura, "MagazynZrodlowyID", id);
+                    string err = SetPropR(Dok, "MagazynZrodlowyID", id);
                     if (err.Length == 0)
                     {
                         Log.LogAdd($"dsDokumentOpt: RW - magazyn {id} ustawiony przez MagazynZrodlowyID", 3);
@@ -133,7 +133,7 @@ namespace optimaEdi
                     Log.LogAdd($"dsDokumentOpt: RW - MagazynZrodlowyID({id}) zglosilo: {err} — probuje przypisaniem przez obiekt", 4);
                 }
             }
-            Faktura.MagazynZrodlowy = magazyn;
+            Dok.MagazynZrodlowy = magazyn;
         }
     }
 }
