@@ -19,7 +19,8 @@ namespace optimaEdi
                     }
 
                     // The house number starts at the first digit. With no digit, i is -1 and
-                    // Substring throws, so the catch leaves the street fields unset.
+                    // Substring throws once NrLokalu is set, so the catch leaves the house number,
+                    // street, postal code, country and city unset.
                     int i = SellerStreetAndNumber.IndexOfAny(new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0' }, 0);
 
                     // The flat number is everything from the first '/' onward, slash included, or
