@@ -12,20 +12,21 @@ namespace optimaEdi
             {
                 if (SellerStreetAndNumber.Length > 0)
                 {
-                    int z = SellerStreetAndNumber.IndexOf('/');
-                    if (z == -1)
+                    int poczatekLokalu = SellerStreetAndNumber.IndexOf('/');
+                    if (poczatekLokalu == -1)
                     {
-                        z = SellerStreetAndNumber.Length;
+                        poczatekLokalu = SellerStreetAndNumber.Length;
                     }
 
                     // The house number starts at the first digit. With no digit, i is -1 and
-                    // Substring throws, so the catch leaves the street fields unset.
+                    // Substring throws once NrLokalu is set, so the catch leaves the house number,
+                    // street, postal code, country and city unset.
                     int i = SellerStreetAndNumber.IndexOfAny(new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0' }, 0);
 
                     // The flat number is everything from the first '/' onward, slash included, or
                     // empty when there is none. Example: "Long 12/3" gives NrLokalu "/3", NrDomu
                     // "12" and Ulica "Long".
-                    Adres.NrLokalu = SellerStreetAndNumber.Substring(z).Trim();
+                    Adres.NrLokalu = SellerStreetAndNumber.Substring(poczatekLokalu).Trim();
                     Adres.NrDomu = SellerStreetAndNumber.Substring(i, SellerStreetAndNumber.Length - i - Adres.NrLokalu.Length).Trim();
                     Adres.Ulica = SellerStreetAndNumber.Substring(0, i).Trim();
                 }
