@@ -7,7 +7,7 @@ using Microsoft.Data.SqlClient;
 namespace optimaEdi
 {
     /// <summary>
-    /// TOK C — tworzenie dokumentu RW z zrealizowanego zlecenia serwisowego.
+    /// Tworzenie dokumentu RW z zrealizowanego zlecenia serwisowego.
     /// Obiekty ERP sa obslugiwane przez dynamic (Sesja.CreateObject).
     /// </summary>
     public partial class dsCrmTaskOpt : DokumentLibraryCore.dsCrmTask

@@ -4,10 +4,8 @@ namespace optimaEdi
 {
     /// <summary>
     /// Rozszerzenie dsCrmTask: zamiast domyślnego saveToERP (dodajZadanieCrm)
-    /// obsługuje typ 11 "Zlecenie serwisowe Optima" (atrybut XML ErpType="11"):
-    /// tworzy dokument serwisowy (Klasa=900) z pozycjami = nieprzetworzone części
-    /// (§6.32–8.6: brak kontrahenta/odbiorcy/RW/MM, §8.8: numeracja GB – jeden
-    /// numer na grupę per (zasada, series, dokument), §8.11: email+http).
+    /// obsługuje typ importu 11 "Zlecenie serwisowe Optima" (Isc_ImpTyp schematu):
+    /// tworzy zlecenie serwisowe (Klasa=900) z czynnościami i częściami z elementów zadania.
     /// </summary>
     public partial class dsCrmTaskOpt : DokumentLibraryCore.dsCrmTask
     {
@@ -15,12 +13,12 @@ namespace optimaEdi
         /// Held as dynamic so COM members are resolved at run time.
         /// </summary>
         private dynamic _sesja;  // System.__ComObject
-        private const int KlasaZlecenieSerwisowe = 900;     // §8.4 tabela
+        private const int KlasaZlecenieSerwisowe = 900;
         private const int LimitProbImportu = 3;             // limit prób dla zleceń serwisowych
         private const int TypDokRW = 304;                   // raport magazynowy RW
         private const int TypDokMM = 312;                   // raport magazynowy MM
-        private const int RodzajDokRW = 304000;             // §8.5 Rodzaj: Raport magazynowy RW
-        private const int TypRelacjiCzesc = 902;            // §8.7a R.Typ: relacja zlecenie↔część
+        private const int RodzajDokRW = 304000;             // Rodzaj: Raport magazynowy RW
+        private const int TypRelacjiCzesc = 902;            // typ relacji zlecenie↔część
 
         /// <summary>
         /// Loguje do ERP i otwiera własną sesję Optima (COM), jeśli jeszcze nie istnieje.
@@ -47,7 +45,7 @@ namespace optimaEdi
         /// </summary>
         public override dsSchematyImportu.ImportResoult saveToERP(TasksRow task, dsSchematyImportu.ImportSchematRow schemat)
         {
-            // §8.1: klasyfikator typu wyższego rzędu – ErpType="11" → samodzielna funkcja.
+            // Typ 11 (zlecenie serwisowe) – samodzielna funkcja.
             if (schemat.Isc_ImpTyp == 11)
                 return DodajZlecenieSerwisowe(task, schemat);
             // Pozostałe typy – dotychczasowy kod pakietu.
