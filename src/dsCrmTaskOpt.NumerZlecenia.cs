@@ -17,53 +17,53 @@ namespace optimaEdi
 
 		private static void UstawNumerZlecenia(object zlecenie, DokumentLibraryCore.dsCrmTask.TasksRow task)
 		{
-			int num = 0;
+			int numer = 0;
 			try
 			{
 				// Reading Number may throw (for example on a null field); any failure leaves 0,
 				// which means "no number" and keeps the ERP's own numbering.
-				num = task.Number;
+				numer = task.Number;
 			}
 			catch
 			{
 			}
-			string text = Str(() => task.NumberString);
-			if (num == 0)
+			string numerTekst = Str(() => task.NumberString);
+			if (numer == 0)
 			{
 				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: zadanie bez numeru — numeracje zostawiam Optimie", 3);
 				return;
 			}
 			try
 			{
-				dynamic obj = ((dynamic)zlecenie).Numerator;
-				if (obj == null)
+				dynamic numerator = ((dynamic)zlecenie).Numerator;
+				if (numerator == null)
 				{
-					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: zlecenie nie udostepnia Numeratora — numer z Zadaniowki (" + text + ") NIE zostal przeniesiony", 4);
+					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: zlecenie nie udostepnia Numeratora — numer z Zadaniowki (" + numerTekst + ") NIE zostal przeniesiony", 4);
 					return;
 				}
-				string text2 = SetPropR(obj, "NumerNr", num);
-				if (text2.Length > 0)
+				string bladNumeru = SetPropR(numerator, "NumerNr", numer);
+				if (bladNumeru.Length > 0)
 				{
-					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie ustawic NumerNr=" + num.ToString() + ": " + text2, 4);
+					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie ustawic NumerNr=" + numer.ToString() + ": " + bladNumeru, 4);
 				}
-				string text3 = "";
+				string rejestr = "";
 				// The register is the text after the last '/'. For "125/SERW" that gives
 				// NumerNr=125 and Rejestr="SERW"; with no '/' or a trailing '/' the register is
 				// not set.
-				int num2 = text.LastIndexOf('/');
-				if (num2 >= 0 && num2 < text.Length - 1)
+				int ukosnik = numerTekst.LastIndexOf('/');
+				if (ukosnik >= 0 && ukosnik < numerTekst.Length - 1)
 				{
-					text3 = text.Substring(num2 + 1).Trim();
+					rejestr = numerTekst.Substring(ukosnik + 1).Trim();
 				}
-				if (text3.Length > 0)
+				if (rejestr.Length > 0)
 				{
-					string text4 = SetPropR(obj, "Rejestr", text3);
-					if (text4.Length > 0)
+					string bladRejestru = SetPropR(numerator, "Rejestr", rejestr);
+					if (bladRejestru.Length > 0)
 					{
-						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie ustawic Rejestr='" + text3 + "': " + text4, 4);
+						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie ustawic Rejestr='" + rejestr + "': " + bladRejestru, 4);
 					}
 				}
-				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: numer z Zadaniowki " + text + " -> NumerNr=" + num.ToString() + " Rejestr='" + text3 + "'", 3);
+				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: numer z Zadaniowki " + numerTekst + " -> NumerNr=" + numer.ToString() + " Rejestr='" + rejestr + "'", 3);
 			}
 			catch (Exception ex)
 			{
@@ -73,60 +73,60 @@ namespace optimaEdi
 				{
 					ex = ex.InnerException;
 				}
-				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: przeniesienie numeru '" + text + "' nieudane: [" + ex.GetType().Name + "] " + ex.Message, 4);
+				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: przeniesienie numeru '" + numerTekst + "' nieudane: [" + ex.GetType().Name + "] " + ex.Message, 4);
 			}
 		}
 
 		private static void WymusNumerZlecenia(object Sesja, object zlecenie, DokumentLibraryCore.dsCrmTask.TasksRow task, DokumentLibraryCore.dsSchematyImportu.ImportResoult ir)
 		{
-			int num = 0;
+			int numer = 0;
 			try
 			{
-				num = task.Number;
+				numer = task.Number;
 			}
 			catch
 			{
 			}
-			if (num == 0)
+			if (numer == 0)
 			{
 				return;
 			}
-			int num2 = 0;
+			int nadanyNumer = 0;
 			try
 			{
-				num2 = (int)((dynamic)zlecenie).NumerNr;
+				nadanyNumer = (int)((dynamic)zlecenie).NumerNr;
 			}
 			catch
 			{
 			}
-			if (num2 == num)
+			if (nadanyNumer == numer)
 			{
-				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: numer zgodny z Zadaniowka (NumerNr=" + num2.ToString() + ")", 3);
+				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: numer zgodny z Zadaniowka (NumerNr=" + nadanyNumer.ToString() + ")", 3);
 				return;
 			}
-			int num3 = 0;
+			int zlecenieId = 0;
 			try
 			{
-				num3 = (int)((dynamic)zlecenie).ID;
+				zlecenieId = (int)((dynamic)zlecenie).ID;
 			}
 			catch
 			{
 			}
-			DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: Optima nadala NumerNr=" + num2.ToString() + ", Zadaniowka oczekuje " + num.ToString() + " — wymuszam", 4);
+			DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: Optima nadala NumerNr=" + nadanyNumer.ToString() + ", Zadaniowka oczekuje " + numer.ToString() + " — wymuszam", 4);
 			try
 			{
-				dynamic obj = ((dynamic)zlecenie).Numerator;
-				if (obj != null)
+				dynamic numerator = ((dynamic)zlecenie).Numerator;
+				if (numerator != null)
 				{
 					// An empty string from SetPropR means the property was set; only then is the
 					// session saved and NumerNr re-read to confirm it.
-					string text = SetPropR(obj, "NumerNr", num);
-					if (text.Length == 0)
+					string blad = SetPropR(numerator, "NumerNr", numer);
+					if (blad.Length == 0)
 					{
 						((dynamic)Sesja).Save();
 						try
 						{
-							num2 = (int)((dynamic)zlecenie).NumerNr;
+							nadanyNumer = (int)((dynamic)zlecenie).NumerNr;
 						}
 						catch
 						{
@@ -134,7 +134,7 @@ namespace optimaEdi
 					}
 					else
 					{
-						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: NumerNr po zapisie odrzucony: " + text, 4);
+						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: NumerNr po zapisie odrzucony: " + blad, 4);
 					}
 				}
 			}
@@ -146,9 +146,9 @@ namespace optimaEdi
 				}
 				DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: druga proba przez COM nieudana: " + ex.Message, 4);
 			}
-			// Reached both after the Numerator attempt and when it threw; if num2 still differs,
+			// Reached both after the Numerator attempt and when it threw; if nadanyNumer still differs,
 			// the number is written straight to the table instead.
-			if (num2 == num)
+			if (nadanyNumer == numer)
 			{
 				try
 				{
@@ -163,48 +163,48 @@ namespace optimaEdi
 			{
 				// Without the order's ID the UPDATE below has no row to target, so forcing stops
 				// here.
-				if (num3 == 0)
+				if (zlecenieId == 0)
 				{
 					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: brak ID zlecenia — rezygnuje z wymuszenia numeru", 4);
 					return;
 				}
-				object obj2 = null;
+				object rs = null;
 				try
 				{
 					// After the UPDATE the row is read back, because the written value is only
 					// trusted once the database returns it; ir.Numer then takes the full number
 					// stored in the database.
-					WykonajSql("UPDATE CDN.SrsZlecenia SET SrZ_NumerNr = " + num.ToString() + " WHERE SrZ_SrZId = " + num3.ToString());
-					obj2 = RecordsetZeSql("SELECT SrZ_NumerNr, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE SrZ_SrZId = " + num3.ToString());
-					if (RecordsetGotowy(obj2))
+					WykonajSql("UPDATE CDN.SrsZlecenia SET SrZ_NumerNr = " + numer.ToString() + " WHERE SrZ_SrZId = " + zlecenieId.ToString());
+					rs = RecordsetZeSql("SELECT SrZ_NumerNr, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE SrZ_SrZId = " + zlecenieId.ToString());
+					if (RecordsetGotowy(rs))
 					{
-						num2 = LiczbaZPola(obj2, "SrZ_NumerNr");
-						string text2 = Convert.ToString(PoleRs(obj2, "SrZ_NumerPelny"));
-						if (text2 != null && text2.Trim().Length > 0)
+						nadanyNumer = LiczbaZPola(rs, "SrZ_NumerNr");
+						string numerPelny = Convert.ToString(PoleRs(rs, "SrZ_NumerPelny"));
+						if (numerPelny != null && numerPelny.Trim().Length > 0)
 						{
-							ir.Numer = text2.Trim();
+							ir.Numer = numerPelny.Trim();
 						}
 					}
-					ZamknijRecordset(obj2);
-					if (num2 == num)
+					ZamknijRecordset(rs);
+					if (nadanyNumer == numer)
 					{
 						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: numer wymuszony w bazie -> " + ir.Numer, 3);
 					}
 					else
 					{
-						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: UPDATE numeru nie dal oczekiwanej wartosci (jest " + num2.ToString() + ", oczekiwano " + num.ToString() + ")", 4);
+						DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: UPDATE numeru nie dal oczekiwanej wartosci (jest " + nadanyNumer.ToString() + ", oczekiwano " + numer.ToString() + ")", 4);
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					ZamknijRecordset(obj2);
-					while (ex2.InnerException != null)
+					ZamknijRecordset(rs);
+					while (ex.InnerException != null)
 					{
-						ex2 = ex2.InnerException;
+						ex = ex.InnerException;
 					}
 					// A failure here may mean the expected number is already used by another
 					// order; it is only logged and the order keeps the ERP number.
-					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie wymusic numeru " + num.ToString() + " dla zlecenia " + num3.ToString() + " (numer zajety?): " + ex2.Message, 4);
+					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie udalo sie wymusic numeru " + numer.ToString() + " dla zlecenia " + zlecenieId.ToString() + " (numer zajety?): " + ex.Message, 4);
 				}
 			}
 		}
@@ -220,21 +220,21 @@ namespace optimaEdi
 		// zadania w opisie). Zwraca też numer PEŁNY z bazy.
 		private static DokumentLibraryCore.dsSchematyImportu.ImportResoult ZnajdzZlecenieZadania(int taskId)
 		{
-			object obj = null;
+			object rs = null;
 			try
 			{
-				string text = null;
+				string kolumnaOpisu = null;
 				// The description column name is looked up at runtime, preferring SrZ_Opis over
 				// SrZ_Uwagi and SrZ_Opis1; if none exists the duplicate check is skipped and null
 				// is returned, so the caller may create a new order.
-				obj = RecordsetZeSql("SELECT TOP 1 name FROM sys.columns WHERE object_id = OBJECT_ID('CDN.SrsZlecenia') AND name IN ('SrZ_Opis','SrZ_Uwagi','SrZ_Opis1') ORDER BY CASE name WHEN 'SrZ_Opis' THEN 0 ELSE 1 END");
-				if (RecordsetGotowy(obj) && !RsEof(obj))
+				rs = RecordsetZeSql("SELECT TOP 1 name FROM sys.columns WHERE object_id = OBJECT_ID('CDN.SrsZlecenia') AND name IN ('SrZ_Opis','SrZ_Uwagi','SrZ_Opis1') ORDER BY CASE name WHEN 'SrZ_Opis' THEN 0 ELSE 1 END");
+				if (RecordsetGotowy(rs) && !RsEof(rs))
 				{
-					text = Convert.ToString(PoleRs(obj, "name"));
+					kolumnaOpisu = Convert.ToString(PoleRs(rs, "name"));
 				}
-				ZamknijRecordset(obj);
-				obj = null;
-				if (string.IsNullOrEmpty(text))
+				ZamknijRecordset(rs);
+				rs = null;
+				if (string.IsNullOrEmpty(kolumnaOpisu))
 				{
 					DokumentLibraryCore.Log.LogAdd("dsCrmTaskOpt: nie ustalono kolumny opisu CDN.SrsZlecenia - kontrola duplikatow po bazie wylaczona", 4);
 					return null;
@@ -242,14 +242,14 @@ namespace optimaEdi
 				// The marker's "[" is escaped as "[[]" because LIKE treats brackets as a character
 				// class; without it the pattern would never match the literal marker text. ORDER
 				// BY SrZ_SrZId returns the oldest matching order when several carry the marker.
-				obj = RecordsetZeSql("SELECT TOP 1 SrZ_SrZId, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE " + text + " LIKE '%" + ZnacznikZadania(taskId).Replace("[", "[[]") + "%' ORDER BY SrZ_SrZId");
-				if (RecordsetGotowy(obj) && !RsEof(obj))
+				rs = RecordsetZeSql("SELECT TOP 1 SrZ_SrZId, SrZ_NumerPelny FROM CDN.SrsZlecenia WHERE " + kolumnaOpisu + " LIKE '%" + ZnacznikZadania(taskId).Replace("[", "[[]") + "%' ORDER BY SrZ_SrZId");
+				if (RecordsetGotowy(rs) && !RsEof(rs))
 				{
-					int num = LiczbaZPola(obj, "SrZ_SrZId");
-					string text2 = (Convert.ToString(PoleRs(obj, "SrZ_NumerPelny")) ?? "").Trim();
-					if (num != 0)
+					int zlecenieId = LiczbaZPola(rs, "SrZ_SrZId");
+					string numer = (Convert.ToString(PoleRs(rs, "SrZ_NumerPelny")) ?? "").Trim();
+					if (zlecenieId != 0)
 					{
-						return new DokumentLibraryCore.dsSchematyImportu.ImportResoult(num, text2, 0);
+						return new DokumentLibraryCore.dsSchematyImportu.ImportResoult(zlecenieId, numer, 0);
 					}
 				}
 				return null;
@@ -261,11 +261,11 @@ namespace optimaEdi
 			}
 			finally
 			{
-				if (obj != null)
+				if (rs != null)
 				{
 					try
 					{
-						ZamknijRecordset(obj);
+						ZamknijRecordset(rs);
 					}
 					catch
 					{
