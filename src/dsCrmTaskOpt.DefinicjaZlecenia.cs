@@ -29,7 +29,7 @@ namespace optimaEdi
             try
             {
                 dynamic defs = Sesja.CreateObject("CDN.DefinicjeDokumentow", null);
-                dynamic rs = null;
+                dynamic definicja = null;
                 string logKat = "";
 
                 // 1) definicja wg ErpId kategorii (DDf_DDfID)
@@ -37,38 +37,38 @@ namespace optimaEdi
                 {
                     // The class filter keeps an id that belongs to a definition of another
                     // document class from matching.
-                    rs = defs["DDf_DDfID=" + catId + " and DDf_Klasa=" + KlasaZlecenieSerwisowe];
-                    if (rs != null) logKat = "ErpId kategorii=" + catId;
+                    definicja = defs["DDf_DDfID=" + catId + " and DDf_Klasa=" + KlasaZlecenieSerwisowe];
+                    if (definicja != null) logKat = "ErpId kategorii=" + catId;
                 }
 
                 // 2) definicja po symbolu rownym nazwie kategorii (DDf_Symbol)
-                if (rs == null && catName.Length > 0)
+                if (definicja == null && catName.Length > 0)
                 {
                     // Doubling quotes keeps a name such as O'Brien inside the SQL string literal
                     // instead of ending it early.
                     string symEsc = catName.Replace("'", "''");
-                    rs = defs["DDf_Klasa=" + KlasaZlecenieSerwisowe + " and DDf_Symbol='" + symEsc + "'"];
-                    if (rs != null) logKat = "symbol kategorii=" + catName;
+                    definicja = defs["DDf_Klasa=" + KlasaZlecenieSerwisowe + " and DDf_Symbol='" + symEsc + "'"];
+                    if (definicja != null) logKat = "symbol kategorii=" + catName;
                 }
 
                 // 3) fallback z parametru schematu Isc_Parm1: symbol domyslnej definicji
-                if (rs == null)
+                if (definicja == null)
                 {
                     string domyslna = ParametrSchematu(schemat, "domyslnaDefinicja");
                     if (domyslna.Length > 0)
                     {
-                        rs = defs["DDf_Klasa=" + KlasaZlecenieSerwisowe + " and DDf_Symbol='" + domyslna.Replace("'", "''") + "'"];
-                        if (rs != null) logKat = "domyslna z Isc_Parm1=" + domyslna;
+                        definicja = defs["DDf_Klasa=" + KlasaZlecenieSerwisowe + " and DDf_Symbol='" + domyslna.Replace("'", "''") + "'"];
+                        if (definicja != null) logKat = "domyslna z Isc_Parm1=" + domyslna;
                         else Log.LogAdd("dsCrmTaskOpt: Isc_Parm1 wskazuje domyslnaDefinicja='" + domyslna + "', ale nie ma takiej definicji klasy " + KlasaZlecenieSerwisowe, 4);
                     }
                 }
 
                 // With no match, DefinicjaDokumentu is left untouched, so the order keeps whatever
                 // definition Optima assigned.
-                if (rs != null)
+                if (definicja != null)
                 {
-                    zlecenie.DefinicjaDokumentu = rs;
-                    Log.LogAdd("dsCrmTaskOpt: definicja zlecenia wg " + logKat + " -> DDf_DDfID=" + Convert.ToString(rs.ID), 3);
+                    zlecenie.DefinicjaDokumentu = definicja;
+                    Log.LogAdd("dsCrmTaskOpt: definicja zlecenia wg " + logKat + " -> DDf_DDfID=" + Convert.ToString(definicja.ID), 3);
                 }
                 else
                 {

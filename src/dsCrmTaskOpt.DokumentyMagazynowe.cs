@@ -14,9 +14,9 @@ namespace optimaEdi
                 dynamic Sesja = EnsureSesja();
                 dynamic CRM = Sesja.CreateObject("CDN.KONTAKTY", null);
                 dynamic oContact = CRM.AddNew(null);
-                dynamic crmTask = GetKontrahent(Sesja, task);
-                if (crmTask != null)
-                    oContact.Podmiot = crmTask;
+                dynamic kontrahent = GetKontrahent(Sesja, task);
+                if (kontrahent != null)
+                    oContact.Podmiot = kontrahent;
                 // An empty title falls back to the description; the owner id falls back to the
                 // vendor id, and 0 leaves the guardian unset.
                 string taskName = Str(() => task.Title);

@@ -99,17 +99,17 @@ namespace optimaEdi
 
         static void WykonajSql(string sql)
         {
-            object sesja = Program.ERP.Login.Firm.Connection;
+            object polaczenie = Program.ERP.Login.Firm.Connection;
             try
             {
-                sesja.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, sesja, new object[] { sql });
+                polaczenie.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, polaczenie, new object[] { sql });
             }
             catch
             {
                 // After a failed statement an open transaction may be left on the shared
                 // connection; it is rolled back before the original exception is rethrown, and a
                 // failure of the rollback itself is ignored.
-                try { sesja.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, sesja, new object[] { "IF @@TRANCOUNT > 0 ROLLBACK TRANSACTION" }); } catch { }
+                try { polaczenie.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, polaczenie, new object[] { "IF @@TRANCOUNT > 0 ROLLBACK TRANSACTION" }); } catch { }
                 throw;
             }
         }
@@ -120,12 +120,12 @@ namespace optimaEdi
         {
             try
             {
-                object sesja = Program.ERP.Login.Firm.Connection;
+                object polaczenie = Program.ERP.Login.Firm.Connection;
                 object rs = Activator.CreateInstance(Type.GetTypeFromProgID("ADODB.Recordset"));
                 // The trailing arguments are CursorType 3 (static), LockType 1 (read-only) and
                 // Options 1 (command text); a static cursor gives a usable RecordCount and EOF for
                 // RecordsetGotowy.
-                rs.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, rs, new object[] { sql, sesja, 3, 1, 1 });
+                rs.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, rs, new object[] { sql, polaczenie, 3, 1, 1 });
 
                 int proby = 0;
                 // A procedure can return empty or closed results (for example row counts) before

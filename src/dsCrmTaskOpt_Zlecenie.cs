@@ -52,8 +52,8 @@ namespace optimaEdi
                 dynamic sesja = EnsureSesja();
 
                 // definicja zlecenia
-                dynamic srsDef = sesja.CreateObject("CDN.SrsZlecenia", null);
-                zlecenie = srsDef.AddNew(null);
+                dynamic zlecenia = sesja.CreateObject("CDN.SrsZlecenia", null);
+                zlecenie = zlecenia.AddNew(null);
 
                 UstawDefinicjeZlecenia(sesja, zlecenie, task, schemat);
                 UstawNumerZlecenia(zlecenie, task);
