@@ -209,11 +209,11 @@ namespace optimaEdi
                 // without an ID are skipped and not counted.
                 for (int i = 0; i < czesci.Count && i < dodane.Count; i++)
                 {
-                    int traElemId2 = 0;
+                    int traElemId = 0;
                     // Line IDs are read after the document Save, since the relation needs the
                     // saved element ID as ChildId.
-                    try { traElemId2 = Convert.ToInt32(Prop(dodane[i], "ID")); } catch { }
-                    if (traElemId2 == 0)
+                    try { traElemId = Convert.ToInt32(Prop(dodane[i], "ID")); } catch { }
+                    if (traElemId == 0)
                     {
                         log.AppendLine("  RW: pozycja " + (i + 1).ToString() + " (" + czesci[i].TwrKod + ") nie ma ID — pomijam relacje");
                         continue;
@@ -222,7 +222,7 @@ namespace optimaEdi
                     relacja.ParentTyp = TypRelacjiCzesc;
                     relacja.ParentId = czesci[i].SrCId;
                     relacja.ChildTyp = TypDokRW;
-                    relacja.ChildId = traElemId2;
+                    relacja.ChildId = traElemId;
                     relacja.Flaga = 0;
                     zapisaneRelacje++;
                 }
@@ -242,10 +242,10 @@ namespace optimaEdi
                     WykonajSql(sqlRwRel);
                     log.AppendLine("  RW: " + sqlRwRel + " — OK");
                 }
-                catch (Exception ex3)
+                catch (Exception exRel)
                 {
-                    while (ex3.InnerException != null) ex3 = ex3.InnerException;
-                    log.AppendLine("  RW: " + sqlRwRel + " — BLAD: " + ex3.Message);
+                    while (exRel.InnerException != null) exRel = exRel.InnerException;
+                    log.AppendLine("  RW: " + sqlRwRel + " — BLAD: " + exRel.Message);
                 }
             }
             catch (Exception ex)

@@ -162,9 +162,9 @@ namespace optimaEdi
                         }
                         else
                         {
-                            string wNum = sink.OpisBledow();
+                            string bledyOptimy = sink.OpisBledow();
                             diag.AppendLine("  typ " + typDok + " / rs[" + rsNazwa + "]: bez bledu, ale idDok=0"
-                                + (wNum.Length > 0 ? "  >> Optima: " + wNum : ""));
+                                + (bledyOptimy.Length > 0 ? "  >> Optima: " + bledyOptimy : ""));
                         }
                     }
                     catch (Exception e)
@@ -173,9 +173,9 @@ namespace optimaEdi
                         // the innermost exception carries the message worth logging.
                         while (e.InnerException != null)
                             e = e.InnerException;
-                        string wNum = sink.OpisBledow();
+                        string bledyOptimy = sink.OpisBledow();
                         string linia = "  typ " + typDok + " / rs[" + rsNazwa + "]: BLAD — " + e.Message
-                            + (wNum.Length > 0 ? "  >> Optima: " + wNum : "  >> Optima nie zglosila powodu przez AdviseProgress");
+                            + (bledyOptimy.Length > 0 ? "  >> Optima: " + bledyOptimy : "  >> Optima nie zglosila powodu przez AdviseProgress");
                         Log.LogAdd("dsCrmTaskOpt:" + linia, 4, "");
                         diag.AppendLine(linia);
                     }

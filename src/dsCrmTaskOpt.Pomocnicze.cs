@@ -264,9 +264,9 @@ namespace optimaEdi
                 int knt = Int(() => task.CustErpId);
                 if (knt == 0) knt = Int(() => task.CustId);
                 if (knt == 0) return null;
-                dynamic obj = Sesja.CreateObject("CDN.Kontrahenci", null);
+                dynamic kontrahenci = Sesja.CreateObject("CDN.Kontrahenci", null);
                 // The indexer takes a filter expression and returns the matching record.
-                return obj["Knt_KntId=" + knt];
+                return kontrahenci["Knt_KntId=" + knt];
             }
             catch (Exception ex)
             {
@@ -292,8 +292,8 @@ namespace optimaEdi
             if (srUId == 0) return null;
             try
             {
-                dynamic obj = Sesja.CreateObject("CDN.SrsUrzadzenia", null);
-                return obj["SrU_SrUId=" + srUId];
+                dynamic urzadzenia = Sesja.CreateObject("CDN.SrsUrzadzenia", null);
+                return urzadzenia["SrU_SrUId=" + srUId];
             }
             catch (Exception ex)
             {
@@ -308,10 +308,10 @@ namespace optimaEdi
             if (kod == "") return 0;
             try
             {
-                dynamic obj = Sesja.CreateObject("CDN.Towary", null);
+                dynamic towary = Sesja.CreateObject("CDN.Towary", null);
                 // Apostrophes are doubled so a product code containing one stays a single SQL
                 // string literal.
-                dynamic tw = obj["Twr_Kod='" + kod.Replace("'", "''") + "'"];
+                dynamic tw = towary["Twr_Kod='" + kod.Replace("'", "''") + "'"];
                 // A code that is not found, or a lookup error, yields 0.
                 if (tw != null) return (int)tw.ID;
             }

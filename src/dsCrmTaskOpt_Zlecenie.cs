@@ -120,7 +120,7 @@ namespace optimaEdi
 
                 // --- POZYCJE ZLECENIA (czynnosci / czesci) z elementow zadania ---
                 // LaczZDokumentami=nie na schemacie wylacza dodawanie pozycji.
-                int doQutoIlosci = 0;
+                int dodaneCzesci = 0;
                 // Any value other than "nie", in any letter case, keeps item import enabled,
                 // including a missing parameter if ParametrSchematu returns an empty string for
                 // it.
@@ -169,7 +169,7 @@ namespace optimaEdi
                             }
                             try { nowyC.IloscPobierana = ilosc; } catch { } // Ilosc ze zlecenia
                             try { nowyC.Fakturowac = 1; } catch { }
-                            doQutoIlosci++;
+                            dodaneCzesci++;
                         }
                     }
                 }
