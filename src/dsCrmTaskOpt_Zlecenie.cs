@@ -43,7 +43,7 @@ namespace optimaEdi
                     // The counter is only incremented in the catch block and cleared after a
                     // successful save, so three failed attempts in one process block all further
                     // attempts until restart.
-                    if (proby >= 3)
+                    if (proby >= LimitProbImportu)
                     {
                         throw new InvalidOperationException("zadanie " + taskId + " przekroczylo limit 3 prob importu w tym procesie - nie ponawiam (sprawdz zlecenia w Optimie i ustaw ErpId recznie, potem zrestartuj serwer)");
                     }
