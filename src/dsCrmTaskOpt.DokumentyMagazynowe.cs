@@ -129,17 +129,17 @@ namespace optimaEdi
                         // Arguments: recordset, order id, document type, then 0, 1, and three
                         // zeroed slots that Generuj fills on return.
                         object[] genParams = new object[] { rs, zlecenieId, typDok, 0, 1, 0, 0, 0 };
-                        System.Reflection.ParameterModifier ofTrue = new System.Reflection.ParameterModifier(genParams.Length);
+                        System.Reflection.ParameterModifier przezRef = new System.Reflection.ParameterModifier(genParams.Length);
                         // Generuj returns the class, kind and document id through its last three
                         // arguments, so those positions are marked by-ref; without the marks the
                         // values written back by the COM call never reach genParams.
-                        ofTrue[5] = true;
-                        ofTrue[6] = true;
-                        ofTrue[7] = true;
+                        przezRef[5] = true;
+                        przezRef[6] = true;
+                        przezRef[7] = true;
                         docGen.GetType().InvokeMember("Generuj",
                             System.Reflection.BindingFlags.InvokeMethod,
                             null, docGen, genParams,
-                            new System.Reflection.ParameterModifier[] { ofTrue },
+                            new System.Reflection.ParameterModifier[] { przezRef },
                             null, null);
 
                         int idKlasa = 0, idRodzaj = 0, idDok = 0;
