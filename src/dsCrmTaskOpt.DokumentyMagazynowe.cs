@@ -14,9 +14,9 @@ namespace optimaEdi
                 dynamic Sesja = EnsureSesja();
                 dynamic CRM = Sesja.CreateObject("CDN.KONTAKTY", null);
                 dynamic oContact = CRM.AddNew(null);
-                dynamic crmTask = GetKontrahent(Sesja, task);
-                if (crmTask != null)
-                    oContact.Podmiot = crmTask;
+                dynamic kontrahent = GetKontrahent(Sesja, task);
+                if (kontrahent != null)
+                    oContact.Podmiot = kontrahent;
                 // An empty title falls back to the description; the owner id falls back to the
                 // vendor id, and 0 leaves the guardian unset.
                 string taskName = Str(() => task.Title);
@@ -129,17 +129,17 @@ namespace optimaEdi
                         // Arguments: recordset, order id, document type, then 0, 1, and three
                         // zeroed slots that Generuj fills on return.
                         object[] genParams = new object[] { rs, zlecenieId, typDok, 0, 1, 0, 0, 0 };
-                        System.Reflection.ParameterModifier ofTrue = new System.Reflection.ParameterModifier(genParams.Length);
+                        System.Reflection.ParameterModifier przezRef = new System.Reflection.ParameterModifier(genParams.Length);
                         // Generuj returns the class, kind and document id through its last three
                         // arguments, so those positions are marked by-ref; without the marks the
                         // values written back by the COM call never reach genParams.
-                        ofTrue[5] = true;
-                        ofTrue[6] = true;
-                        ofTrue[7] = true;
+                        przezRef[5] = true;
+                        przezRef[6] = true;
+                        przezRef[7] = true;
                         docGen.GetType().InvokeMember("Generuj",
                             System.Reflection.BindingFlags.InvokeMethod,
                             null, docGen, genParams,
-                            new System.Reflection.ParameterModifier[] { ofTrue },
+                            new System.Reflection.ParameterModifier[] { przezRef },
                             null, null);
 
                         int idKlasa = 0, idRodzaj = 0, idDok = 0;
@@ -162,9 +162,9 @@ namespace optimaEdi
                         }
                         else
                         {
-                            string wNum = sink.OpisBledow();
+                            string bledyOptimy = sink.OpisBledow();
                             diag.AppendLine("  typ " + typDok + " / rs[" + rsNazwa + "]: bez bledu, ale idDok=0"
-                                + (wNum.Length > 0 ? "  >> Optima: " + wNum : ""));
+                                + (bledyOptimy.Length > 0 ? "  >> Optima: " + bledyOptimy : ""));
                         }
                     }
                     catch (Exception e)
@@ -173,9 +173,9 @@ namespace optimaEdi
                         // the innermost exception carries the message worth logging.
                         while (e.InnerException != null)
                             e = e.InnerException;
-                        string wNum = sink.OpisBledow();
+                        string bledyOptimy = sink.OpisBledow();
                         string linia = "  typ " + typDok + " / rs[" + rsNazwa + "]: BLAD — " + e.Message
-                            + (wNum.Length > 0 ? "  >> Optima: " + wNum : "  >> Optima nie zglosila powodu przez AdviseProgress");
+                            + (bledyOptimy.Length > 0 ? "  >> Optima: " + bledyOptimy : "  >> Optima nie zglosila powodu przez AdviseProgress");
                         Log.LogAdd("dsCrmTaskOpt:" + linia, 4, "");
                         diag.AppendLine(linia);
                     }

@@ -99,17 +99,17 @@ namespace optimaEdi
 
         static void WykonajSql(string sql)
         {
-            object sesja = Program.ERP.Login.Firm.Connection;
+            object polaczenie = Program.ERP.Login.Firm.Connection;
             try
             {
-                sesja.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, sesja, new object[] { sql });
+                polaczenie.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, polaczenie, new object[] { sql });
             }
             catch
             {
                 // After a failed statement an open transaction may be left on the shared
                 // connection; it is rolled back before the original exception is rethrown, and a
                 // failure of the rollback itself is ignored.
-                try { sesja.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, sesja, new object[] { "IF @@TRANCOUNT > 0 ROLLBACK TRANSACTION" }); } catch { }
+                try { polaczenie.GetType().InvokeMember("Execute", BindingFlags.InvokeMethod, null, polaczenie, new object[] { "IF @@TRANCOUNT > 0 ROLLBACK TRANSACTION" }); } catch { }
                 throw;
             }
         }
@@ -120,12 +120,12 @@ namespace optimaEdi
         {
             try
             {
-                object sesja = Program.ERP.Login.Firm.Connection;
+                object polaczenie = Program.ERP.Login.Firm.Connection;
                 object rs = Activator.CreateInstance(Type.GetTypeFromProgID("ADODB.Recordset"));
                 // The trailing arguments are CursorType 3 (static), LockType 1 (read-only) and
                 // Options 1 (command text); a static cursor gives a usable RecordCount and EOF for
                 // RecordsetGotowy.
-                rs.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, rs, new object[] { sql, sesja, 3, 1, 1 });
+                rs.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, rs, new object[] { sql, polaczenie, 3, 1, 1 });
 
                 int proby = 0;
                 // A procedure can return empty or closed results (for example row counts) before
@@ -264,9 +264,9 @@ namespace optimaEdi
                 int knt = Int(() => task.CustErpId);
                 if (knt == 0) knt = Int(() => task.CustId);
                 if (knt == 0) return null;
-                dynamic obj = Sesja.CreateObject("CDN.Kontrahenci", null);
+                dynamic kontrahenci = Sesja.CreateObject("CDN.Kontrahenci", null);
                 // The indexer takes a filter expression and returns the matching record.
-                return obj["Knt_KntId=" + knt];
+                return kontrahenci["Knt_KntId=" + knt];
             }
             catch (Exception ex)
             {
@@ -292,8 +292,8 @@ namespace optimaEdi
             if (srUId == 0) return null;
             try
             {
-                dynamic obj = Sesja.CreateObject("CDN.SrsUrzadzenia", null);
-                return obj["SrU_SrUId=" + srUId];
+                dynamic urzadzenia = Sesja.CreateObject("CDN.SrsUrzadzenia", null);
+                return urzadzenia["SrU_SrUId=" + srUId];
             }
             catch (Exception ex)
             {
@@ -308,10 +308,10 @@ namespace optimaEdi
             if (kod == "") return 0;
             try
             {
-                dynamic obj = Sesja.CreateObject("CDN.Towary", null);
+                dynamic towary = Sesja.CreateObject("CDN.Towary", null);
                 // Apostrophes are doubled so a product code containing one stays a single SQL
                 // string literal.
-                dynamic tw = obj["Twr_Kod='" + kod.Replace("'", "''") + "'"];
+                dynamic tw = towary["Twr_Kod='" + kod.Replace("'", "''") + "'"];
                 // A code that is not found, or a lookup error, yields 0.
                 if (tw != null) return (int)tw.ID;
             }

@@ -43,7 +43,7 @@ namespace optimaEdi
                     // The counter is only incremented in the catch block and cleared after a
                     // successful save, so three failed attempts in one process block all further
                     // attempts until restart.
-                    if (proby >= 3)
+                    if (proby >= LimitProbImportu)
                     {
                         throw new InvalidOperationException("zadanie " + taskId + " przekroczylo limit 3 prob importu w tym procesie - nie ponawiam (sprawdz zlecenia w Optimie i ustaw ErpId recznie, potem zrestartuj serwer)");
                     }
@@ -52,8 +52,8 @@ namespace optimaEdi
                 dynamic sesja = EnsureSesja();
 
                 // definicja zlecenia
-                dynamic srsDef = sesja.CreateObject("CDN.SrsZlecenia", null);
-                zlecenie = srsDef.AddNew(null);
+                dynamic zlecenia = sesja.CreateObject("CDN.SrsZlecenia", null);
+                zlecenie = zlecenia.AddNew(null);
 
                 UstawDefinicjeZlecenia(sesja, zlecenie, task, schemat);
                 UstawNumerZlecenia(zlecenie, task);
@@ -120,7 +120,7 @@ namespace optimaEdi
 
                 // --- POZYCJE ZLECENIA (czynnosci / czesci) z elementow zadania ---
                 // LaczZDokumentami=nie na schemacie wylacza dodawanie pozycji.
-                int doQutoIlosci = 0;
+                int dodaneCzesci = 0;
                 // Any value other than "nie", in any letter case, keeps item import enabled,
                 // including a missing parameter if ParametrSchematu returns an empty string for
                 // it.
@@ -169,7 +169,7 @@ namespace optimaEdi
                             }
                             try { nowyC.IloscPobierana = ilosc; } catch { } // Ilosc ze zlecenia
                             try { nowyC.Fakturowac = 1; } catch { }
-                            doQutoIlosci++;
+                            dodaneCzesci++;
                         }
                     }
                 }
