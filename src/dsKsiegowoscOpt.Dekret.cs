@@ -71,7 +71,7 @@ namespace optimaEdi
                     // dla kazdej pozycji dekretu dodaje oddzielny wpis
                     for (int j = 0; j < dekPoz.Length; j++)
                     {
-                        DekElemRow dekPoB = (DekElemRow)dekPoz[j];
+                        DekElemRow dekPoB = dekPoz[j];
                         //jak jest rozrachunek to trzeba po nim zrobić wyszukanie numeru waluty i kursu.
 
                         Log.LogAdd("Dodaje element dekretu " + dekPoB.DeE_Dokument + " konto Wn:" + dekPoB.DeE_KontoWn + ", kontoMa :" + dekPoB.DeE_KontoMa + ", kwota :" + dekPoB.DeE_Kwota, 0, "", 0);
@@ -134,8 +134,7 @@ namespace optimaEdi
                                 // Erp.conn, so that connection must already be open.
                                 SqlCommand cmd = new SqlCommand("select KRo_Waluta from CDN.KsiRozrachunki where KRo_KRoId = @kroId", Erp.conn);
                                 cmd.Parameters.AddWithValue("@kroId", dekPoB.DeE_Rozrachunki);
-                                object obj = cmd.ExecuteScalar();
-                                dekPoB.DeE_Waluta = obj.ToString();
+                                dekPoB.DeE_Waluta = cmd.ExecuteScalar().ToString();
 
                             }
 

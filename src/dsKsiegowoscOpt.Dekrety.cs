@@ -79,8 +79,7 @@ namespace optimaEdi
                             // num3 starts at 1, so after the first entry it is 2; with paczka = 10
                             // the first batch save happens after nine entries.
                             num3++;
-                            int num4 = num3 % paczka;
-                            if (!sesjaPoKazdymZapisije && (num3 > ile || num4 == 0 || dsKsiegowosc.Przeriwj))
+                            if (!sesjaPoKazdymZapisije && (num3 > ile || num3 % paczka == 0 || dsKsiegowosc.Przeriwj))
                             {
                                 Log.LogAdd("Zapisuje sesje zawierającą paczkę dokumentów", 0, "", 0);
                                 try
