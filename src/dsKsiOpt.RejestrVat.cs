@@ -31,7 +31,7 @@ namespace optimaEdi
 
                 dynamic getKnt = this.getKnt(Sesja, row);
 
-                dynamic obj = Sesja.CreateObject("CDN.FormyPlatnosci");
+                dynamic formyPlatnosci = Sesja.CreateObject("CDN.FormyPlatnosci");
                 dynamic objKraje = Sesja.CreateObject("CDN.Waluty");
                 dynamic objRejestr = Sesja.CreateObject("CDN.RejestryVAT");
                 dynamic rejestr = objRejestr.AddNew();
@@ -53,12 +53,12 @@ namespace optimaEdi
                     try
                     {
 
-                        var V = command.ExecuteScalar();
-                        Console.WriteLine("Szukam Duplikatów.2 " + V.ToString());
+                        var liczba = command.ExecuteScalar();
+                        Console.WriteLine("Szukam Duplikatów.2 " + liczba.ToString());
                         // A count above zero means this contractor already has this document
                         // number. The session is dropped and the method returns without creating
                         // an entry.
-                        if (int.Parse(V.ToString()) > 0)
+                        if (int.Parse(liczba.ToString()) > 0)
                         {
                             // Disposing the session and forcing finalization releases the COM
                             // objects that still hold the unsaved new entry. The next call then
@@ -136,7 +136,7 @@ namespace optimaEdi
                 // assigned only when a matching name is found.
                 if (Platnosci.Count > 0)
                 {
-                    dynamic fom = obj["FPl_Nazwa = '" + (Platnosci[0].Sposob ?? "").Replace("'", "''") + "'"];
+                    dynamic fom = formyPlatnosci["FPl_Nazwa = '" + (Platnosci[0].Sposob ?? "").Replace("'", "''") + "'"];
                     if (fom != null)
                     {
                         rejestr.FormaPlatnosci = fom;
@@ -170,7 +170,7 @@ namespace optimaEdi
                 Console.WriteLine("DataZap ustawiona");
                 if (Platnosci.Count > 0)
                 {
-                    dynamic fom = obj["FPl_Nazwa = '" + (Platnosci[0].Sposob ?? "").Replace("'", "''") + "'"];
+                    dynamic fom = formyPlatnosci["FPl_Nazwa = '" + (Platnosci[0].Sposob ?? "").Replace("'", "''") + "'"];
                     if (fom != null)
                     {
                         rejestr.FormaPlatnosci = fom;

@@ -138,8 +138,8 @@ namespace optimaEdi
 
                             }
 
-                            dynamic jkl = Waluty["WNa_Symbol='"+literalFiltra(dekPoB.DeE_Waluta)+"'"];
-                            DekT.Waluta = jkl;
+                            dynamic waluta = Waluty["WNa_Symbol='"+literalFiltra(dekPoB.DeE_Waluta)+"'"];
+                            DekT.Waluta = waluta;
 
                             decimal KursW = dekPoB.DeE_KursWal;
                             // Rate is given as KursL per KursM units; with margines 1, a rate of
@@ -159,27 +159,27 @@ namespace optimaEdi
                     }
                     // Diagnostic pass only: reading a missing account throws, so each side falls
                     // back to an empty number instead of stopping the log.
-                    foreach  (var blabla in Elementy)
+                    foreach  (var element in Elementy)
                     {
-                        string n1 = "";
+                        string numerWn = "";
                         try
                         {
-                            n1=blabla.KontoWn.Numer;
+                            numerWn=element.KontoWn.Numer;
                         }
                         catch
                         {
 
                         }
-                                string n2 = "";
+                                string numerMa = "";
                         try
                         {
-                            n2 = blabla.KontoMa.Numer;
+                            numerMa = element.KontoMa.Numer;
                         }
                         catch
                         {
 
                         }
-                        Log.LogAdd("WN :"+n1+" MA:"+n2,0,"",0);
+                        Log.LogAdd("WN :"+numerWn+" MA:"+numerMa,0,"",0);
                     }
                     // With ZapiszSesje false the caller saves the session, so Dekret.ID logged
                     // below may not yet be final.

@@ -24,9 +24,9 @@ namespace optimaEdi
                 {
                     ile = this.DekNag.Count;
                 }
-                int num = 0;
-                int num2 = 0;
-                int num3 = 1;
+                int ostatniZapisany = 0;
+                int idLoga = 0;
+                int licznik = 1;
                 if (paczka == 0)
                 {
                     paczka = this.DekNag.Count;
@@ -62,38 +62,38 @@ namespace optimaEdi
                             {
                                 continue;
                             }
-                            num2 = saveOneDekToOptima(dekNagRow, Sesja, impSesja, sesjaPoKazdymZapisije, rozliczaj);
+                            idLoga = saveOneDekToOptima(dekNagRow, Sesja, impSesja, sesjaPoKazdymZapisije, rozliczaj);
                             // A result of 0 is treated as a failure; with a limit set it is
                             // recorded and also stops the loop below.
-                            if (ile > 0 && num2 == 0 && dsKsiegowosc.bledy != null)
+                            if (ile > 0 && idLoga == 0 && dsKsiegowosc.bledy != null)
                             {
                                 dsKsiegowosc.bledy.Add(dekNagRow.DeN_DeNId);
                                 dsKsiegowosc.bledyNumery.Add(dekNagRow.DeN_Dokument + " - " + dekNagRow.DeN_IdentKsieg);
                             }
                             // In a batch a failed entry takes the session with it, and so the entries
                             // added since the last save: their log rows are withdrawn, to be sent again.
-                            if (!sesjaPoKazdymZapisije && num2 == 0)
+                            if (!sesjaPoKazdymZapisije && idLoga == 0)
                             {
-                                wycofajLogaOd(impSesja, num);
+                                wycofajLogaOd(impSesja, ostatniZapisany);
                             }
-                            // num3 starts at 1, so after the first entry it is 2; with paczka = 10
+                            // licznik starts at 1, so after the first entry it is 2; with paczka = 10
                             // the first batch save happens after nine entries.
-                            num3++;
-                            if (!sesjaPoKazdymZapisije && (num3 > ile || num3 % paczka == 0 || dsKsiegowosc.Przeriwj))
+                            licznik++;
+                            if (!sesjaPoKazdymZapisije && (licznik > ile || licznik % paczka == 0 || dsKsiegowosc.Przeriwj))
                             {
                                 Log.LogAdd("Zapisuje sesje zawierającą paczkę dokumentów", 0, "", 0);
                                 try
                                 {
                                     this.Sesja.Save();                                   
-                                    // num marks the last id covered by a successful save, so a
+                                    // ostatniZapisany marks the last id covered by a successful save, so a
                                     // failed save removes only import log rows after it, up to
-                                    // num2.
-                                    num = num2;
+                                    // idLoga.
+                                    ostatniZapisany = idLoga;
                                 }
                                 catch(Exception ex)
                                 {
-                                    Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (num + 1).ToString() + " do " + num2.ToString() + " " + ex, 0, "", 0);
-                                    new Microsoft.Data.SqlClient.SqlCommand("delete [dbo].[ImpElem] where [ImE_ImpId] = " + impSesja.ToString() + " and ImE_Id >" + num.ToString() + " and  ImE_Id<=" + num2.ToString(), DokumentLibraryCore.Erp.conn).ExecuteScalar();
+                                    Log.LogAdd("Wycofuje informacje z loga o imporcie dla sesji:" + impSesja.ToString() + " rekordy od " + (ostatniZapisany + 1).ToString() + " do " + idLoga.ToString() + " " + ex, 0, "", 0);
+                                    new Microsoft.Data.SqlClient.SqlCommand("delete [dbo].[ImpElem] where [ImE_ImpId] = " + impSesja.ToString() + " and ImE_Id >" + ostatniZapisany.ToString() + " and  ImE_Id<=" + idLoga.ToString(), DokumentLibraryCore.Erp.conn).ExecuteScalar();
                                     // The withdrawn entries go with the failed session.
                                     this.Sesja = Program.ERP.Login.CreateSession();
                                 }
@@ -109,7 +109,7 @@ namespace optimaEdi
                             }
                             // Stops once the limit is passed, on an abort request, or after a
                             // failed entry when a limit is set.
-                            if (dsKsiegowosc.Przeriwj || num3 > ile || (ile > 0 && num2 == 0))
+                            if (dsKsiegowosc.Przeriwj || licznik > ile || (ile > 0 && idLoga == 0))
                             {
                                 break;
                             }
@@ -118,7 +118,7 @@ namespace optimaEdi
                 }
                 // A last batch that neither filled up nor reached the limit is saved when the rows run
                 // out; if that fails, its log rows are withdrawn.
-                if (!sesjaPoKazdymZapisije && num2 > num)
+                if (!sesjaPoKazdymZapisije && idLoga > ostatniZapisany)
                 {
                     try
                     {
@@ -127,7 +127,7 @@ namespace optimaEdi
                     catch (Exception ex)
                     {
                         Log.LogAdd("Błąd zapisu sesji " + ex, 0, "", 0);
-                        wycofajLogaOd(impSesja, num);
+                        wycofajLogaOd(impSesja, ostatniZapisany);
                     }
                 }
             }

@@ -124,13 +124,13 @@ namespace optimaEdi
                 objNag.Termin = row.VaN_TerminPlatn;
                 // Only lines whose VaT_VaNID matches this header are added; no lines means the
                 // header is saved with none.
-                foreach (System.Data.DataRow nn in VatElem.Select("VaT_VaNID  =" + row.VaN_VaNID.ToString()))
+                foreach (System.Data.DataRow wiersz in VatElem.Select("VaT_VaNID  =" + row.VaN_VaNID.ToString()))
                 {
-                    VatElemRow wz = (VatElemRow)nn;
+                    VatElemRow element = (VatElemRow)wiersz;
 
-                    LogAdd("Dodaje element Stawka:" + wz.VaT_Stawka.ToString() +" kwota " +wz.VaT_Netto.ToString() + ",dok :" + wz.VaT_KatOpis);
+                    LogAdd("Dodaje element Stawka:" + element.VaT_Stawka.ToString() +" kwota " +element.VaT_Netto.ToString() + ",dok :" + element.VaT_KatOpis);
 
-                    DodajElementyDoRejestru(objNag, wz);
+                    DodajElementyDoRejestru(objNag, element);
                 }
 
                 LogAdd("Zapisuje dokument rejestru VAT " + row.VaN_Dokument);

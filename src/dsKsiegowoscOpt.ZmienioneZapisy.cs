@@ -14,16 +14,16 @@ namespace optimaEdi
         {
             Log.LogAdd("Sprawdzam dokumenty powtórnie wysłane do importu", 0, "", 0);
             ImportElem.Clear();
-            string str;
+            string sql;
             if (r == RodzajImportu.Dekret)
             {
-                str = "select * from dbo.PowtorkaDekNagImpView";
+                sql = "select * from dbo.PowtorkaDekNagImpView";
             }
             else
             {
-                str = "select * from dbo.PowtorkaVatNagImpView";
+                sql = "select * from dbo.PowtorkaVatNagImpView";
             }
-            SqlDataAdapter dataAdapter = new SqlDataAdapter(str, Erp.conn);
+            SqlDataAdapter dataAdapter = new SqlDataAdapter(sql, Erp.conn);
             try
             {
                 dataAdapter.Fill(ImportElem);

@@ -133,14 +133,14 @@ namespace optimaEdi
                         if ((int)umowa.ListaPlac.ID == LpId)
                         {
                             found = true;
-                            bool found2 = false;
+                            bool foundElement = false;
                             foreach (dynamic element in umowa.Elementy)
                             {
                                 // Matches the element by the Typ of its ID against DodatekId, not
                                 // by the element's own id.
                                 if (element.ID.Typ == DodatekId)
                                 {
-                                    found2 = true;
+                                    foundElement = true;
                                     pr.WartoscPoprzenia = element.Wartosc;
                                     // Unlike the contract import, the element value is replaced by
                                     // Kwota rather than increased.
@@ -168,7 +168,7 @@ namespace optimaEdi
                                     break;
                                 }
                             }
-                            if (!found2)
+                            if (!foundElement)
                                 pr.Info = "Nie znaleziono elementu" ;
                             break;
                         }
