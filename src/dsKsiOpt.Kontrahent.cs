@@ -73,13 +73,13 @@ namespace optimaEdi
                             knt = CDNKntManager.AddNew(null);
                             Log.LogAdd("Dodaje Kontrahenta " + row.VaN_KntNipE, 0);
                             dynamic adr = knt.Adres;
-                            dynamic NIPKraj = knt.NumerNIP;
+                            dynamic numerNip = knt.NumerNIP;
                             GetAdres(ref adr, row);
                             try
                             {
                             // A rejected tax number is ignored, so the partner is still saved
                             // without it.
-                            NIPKraj.UstawNIP(kraj, KntNip, 1);
+                            numerNip.UstawNIP(kraj, KntNip, 1);
                             }
                             catch (Exception f)
                             {
@@ -98,9 +98,9 @@ namespace optimaEdi
                             knt.Nazwa2 = row.VaN_KntNazwa2;
                             string nazwaPelna = knt.NazwaPelna;
                             string KntFormaPlat = "przelew" ;
-                            dynamic mayPayTypes = Sesja.CreateObject("CDN.FormyPlatnosci", null);
+                            dynamic formyPlatnosci = Sesja.CreateObject("CDN.FormyPlatnosci", null);
                             // Payment method is looked up by its exact name "przelew".
-                            dynamic fpl = mayPayTypes[ "FPl_Nazwa = '" + KntFormaPlat + "'"];
+                            dynamic fpl = formyPlatnosci[ "FPl_Nazwa = '" + KntFormaPlat + "'"];
                             knt.FormaPlatnosci = fpl;
                             // A failed save fails the entry; the partner is not used unsaved.
                             Sesja.Save();

@@ -29,10 +29,10 @@ namespace optimaEdi
 
                 GetNaglowekIngfo(row);
 
-                dynamic getKnt = this.getKnt(Sesja, row);
+                dynamic kontrahent = this.getKnt(Sesja, row);
 
                 dynamic formyPlatnosci = Sesja.CreateObject("CDN.FormyPlatnosci");
-                dynamic objKraje = Sesja.CreateObject("CDN.Waluty");
+                dynamic waluty = Sesja.CreateObject("CDN.Waluty");
                 dynamic objRejestr = Sesja.CreateObject("CDN.RejestryVAT");
                 dynamic rejestr = objRejestr.AddNew();
                 rejestr.Typ = row.VaN_Typ;
@@ -48,7 +48,7 @@ namespace optimaEdi
                     string szukajDuplikatu = @" select count(*) from CDN.VatNag where VaN_PodID = @PodID and VaN_Dokument = @Dokument";
                     Console.WriteLine("Szukam Duplikatów.1: " + szukajDuplikatu);
                     var command = new Microsoft.Data.SqlClient.SqlCommand(szukajDuplikatu, Erp.conn);
-                    command.Parameters.AddWithValue("@PodID", getKnt == null ? 0 : (object)getKnt.ID);
+                    command.Parameters.AddWithValue("@PodID", kontrahent == null ? 0 : (object)kontrahent.ID);
                     command.Parameters.AddWithValue("@Dokument", row.VaN_Dokument.Trim());
                     try
                     {
@@ -76,10 +76,10 @@ namespace optimaEdi
                         throw;
                     }
                 }
-                rejestr.Podmiot = getKnt;
+                rejestr.Podmiot = kontrahent;
 
                 rejestr.Rejestr = row.VaN_Rejestr;
-                Console.WriteLine("Rejestr ustawiony: " + rejestr.Rejestr + " kontrahent: " + getKnt?.Nazwa1);
+                Console.WriteLine("Rejestr ustawiony: " + rejestr.Rejestr + " kontrahent: " + kontrahent?.Nazwa1);
 
                 DateTime dataRozl = DateTime.MinValue;
                 if (row.VaN_DeklRokMies != 0)
@@ -127,7 +127,7 @@ namespace optimaEdi
                     {
                         // The currency is looked up by symbol in a filter string, with quotes
                         // doubled. An unknown symbol leaves the default currency in place.
-                        rejestr.Waluta = objKraje["WNa_Symbol='" + row.VaN_Waluta.Replace("'", "''") + "'"];
+                        rejestr.Waluta = waluty["WNa_Symbol='" + row.VaN_Waluta.Replace("'", "''") + "'"];
                     }
                     catch { }
                 }
@@ -143,10 +143,10 @@ namespace optimaEdi
                     }
                     rejestr.Termin = Platnosci[0].Termin;
                 }
-                foreach (dsKsi.ElementyRow Platnosc in Elementy)
+                foreach (dsKsi.ElementyRow element in Elementy)
                 {
-                    Log.LogAdd("Dodaje element Stawka:" + Platnosc.VaT_Stawka.ToString() + " kwota " + Platnosc.VaT_Netto.ToString() + ",dok :" + Platnosc.VaT_KatOpis);
-                    DodajElementyDoRejestru(rejestr, Platnosc);
+                    Log.LogAdd("Dodaje element Stawka:" + element.VaT_Stawka.ToString() + " kwota " + element.VaT_Netto.ToString() + ",dok :" + element.VaT_KatOpis);
+                    DodajElementyDoRejestru(rejestr, element);
                 }
                 Log.LogAdd("Zapisuje dokument rejestru VAT " + row.VaN_Dokument);
                 try

@@ -44,13 +44,13 @@ namespace optimaEdi
                     Sesja.Login.CreateObject("CDNKonfig.Konfiguracja");
                     dynamic Waluty = Sesja.CreateObject("CDN.Waluty", null);
                     int obid = row.DeN_OObId;
-                    dynamic Dekretn = Sesja.CreateObject("CDN.Dekrety", null);
-                    dynamic Dekret = Dekretn.AddNew(null);
-                    dynamic Dzien = Sesja.CreateObject("CDN.Dzienniki", null);
+                    dynamic Dekrety = Sesja.CreateObject("CDN.Dekrety", null);
+                    dynamic Dekret = Dekrety.AddNew(null);
+                    dynamic Dzienniki = Sesja.CreateObject("CDN.Dzienniki", null);
                     // Journal symbol is mapped first and filtered by the same company unit as the
                     // accounts; apostrophes are doubled so the value stays inside the filter
                     // literal.
-                    dynamic Dziennik = Dzien["Dzi_Symbol = '" + literalFiltra(getMapDziennik(row.DeN_Dziennik, RodzajImportu.Dekret)) + "' AND Dzi_OObID=" + obid];
+                    dynamic Dziennik = Dzienniki["Dzi_Symbol = '" + literalFiltra(getMapDziennik(row.DeN_Dziennik, RodzajImportu.Dekret)) + "' AND Dzi_OObID=" + obid];
                     Dekret.DziID = Dziennik.ID;
                     Dekret.DataDok = row.DeN_DataDok;
                     Dekret.DataOpe = row.DeN_DataOpe;
@@ -84,8 +84,8 @@ namespace optimaEdi
                         {
                             try
                             {
-                                dynamic ida = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoWn) + "' AND Acc_OObID=" + obid];
-                                DekT.KontoWn = ida;
+                                dynamic kontoWn = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoWn) + "' AND Acc_OObID=" + obid];
+                                DekT.KontoWn = kontoWn;
                                 
 
                             }
@@ -98,8 +98,8 @@ namespace optimaEdi
                         {
                             try
                             {
-                                dynamic id1 = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoMa) + "' AND Acc_OObID=" + obid];
-                                DekT.KontoMa = id1;
+                                dynamic kontoMa = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoMa) + "' AND Acc_OObID=" + obid];
+                                DekT.KontoMa = kontoMa;
                             }
                             catch (Exception)
                             {

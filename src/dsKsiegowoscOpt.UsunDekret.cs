@@ -15,10 +15,10 @@ namespace optimaEdi
                 Sesja = Program.ERP.Login.CreateSession();
             }
 
-            dynamic dataSetKsiegowosc = Sesja.CreateObject("CDN.Dekrety", null);
+            dynamic dekrety = Sesja.CreateObject("CDN.Dekrety", null);
             // The filter only matches entries with DeN_Bufor = 1, so a confirmed entry with this
             // id is left untouched.
-            dataSetKsiegowosc.Delete("DeN_DeNId =" + Id.ToString() + " and DeN_Bufor = 1");
+            dekrety.Delete("DeN_DeNId =" + Id.ToString() + " and DeN_Bufor = 1");
 
             try
             {

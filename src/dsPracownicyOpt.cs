@@ -29,7 +29,7 @@ namespace optimaEdi
                 DokumentLibraryCore.Log.LogAdd("Otwieram nową sesje Optima");
             }
 
-            dynamic Umowy = Sesja.CreateObject("CDN.Pracownicy", null);
+            dynamic pracownicy = Sesja.CreateObject("CDN.Pracownicy", null);
 
             foreach (DokumentLibraryCore.dsPracownicy.PracownicyRow pr in base.Pracownicy)
             {
@@ -42,9 +42,9 @@ namespace optimaEdi
                 // empty. Single quotes in the code are doubled so the filter string stays well
                 // formed.
                 if (pr.PracKod != "")
-                    placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
+                    placownik = pracownicy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
                 else if (pr.PracId != 0)
-                    placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
+                    placownik = pracownicy["PRA_PraId = " + pr.PracId.ToString()];
                 if (placownik != null)
                 {
                     bool found = false;
@@ -55,12 +55,12 @@ namespace optimaEdi
                         // after it.
                         if (umowa.Okres.Do <= DateTime.Today.AddMonths(-1))
                             continue;
-                        dynamic foundSkladnik = umowa.Brutto;
-                        pr.WartoscPoprzenia = foundSkladnik;
+                        dynamic poprzednieBrutto = umowa.Brutto;
+                        pr.WartoscPoprzenia = poprzednieBrutto;
                         // The amount is added to the current gross, not substituted: gross 3000
                         // with Kwota 200 becomes 3200. Running the same file twice raises the
                         // contract twice.
-                        umowa.Brutto = foundSkladnik + pr.Kwota;
+                        umowa.Brutto = poprzednieBrutto + pr.Kwota;
                         found = true;
                         try
                         {
@@ -73,7 +73,7 @@ namespace optimaEdi
                             DokumentLibraryCore.Log.LogAdd("Wystapił błąd podczas zapisu kontrahenta :" + e.Message);
                             pr.Info = "BŁAD: " + e.Message;
                             // The unsaved raise is taken back, so a later row's save does not store it.
-                            umowa.Brutto = foundSkladnik;
+                            umowa.Brutto = poprzednieBrutto;
                             // Forces collection after a failed save so COM objects released by the
                             // ERP are finalized before the next row.
                             GC.Collect();
@@ -113,28 +113,28 @@ namespace optimaEdi
                 Sesja = Program.ERP.Login.CreateSession();
                 DokumentLibraryCore.Log.LogAdd("Otwieram nową sesje Optima");
             }
-            dynamic Umowy = Sesja.CreateObject("CDN.Pracownicy", null);
+            dynamic pracownicy = Sesja.CreateObject("CDN.Pracownicy", null);
 
             foreach (DokumentLibraryCore.dsPracownicy.PracownicyRow pr in base.Pracownicy)
             {
 
                 dynamic placownik = null;
                 if (pr.PracKod != "")
-                    placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
+                    placownik = pracownicy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
                 else if (pr.PracId != 0)
-                    placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
+                    placownik = pracownicy["PRA_PraId = " + pr.PracId.ToString()];
                 if (placownik != null)
                 {
                     bool found = false;
-                    foreach (dynamic umowa in placownik.Wyplaty)
+                    foreach (dynamic wyplata in placownik.Wyplaty)
                     {
                         // Only the first payout belonging to payroll list LpId is examined; the
                         // break after it stops the search even if the element was not found there.
-                        if ((int)umowa.ListaPlac.ID == LpId)
+                        if ((int)wyplata.ListaPlac.ID == LpId)
                         {
                             found = true;
                             bool foundElement = false;
-                            foreach (dynamic element in umowa.Elementy)
+                            foreach (dynamic element in wyplata.Elementy)
                             {
                                 // Matches the element by the Typ of its ID against DodatekId, not
                                 // by the element's own id.
@@ -207,15 +207,15 @@ namespace optimaEdi
 
             DokumentLibraryCore.dsSchematyImportu.ImportResoult importResult = new DokumentLibraryCore.dsSchematyImportu.ImportResoult();
 
-            dynamic Umowy = Sesja.CreateObject("CDN.Pracownicy", null);
+            dynamic pracownicy = Sesja.CreateObject("CDN.Pracownicy", null);
 
             pr.TS = DateTime.Now;
             pr.OperatorId = Sesja.Login.OperatorID;
             dynamic placownik = null;
             if (pr.PracKod != "")
-                placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
+                placownik = pracownicy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
             else if (pr.PracId != 0)
-                placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
+                placownik = pracownicy["PRA_PraId = " + pr.PracId.ToString()];
             if (placownik != null)
             {
                 // Fills in the code from the ERP record so the result row identifies the employee
@@ -227,9 +227,9 @@ namespace optimaEdi
                 {
                     if (umowa.Okres.Do <= DateTime.Today.AddMonths(-1))
                         continue;
-                    dynamic foundSkladnik = umowa.Brutto;
-                    pr.WartoscPoprzenia = foundSkladnik;
-                    umowa.Brutto = foundSkladnik + pr.Kwota;
+                    dynamic poprzednieBrutto = umowa.Brutto;
+                    pr.WartoscPoprzenia = poprzednieBrutto;
+                    umowa.Brutto = poprzednieBrutto + pr.Kwota;
                     found = true;
                     try
                     {
@@ -287,12 +287,12 @@ namespace optimaEdi
                 importResult.Numer = pr.Info;
                 return importResult;
             }
-            dynamic Umowy = Sesja.CreateObject("CDN.Pracownicy", null);
+            dynamic pracownicy = Sesja.CreateObject("CDN.Pracownicy", null);
             dynamic placownik = null;
             if (pr.PracKod != "")
-                placownik = Umowy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
+                placownik = pracownicy["Pra_Kod = '" + pr.PracKod.Replace("'", "''") + "'"];
             else if (pr.PracId != 0)
-                placownik = Umowy["PRA_PraId = " + pr.PracId.ToString()];
+                placownik = pracownicy["PRA_PraId = " + pr.PracId.ToString()];
             // Moves the row to the following month before the payroll lookup, wrapping December to
             // January of the next year, e.g. 12/2023 becomes 1/2024. The row keeps the shifted
             // values afterwards.
