@@ -14,7 +14,7 @@ namespace optimaEdi
         dynamic Sesja;
         /// <summary>
         /// Adds one line item to RejestrVAT from elemR; the session in Sesja must be set before
-        /// this is called, since categories are created through it.
+        /// this is called, since the categories are looked up through it.
         /// </summary>
         public  void DodajElementyDoRejestru(dynamic RejestrVAT, DokumentLibraryCore.dsKsi.ElementyRow elemR)
         {

@@ -91,7 +91,8 @@ namespace optimaEdi
                             }
                             else
                             {
-                                // Reached only for an empty value, e.g. id 42 gives "00042".
+                                // Not reached, as the value is non-blank here; an empty one would
+                                // give the id padded to five digits, e.g. id 42 gives "00042".
                                 knt.Akronim = row.VaN_PodID.ToString().PadLeft(5, '0');
                             }
                             knt.Nazwa1 = row.VaN_KntNazwa1;
