@@ -13,8 +13,8 @@ namespace optimaEdi
         {
             dynamic knt = null;
             dynamic CDNKntManager = Sesja.CreateObject("CDN.Kontrahenci", null);
-            string nipL=row.VaN_KntNipE.Replace("-","");
-            if ((knt == null) && nipL!=""  )
+            string nipBezKresek=row.VaN_KntNipE.Replace("-","");
+            if ((knt == null) && nipBezKresek!=""  )
             {
                 if (knt == null)
                 {
