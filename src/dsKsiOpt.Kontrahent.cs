@@ -13,8 +13,8 @@ namespace optimaEdi
         {
             dynamic knt = null;
             dynamic CDNKntManager = Sesja.CreateObject("CDN.Kontrahenci", null);
-            string nipL=row.VaN_KntNipE.Replace("-","");
-            if ((knt == null) && nipL!=""  )
+            string nipBezKresek=row.VaN_KntNipE.Replace("-","");
+            if ((knt == null) && nipBezKresek!=""  )
             {
                 if (knt == null)
                 {
@@ -73,13 +73,13 @@ namespace optimaEdi
                             knt = CDNKntManager.AddNew(null);
                             Log.LogAdd("Dodaje Kontrahenta " + row.VaN_KntNipE, 0);
                             dynamic adr = knt.Adres;
-                            dynamic NIPKraj = knt.NumerNIP;
+                            dynamic numerNip = knt.NumerNIP;
                             GetAdres(ref adr, row);
                             try
                             {
                             // A rejected tax number is ignored, so the partner is still saved
                             // without it.
-                            NIPKraj.UstawNIP(kraj, KntNip, 1);
+                            numerNip.UstawNIP(kraj, KntNip, 1);
                             }
                             catch (Exception f)
                             {
@@ -91,16 +91,17 @@ namespace optimaEdi
                             }
                             else
                             {
-                                // Reached only for an empty value, e.g. id 42 gives "00042".
+                                // Not reached, as the value is non-blank here; an empty one would
+                                // give the id padded to five digits, e.g. id 42 gives "00042".
                                 knt.Akronim = row.VaN_PodID.ToString().PadLeft(5, '0');
                             }
                             knt.Nazwa1 = row.VaN_KntNazwa1;
                             knt.Nazwa2 = row.VaN_KntNazwa2;
                             string nazwaPelna = knt.NazwaPelna;
                             string KntFormaPlat = "przelew" ;
-                            dynamic mayPayTypes = Sesja.CreateObject("CDN.FormyPlatnosci", null);
+                            dynamic formyPlatnosci = Sesja.CreateObject("CDN.FormyPlatnosci", null);
                             // Payment method is looked up by its exact name "przelew".
-                            dynamic fpl = mayPayTypes[ "FPl_Nazwa = '" + KntFormaPlat + "'"];
+                            dynamic fpl = formyPlatnosci[ "FPl_Nazwa = '" + KntFormaPlat + "'"];
                             knt.FormaPlatnosci = fpl;
                             // A failed save fails the entry; the partner is not used unsaved.
                             Sesja.Save();

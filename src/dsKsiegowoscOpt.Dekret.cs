@@ -44,13 +44,13 @@ namespace optimaEdi
                     Sesja.Login.CreateObject("CDNKonfig.Konfiguracja");
                     dynamic Waluty = Sesja.CreateObject("CDN.Waluty", null);
                     int obid = row.DeN_OObId;
-                    dynamic Dekretn = Sesja.CreateObject("CDN.Dekrety", null);
-                    dynamic Dekret = Dekretn.AddNew(null);
-                    dynamic Dzien = Sesja.CreateObject("CDN.Dzienniki", null);
+                    dynamic Dekrety = Sesja.CreateObject("CDN.Dekrety", null);
+                    dynamic Dekret = Dekrety.AddNew(null);
+                    dynamic Dzienniki = Sesja.CreateObject("CDN.Dzienniki", null);
                     // Journal symbol is mapped first and filtered by the same company unit as the
                     // accounts; apostrophes are doubled so the value stays inside the filter
                     // literal.
-                    dynamic Dziennik = Dzien["Dzi_Symbol = '" + literalFiltra(getMapDziennik(row.DeN_Dziennik, RodzajImportu.Dekret)) + "' AND Dzi_OObID=" + obid];
+                    dynamic Dziennik = Dzienniki["Dzi_Symbol = '" + literalFiltra(getMapDziennik(row.DeN_Dziennik, RodzajImportu.Dekret)) + "' AND Dzi_OObID=" + obid];
                     Dekret.DziID = Dziennik.ID;
                     Dekret.DataDok = row.DeN_DataDok;
                     Dekret.DataOpe = row.DeN_DataOpe;
@@ -71,7 +71,7 @@ namespace optimaEdi
                     // dla kazdej pozycji dekretu dodaje oddzielny wpis
                     for (int j = 0; j < dekPoz.Length; j++)
                     {
-                        DekElemRow dekPoB = (DekElemRow)dekPoz[j];
+                        DekElemRow dekPoB = dekPoz[j];
                         //jak jest rozrachunek to trzeba po nim zrobić wyszukanie numeru waluty i kursu.
 
                         Log.LogAdd("Dodaje element dekretu " + dekPoB.DeE_Dokument + " konto Wn:" + dekPoB.DeE_KontoWn + ", kontoMa :" + dekPoB.DeE_KontoMa + ", kwota :" + dekPoB.DeE_Kwota, 0, "", 0);
@@ -84,8 +84,8 @@ namespace optimaEdi
                         {
                             try
                             {
-                                dynamic ida = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoWn) + "' AND Acc_OObID=" + obid];
-                                DekT.KontoWn = ida;
+                                dynamic kontoWn = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoWn) + "' AND Acc_OObID=" + obid];
+                                DekT.KontoWn = kontoWn;
                                 
 
                             }
@@ -98,8 +98,8 @@ namespace optimaEdi
                         {
                             try
                             {
-                                dynamic id1 = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoMa) + "' AND Acc_OObID=" + obid];
-                                DekT.KontoMa = id1;
+                                dynamic kontoMa = Konta["Acc_Numer = '" + literalFiltra(dekPoB.DeE_KontoMa) + "' AND Acc_OObID=" + obid];
+                                DekT.KontoMa = kontoMa;
                             }
                             catch (Exception)
                             {
@@ -134,13 +134,12 @@ namespace optimaEdi
                                 // Erp.conn, so that connection must already be open.
                                 SqlCommand cmd = new SqlCommand("select KRo_Waluta from CDN.KsiRozrachunki where KRo_KRoId = @kroId", Erp.conn);
                                 cmd.Parameters.AddWithValue("@kroId", dekPoB.DeE_Rozrachunki);
-                                object obj = cmd.ExecuteScalar();
-                                dekPoB.DeE_Waluta = obj.ToString();
+                                dekPoB.DeE_Waluta = cmd.ExecuteScalar().ToString();
 
                             }
 
-                            dynamic jkl = Waluty["WNa_Symbol='"+literalFiltra(dekPoB.DeE_Waluta)+"'"];
-                            DekT.Waluta = jkl;
+                            dynamic waluta = Waluty["WNa_Symbol='"+literalFiltra(dekPoB.DeE_Waluta)+"'"];
+                            DekT.Waluta = waluta;
 
                             decimal KursW = dekPoB.DeE_KursWal;
                             // Rate is given as KursL per KursM units; with margines 1, a rate of
@@ -160,27 +159,27 @@ namespace optimaEdi
                     }
                     // Diagnostic pass only: reading a missing account throws, so each side falls
                     // back to an empty number instead of stopping the log.
-                    foreach  (var blabla in Elementy)
+                    foreach  (var element in Elementy)
                     {
-                        string n1 = "";
+                        string numerWn = "";
                         try
                         {
-                            n1=blabla.KontoWn.Numer;
+                            numerWn=element.KontoWn.Numer;
                         }
                         catch
                         {
 
                         }
-                                string n2 = "";
+                                string numerMa = "";
                         try
                         {
-                            n2 = blabla.KontoMa.Numer;
+                            numerMa = element.KontoMa.Numer;
                         }
                         catch
                         {
 
                         }
-                        Log.LogAdd("WN :"+n1+" MA:"+n2,0,"",0);
+                        Log.LogAdd("WN :"+numerWn+" MA:"+numerMa,0,"",0);
                     }
                     // With ZapiszSesje false the caller saves the session, so Dekret.ID logged
                     // below may not yet be final.
